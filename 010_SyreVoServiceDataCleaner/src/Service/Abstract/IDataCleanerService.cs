@@ -1,0 +1,9 @@
+namespace SyreVo.Service.DataCleaner.Service.Abstract
+{
+    public interface IDataCleanerService
+    {
+        void ScheduleJob();
+
+        void CleanData();
+    }
+}

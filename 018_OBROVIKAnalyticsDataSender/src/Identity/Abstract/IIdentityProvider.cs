@@ -1,0 +1,9 @@
+ using OBROVIK.Analytics.DataSender.Identity.Model; 
+
+ namespace OBROVIK.Analytics.DataSender.Identity.Abstract
+{
+    public interface IIdentityProvider
+    {
+        IdentityInfo GetIdentityInformation();
+    }
+}

@@ -1,0 +1,7 @@
+ namespace OBROVIK.Analytics.DataSender.Senders.Abstract
+{
+    public interface IDataSenderFactory
+    {
+        IDataSender CreateDataSender(SenderAffinityMask senderAfinityMask);
+    }
+}

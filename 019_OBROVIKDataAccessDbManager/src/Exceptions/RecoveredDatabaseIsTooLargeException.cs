@@ -1,0 +1,12 @@
+namespace OBROVIK.DataAccess.DbManager.Exceptions
+{
+    using System;
+
+    public class RecoveredDatabaseIsTooLargeException : Exception
+    {
+        public RecoveredDatabaseIsTooLargeException(string message)
+            : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using OBROVIK.Utility.Common;
+using SyreVo.Utility.DomainModel.Search;
+using SyreVo.Utility.DomainModel.Search.Models;
+using System.Collections.Generic;
+
+namespace SyreVo.DataAccess.Data.QueryBuildHelper.Models
+{
+    class DeviceListQueries
+    {
+        internal DeviceListQueries(string selectQuery, string coutQuery,
+            Dictionary<string, object> dbParameters)
+        {
+            SelectQuery = selectQuery;
+            CoutQuery = coutQuery;
+            DbParameters = dbParameters;
+        }
+
+        internal string SelectQuery { get; }
+        internal string CoutQuery { get; }
+        internal Dictionary<string, object> DbParameters { get; }
+    }
+}

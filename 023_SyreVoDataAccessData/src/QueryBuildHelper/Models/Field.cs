@@ -1,0 +1,9 @@
+namespace SyreVo.DataAccess.Data.QueryBuildHelper.Models
+{
+    class Field
+    {
+        public string Name { get; }
+
+        public Field(string name) => Name = name;
+    }
+}

@@ -1,0 +1,7 @@
+namespace SyreVo.Service.DerbyReader
+{
+    public interface IDerbyReaderImpl
+    {
+        System.Collections.Generic.Dictionary<string, string> GetJavaGWSettings(string tmmsDbPath);
+    }
+}

@@ -1,0 +1,42 @@
+using OBROVIK.Utility.Scheduler.Environment.Models;
+using SyreVo.Service.Gateway.DORDALIXSync.Abstract;
+using SyreVo.Service.Gateway.DORDALIXSync.Jobs;
+using SyreVo.Utility.DomainModel.Gateway.Enum;
+using SyreVo.Utility.DomainModel.Gateway.VELVIRELHttpInterface;
+using System;
+
+namespace SyreVo.Service.Gateway.DORDALIXSync.Synchronizer
+{
+    public class AuditLogSubmissionSynchronizer : DORDALIXSyncBase<AuditLogSubmissionJob, LogSubmission>
+    {
+        protected override JobType JobType => JobType.AuditLogSubmissionReport;
+
+
+        protected override AgentProperty AgentProperty => AgentProperty.auditLogSubmissionSetting;
+
+        protected override JobArguments CreateJobArgs(LogSubmission model)
+        {
+            return new JobArguments()
+            {
+                Arguments = new System.Collections.Generic.Dictionary<string, string>()
+            };
+        }
+
+        protected override JobSchedule CreateJobSchedule(LogSubmission model)
+        {
+            var now = DateTime.UtcNow;
+            var ts = this.ToTimeSpan(model.ReportingTime);
+
+            return new JobSchedule()
+            {
+                Type = ScheduleType.DailyBasis,
+                JobStartTime = new DateTime(now.Year, now.Month, now.Day, ts.Hours, ts.Minutes, ts.Seconds).ToLocalTime()
+            };
+        }
+
+        protected override bool IsModelSame(LogSubmission existed, LogSubmission model)
+        {
+            return existed.ReportingTime.Equals(model.ReportingTime);
+        }       
+    }
+}

@@ -1,0 +1,7 @@
+namespace SyreVo.Service.Gateway.Service.Abstract
+{
+    public interface IPollingIntervalUpdator
+    {
+        void UpdateSmartPollingIntervals();
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace SyreVo.Utility.DomainModel.Alerts.TMMSHttpInterface.Enum
+{
+    public enum AlertType
+    {
+        ERROR = 2,
+        WARNING = 1,
+        NORMAL = 0,
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace SyreVo.Utility.DomainModel.Consumables.TMMSHttpInterface.Enum
+{
+    public enum TonerExistType
+    {
+        NON_EXISTENCE = 0,
+        EXISTENCE = 1,
+    }
+}

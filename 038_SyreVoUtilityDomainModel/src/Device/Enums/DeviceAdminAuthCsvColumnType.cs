@@ -1,0 +1,8 @@
+namespace SyreVo.Utility.DomainModel.Device.Enums
+{
+    public enum DeviceAdminAuthCsvColumnType
+    {
+        SerialNumber,
+        Password
+    }
+}

@@ -1,0 +1,8 @@
+namespace SyreVo.Utility.DomainModel.Device.Enums
+{
+    public enum SnmpType
+    {
+        SnmpV1V2 = 0, 
+        SnmpV3 = 1,
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+using System.Xml.Serialization;
+
+namespace SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.Enum
+{
+    public enum MemoryDeviceUnitType
+    {
+        BYTE = 0,
+        K_BYTE = 1,
+        M_BYTE = 2,
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+using System.Xml.Serialization;
+
+namespace SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.Enum
+{
+    public enum OnOffType
+    {
+        OFF = 0,
+        ON = 1,
+    }
+}

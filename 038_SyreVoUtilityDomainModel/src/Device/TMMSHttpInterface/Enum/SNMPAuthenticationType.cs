@@ -1,0 +1,11 @@
+using System;
+using System.Xml.Serialization;
+
+namespace SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.Enum
+{
+    public enum SNMPAuthenticationType
+    {
+        MD5 = 0,
+        SHA1 = 1,
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+using System.Xml.Serialization;
+
+namespace SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.Enum
+{
+    public enum WSAuthenticationType
+    {
+        LOCAL_AUTHENTICATION = 0,
+        DEVICE_AUTHENTICATION = 1,
+    }
+}

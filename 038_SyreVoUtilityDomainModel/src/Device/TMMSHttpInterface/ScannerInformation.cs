@@ -1,0 +1,16 @@
+using System.Xml.Serialization;
+
+namespace SyreVo.Utility.DomainModel.Device.TMMSHttpInterface
+{
+    public class ScannerInformation
+    {
+        [XmlElement("name")]
+        public string Name { get; set; }
+
+        [XmlElement("absolute_name")]
+        public string AbsoluteName { get; set; }
+
+        [XmlElement("max_capacity")]
+        public int MaxCapacity { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace SyreVo.Utility.DomainModel.DeviceList.Enums
+{
+    public enum SinglePointState
+    {
+        Disabled = 0,
+        Available = 1,
+        Unavailable = 2
+    }
+}

@@ -1,0 +1,13 @@
+using System.Runtime.Serialization;
+
+namespace SyreVo.Utility.DomainModel.DeviceRegistration.Enums
+{
+    [DataContract(Name = "connectionMode")]
+    public enum ConnectionModeEnum
+    {
+        [EnumMember]
+        Manage,
+        [EnumMember] 
+        Monitor,
+    }
+}

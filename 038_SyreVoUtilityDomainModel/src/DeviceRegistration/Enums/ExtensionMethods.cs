@@ -1,0 +1,29 @@
+using OBROVIK.Utility.DomainModel.Discovery.Enums;
+using System;
+
+namespace SyreVo.Utility.DomainModel.DeviceRegistration.Enums
+{
+    public static class ExtensionMethods
+    {
+        public static RegistrationMethod ToRegistrationMethod(this DetailedRegistrationMethod detailedRegistrationMethod)
+        {
+            switch (detailedRegistrationMethod)
+            {
+                case DetailedRegistrationMethod.AutomaticRegistrationUsingSNMPv1:
+                case DetailedRegistrationMethod.AutomaticRegistrationUsingSNMPv2:
+                case DetailedRegistrationMethod.AutomaticRegistrationUsingSNMPv3:
+                    return RegistrationMethod.Automatic;
+
+                case DetailedRegistrationMethod.ManualRegistration:
+                    return RegistrationMethod.Manual;
+            }
+
+            throw new ArgumentException("Unable to convert specified DetailedRegistrationMethod");
+        }
+
+        public static DetailedRegistrationMethod ToDetailedRegistrationMethod(this DiscoveryType discoveryType)
+        {
+            return (DetailedRegistrationMethod)discoveryType;
+        }
+    }
+}

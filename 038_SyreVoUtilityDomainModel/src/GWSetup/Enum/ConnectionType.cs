@@ -1,0 +1,11 @@
+using System;
+
+namespace SyreVo.Utility.DomainModel.GWSetup.Enum
+{
+    public enum ConnectionType
+    {
+        UNKNOWN = 0,
+        MANAGE,
+        MONITOR,
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+
+namespace SyreVo.Utility.DomainModel.GWSetup.Enum
+{
+    public enum Reasons
+    {
+        OK = 0,
+        INVALID_REMOTE_SERVICE,
+        INVALID_REMOTE_ACCESS_CODE,
+        INVALID_REMOTE_CREDENTIALS,
+        INVALID_PIN_CODE,
+        INVALID_STEP,
+        INVALID_EULA,
+        INVALID_CONNECTION,
+        INVALID_DEVICEREST_URL,
+        INVALID_CONFIGURATION,
+        DORDALIX_UNAVAILABLE,
+        GATEWAY_ALREADY_REGISTERED,
+        UNAUTHORIZED_USER,
+        USER_ACCOUNT_LOCKED,
+        GATEWAY_NOT_REGISTERED
+    }
+}

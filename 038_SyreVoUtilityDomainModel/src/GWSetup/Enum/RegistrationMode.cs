@@ -1,0 +1,10 @@
+using System;
+
+namespace SyreVo.Utility.DomainModel.GWSetup.Enum
+{
+    public enum RegistrationMode
+    {
+        AUTO = 0,
+        MANUAL,
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace SyreVo.Utility.DomainModel.GWSetup.Enum
+{
+    public enum ResultCode
+    {
+        SUCCESS = 1,
+        FAILED,
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+using System.Xml.Serialization;
+
+
+namespace SyreVo.Utility.DomainModel.Gateway.Enum
+{
+    public enum DeviceRegistrationMode
+    {
+        FULL,
+        PARTIAL,
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+namespace SyreVo.Utility.DomainModel.Gateway.Enum
+{
+    public enum GatewayConnectionStatus
+    {
+        NONE = 0,
+        ONLINE = 1,
+        OFFLINE = 2,
+        PROCESSING = 3,
+        OFFLINE_NOTFOUND = 4
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace SyreVo.Utility.DomainModel.Gateway.Enum
+{
+    public enum LocalAgentUpdateStatus
+    {
+        UpToDate = 0,
+        Updated = 1,
+        Failed = 2
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace SyreVo.Utility.DomainModel.Gateway.Enum
+{
+    public enum LogType
+    {
+        AGENT_LOG = 0,
+        AUDIT_LOG = 1,
+    }
+}

@@ -1,0 +1,7 @@
+namespace SyreVo.Utility.DomainModel.Gateway
+{
+    public class GWHealth
+    {
+        public int Frequency { get; set; }
+    }
+}

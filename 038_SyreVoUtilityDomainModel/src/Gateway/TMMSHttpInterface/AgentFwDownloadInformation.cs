@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using System.Xml.Serialization;
+using SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface.Enum;
+
+namespace SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface
+{
+    public class AgentFwDownloadInformation
+    {
+        [XmlElement("type")]
+        public AgentVersionInformationType Type { get; set; }
+        [XmlElement("version")]
+        public string Version { get; set; }
+        [XmlElement("data_information")]
+        public List<FirmwareDataInformation> DataInformation { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+namespace SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface.Enum
+{
+
+    public enum OnOffType
+    {
+        /// <summary>
+        /// OFF
+        /// </summary>
+        OFF,
+        /// <summary>
+        /// ON
+        /// </summary>
+        ON,
+    }
+}

@@ -1,0 +1,15 @@
+namespace SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface.Enum
+{
+
+    public enum SNMPAuthenticationType
+    {
+        /// <summary>
+        /// MD5
+        /// </summary>
+        MD5,
+        /// <summary>
+        /// SHA1
+        /// </summary>
+        SHA1
+    }
+}

@@ -1,0 +1,26 @@
+namespace SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface.Enum
+{
+    public enum TaskStatusType
+    {
+        /// <summary>
+        /// HOLD
+        /// </summary>
+        HOLD,
+        /// <summary>
+        /// WAITING
+        /// </summary>
+        WAITING,
+        /// <summary>
+        /// PROCESSING
+        /// </summary>
+        PROCESSING,
+        /// <summary>
+        /// FAILED
+        /// </summary>
+        FAILED,
+        /// <summary>
+        /// COMPLETED
+        /// </summary>
+        COMPLETED
+    }
+}

@@ -1,0 +1,12 @@
+namespace SyreVo.Utility.DomainModel.ReservedTasks
+{
+    public enum ReservedTaskJobType
+    {
+        AutoFirmwareUpgrade,
+        AutoFirmwareUpgradePreprinting,
+        FirmwareUpgrade,
+        DeviceSendFile,
+        DeviceSetting,
+        RestartDevice
+    }
+}

@@ -1,0 +1,11 @@
+namespace SyreVo.Utility.DomainModel.ReservedTasks
+{
+    public enum ReservedTaskType
+    {
+        AutoFirmwareUpgrade,
+        FirmwareUpgrade,
+        DeviceRestart,
+        DeviceSetting,
+        DeviceSendFile
+    }
+}

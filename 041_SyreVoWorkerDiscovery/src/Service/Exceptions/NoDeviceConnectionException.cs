@@ -1,0 +1,12 @@
+namespace SyreVo.Worker.Discovery.Service.Exceptions
+{
+    using System;
+
+    public class NoDeviceConnectionException : Exception
+    {
+        public NoDeviceConnectionException(string msg)
+            : base(msg)
+        {
+        }
+    }
+}

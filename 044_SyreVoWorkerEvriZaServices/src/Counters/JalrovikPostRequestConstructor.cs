@@ -1,0 +1,6 @@
+namespace SyreVo.Worker.EvriZa.Services.Counters
+{
+    public class JalrovikPostRequestConstructor : Abstract.PostCounterRequestConstructor
+    {
+    }
+}
