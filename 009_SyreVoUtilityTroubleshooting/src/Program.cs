@@ -65,9 +65,9 @@ namespace SyreVo.Utility.Troubleshooting
         }
         public static void CopyDatabase()
         {
-            string sourcePath = Directory.GetCurrentDirectory() + @"\database\Firebird\GWDB.FDB";
+            string sourcePath = Path.Combine(Directory.GetCurrentDirectory(), "database", "Firebird", "GWDB.FDB");
 
-            string targetPath = Directory.GetCurrentDirectory() + @"\backup\" + DatabaseFileFolder;
+            string targetPath = Path.Combine(Directory.GetCurrentDirectory(), BackupFolder, DatabaseFileFolder);
 
             Directory.CreateDirectory(targetPath);
 
@@ -85,7 +85,7 @@ namespace SyreVo.Utility.Troubleshooting
 
             System.IO.FileInfo dbFile = new System.IO.FileInfo(sourcePath);
 
-            dbFile.CopyTo(targetPath + @"\GWDB.FDB");
+            dbFile.CopyTo(Path.Combine(targetPath, "GWDB.FDB"));
         }
         public static void DeleteSubfoldersHandler(string[] args)
         {
@@ -101,9 +101,9 @@ namespace SyreVo.Utility.Troubleshooting
         {
             try
             {
-                if (File.Exists(sourceDirectory + @"\Troubleshooting.zip"))
+                if (File.Exists(Path.Combine(sourceDirectory, "Troubleshooting.zip")))
                 {
-                    File.Delete(sourceDirectory + @"\Troubleshooting.zip");
+                    File.Delete(Path.Combine(sourceDirectory, "Troubleshooting.zip"));
                 }
 
                 Console.WriteLine("Creating " + zipFilePath + " archive for " + sourceDirectory);
@@ -114,7 +114,7 @@ namespace SyreVo.Utility.Troubleshooting
                     {
                         if (!item.EndsWith(DatabaseFileFolder))
                         {
-                            zipFile.AddDirectory(item, item.Split(new char[] { '\\' }).Last());
+                            zipFile.AddDirectory(item, item.Split(new char[] { '\\', '/' }).Last());
                         }
                     }
                     zipFile.Password = "<ZIP_PASSWORD>";
