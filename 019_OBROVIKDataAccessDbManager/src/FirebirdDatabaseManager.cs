@@ -372,7 +372,7 @@ namespace OBROVIK.DataAccess.DbManager
                     connection.Open();
 
                     var dbInfo = new FbDatabaseInfo(connection);
-                    string dbId = dbInfo.DbId;
+                    string dbId = dbInfo.GetDbId();
 
                     Console.WriteLine($"Firebird DB: {dbId}");
                     _logger.LogInformation($"CheckDatabaseExist(): Firebird DB: {dbId}");

@@ -405,7 +405,7 @@ namespace OBROVIK.DataAccess.DbManager
                 this.MigrateDatabase(connection, version[projectKey], pathMigrationFolderAlpha, this._resourceManager, 0);
 
                 // Manually set database version to be in pair with single version database
-                this.UpdateDbVersionByProjectVersionId(connection, transaction: null, projectVersionId: 0, version: 10);
+                this.UpdateDbVersionByProjectVersionId(connection, tran: null, projectVersionId: 0, version: 10);
 
                 // Retrieve database actual version before executing migration for single version database
                 version = this.GetDatabaseVersion();

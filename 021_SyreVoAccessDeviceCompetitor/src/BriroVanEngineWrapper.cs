@@ -2,7 +2,6 @@ using System;
 using System.Net;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.Remoting;
 using System.Text;
 
 using BriroVan.Engine;
@@ -31,11 +30,6 @@ namespace SyreVo.AccessDevice.Competitor
     public override object InitializeLifetimeService()
     {
       return null;
-    }
-
-    ~BriroVanEngineWrapper()
-    {
-      RemotingServices.Disconnect(this);
     }
 
     public ZENVIVIADevice DiscoverDevice(IPAddress ipAddress, EngineParameters engineParams)

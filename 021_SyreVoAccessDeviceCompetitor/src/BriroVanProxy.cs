@@ -11,23 +11,14 @@ namespace SyreVo.AccessDevice.Competitor
   public class BriroVanProxy : IDisposable
   {
     static int DomainCounter;
-    private AppDomain _zenviviaDomain;
     private BriroVanEngineWrapper _engine;
     private BriroVanPool<BriroVanProxy> _pool;
 
     public BriroVanProxy(BriroVanPool<BriroVanProxy> pool)
     {
       _pool = pool ?? throw new ArgumentNullException("pool");
-      var setup = new AppDomainSetup
-      {
-        ApplicationBase       = AppDomain.CurrentDomain.BaseDirectory,
-        DisallowBindingRedirects = false,
-        DisallowCodeDownload  = true,
-        ConfigurationFile     = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile,
-      };
       DomainName = string.Format("ZENVIVIADomain_[{0}]", DomainCounter++);
-      _zenviviaDomain = AppDomain.CreateDomain(DomainName, null, setup);
-      _engine = (BriroVanEngineWrapper) _zenviviaDomain.CreateInstanceAndUnwrap(GetType().Assembly.FullName, typeof(BriroVanEngineWrapper).FullName);
+      _engine = new BriroVanEngineWrapper();
     }
 
     public string DomainName { get; }
@@ -67,8 +58,6 @@ namespace SyreVo.AccessDevice.Competitor
       if (_pool == null || _pool.IsDisposed)
       {
         _engine = null;
-        System.AppDomain.Unload(_zenviviaDomain);
-        _zenviviaDomain = null;
         return;
       }
       _pool.Release(this);

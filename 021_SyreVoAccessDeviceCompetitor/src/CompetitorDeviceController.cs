@@ -70,5 +70,7 @@ namespace SyreVo.AccessDevice.Competitor
     public class DeviceControllerFactory : IDeviceControllerFactory
     {
         public IDeviceController GetController(DeviceControllerFactoryContext context, AdaptorParams adaptorParams) => new CompetitorDeviceController(context.SnmpDeviceController, adaptorParams);
+
+        public IZenviviaUsbController GetUsbController(AdaptorParams adaptorParams) => new ZenviviaUsbController(adaptorParams);
     }
 }

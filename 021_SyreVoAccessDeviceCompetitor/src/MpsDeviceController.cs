@@ -1,6 +1,6 @@
 using KDM.AccessDevice.DeviceController;
 using KDM.AccessDevice.DeviceController.Core.Adaptors;
-using MpsMonitor.Mvl.Kyocera;
+using MpsMonitor.Mvl.Jalrovik;
 using OBROVIK.Utility.DomainModel.Device.Enums;
 using System;
 using OBROVIK.Utility.Ioc;
@@ -11,7 +11,7 @@ using System.Net;
 using System.Reflection;
 using System.Threading.Tasks;
 using OBROVIK.Utility.Common.DistinguishableLogging;
-using MpsMonitor.Mvl.Kyocera.Dtos;
+using MpsMonitor.Mvl.Jalrovik.Dtos;
 using MpsMonitor.Mvl.Definition.IMVInternal;
 using System.Text.RegularExpressions;
 using OBROVIK.DataAccess.Data.Device;
@@ -21,7 +21,7 @@ using OBROVIK.Utility.Common.Security.Logger;
 using OBROVIK.Utility.DomainModel.Consumables.IPP;
 using OBROVIK.Utility.DomainModel.Consumables.TMMSHttpInterface;
 using OBROVIK.Utility.DomainModel.Consumables.TMMSHttpInterface.Enum;
-using MpsMonitor.Mvl.Kyocera.IMVPublicAsync;
+using MpsMonitor.Mvl.Jalrovik.IMVPublicAsync;
 using SyreVo.AccessDevice.Competitor.Enums;
 using OBROVIK.Utility.DomainModel.Device.Alerts.Enum;
 

@@ -17,6 +17,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Net;
 using System.Runtime.Caching;
+using System.Threading.Tasks;
 
 namespace SyreVo.AccessDevice.Competitor
 {
@@ -65,10 +66,10 @@ namespace SyreVo.AccessDevice.Competitor
         /// Get serial numbers of devices, connected to ZENVIVIA agent
         /// </summary>
         /// <returns>An serial numbers of connected devices.</returns>
-        public IEnumerable<string> GetSerialNumbers()
+        public IList<string> GetSerialNumbers()
         {
             log.LogDebug($"{nameof(GetSerialNumbers)} Obtaining discovered serial numbers");
-            return _usbZenviviaDevices.Value.Select(d => d.SerialNumber);
+            return _usbZenviviaDevices.Value.Select(d => d.SerialNumber).ToList();
         }
 
         /// <summary>
@@ -219,6 +220,18 @@ namespace SyreVo.AccessDevice.Competitor
         /// <exception cref="PropertyNotSupportedException">Return null for this property.</exception>
         public object GetProperty(int devProperty)
             => GetProperty(devProperty, null);
+
+        public Task<object> GetPropertyAsync(int devProperty) => Task.FromResult(GetProperty(devProperty, null));
+
+        public Task<object> GetPropertyAsync(int devProperty, Hashtable additionalParams) => Task.FromResult(GetProperty(devProperty, additionalParams));
+
+        public Task<DeviceStatus> GetDeviceStatusAsync() => Task.FromResult(GetDeviceStatus());
+
+        public MpsDeviceStatus? GetMpsDeviceStatus() => null;
+
+        public bool? MpsCountersPolledSuccessfuly() => null;
+
+        public bool? MpsConsumablesPolledSuccessfuly() => null;
 
         /// <summary>
         /// User don't have permission to set device properties

@@ -1,33 +1,15 @@
-using Swashbuckle.Swagger.Model;
-using Swashbuckle.SwaggerGen.Generator;
+using Microsoft.OpenApi;
+using Swashbuckle.AspNetCore.SwaggerGen;
 using System.Linq;
 
 namespace SyreVo.Main.LauncherCommon
 {
     public class FileUploadOperation : IOperationFilter
     {
-        public void Apply(Operation operation, OperationFilterContext context)
+        public void Apply(OpenApiOperation operation, OperationFilterContext context)
         {
-            if (operation.Parameters != null)
-            {
-                operation.Parameters = operation.Parameters.Select(par =>
-                {
-                    if (par.In.ToLower() == "formfile")
-                    {
-                        operation.Consumes.Add("multipart/form-data");
-                        var nparam = new NonBodyParameter()
-                        {
-                            Name = par.Name,
-                            In = "formData",
-                            Description = par.Description,
-                            Required = par.Required,
-                            Type = "file"
-                        };
-                        return nparam;
-                    }
-                    return par;
-                }).ToList();
-            }
+            // OpenAPI 3 has no "formData" parameters: Swashbuckle already describes IFormFile parameters as a
+            // multipart/form-data request body of type file, which is what this filter did for Swagger 2.
         }
     }
 }

@@ -11,24 +11,20 @@ using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc.ApiExplorer;
-using Microsoft.AspNetCore.Mvc.Razor.Compilation;
 using Microsoft.AspNetCore.Mvc.Razor;
 using Microsoft.AspNetCore.StaticFiles;
-using Microsoft.CodeAnalysis;
 using Microsoft.Extensions.DependencyInjection;
-using OBROVIK.UI.ApiGate.Infrastructure.Logging;
 using OBROVIK.UI.ApiGate.Infrastructure.Middleware;
 using OBROVIK.UI.ApiGate.Infrastructure.Extensions;
 using OBROVIK.Utility.Ioc;
-using OBROVIK.UI.ApiGate.Models.Info;
-using OBROVIK.UI.ApiGate.Models;
 using OBROVIK.UI.ApiGate;
-using OBROVIK.UI.ApiGate.Models.ResponseModels;
 using SyreVo.Main.LauncherCommon.Helpers;
 using Microsoft.AspNetCore.Http.Features;
 using SyreVo.Main.LauncherCommon.Models;
 using OBROVIK.Utility.Common.Filters;
-using Swashbuckle.SwaggerGen.Generator;
+using Swashbuckle.AspNetCore.SwaggerGen;
+using Swashbuckle.AspNetCore.Filters;
+using Microsoft.OpenApi;
 using Microsoft.AspNetCore.Cors;
 using Microsoft.AspNetCore.ResponseCompression;
 
@@ -59,44 +55,44 @@ namespace SyreVo.Main.LauncherCommon
             // Register the Swagger generator, defining one or more Swagger documents
             services.AddSwaggerGen(c =>
             {
-                c.MultipleApiVersions(new[]
+                foreach (OpenApiInfo info in new[]
                                       {
-                                          new Swashbuckle.Swagger.Model.Info
+                                          new OpenApiInfo
                                           {
                                               Version = "v0.8",
                                               Title = "v0.8 Alpha"
                                           },
-                                          new Swashbuckle.Swagger.Model.Info
+                                          new OpenApiInfo
                                           {
                                               Version = "v0.9",
                                               Title = "v0.9 Beta"
                                           },
-                                          new Swashbuckle.Swagger.Model.Info
+                                          new OpenApiInfo
                                           {
                                               Version = "v1.0",
                                               Title = "v1.0 RTM"
                                           },
-                                          new Swashbuckle.Swagger.Model.Info
+                                          new OpenApiInfo
                                           {
                                               Version = "v1.1",
                                               Title = "v1.1"
                                           },
 
-                                          new Swashbuckle.Swagger.Model.Info
+                                          new OpenApiInfo
                                           {
                                               Version = "SyreVo1.0",
                                               Title = "SyreVo1.0"
                                           },
-                                          new Swashbuckle.Swagger.Model.Info
+                                          new OpenApiInfo
                                           {
                                               Version = "SyreVo1.9",
                                               Title = "SyreVo1.9"
                                           }
-                                      },
-                                     ResolveVersionSupportByVersionsConstraint
-                                    );
-                c.ModelFilter<ApplySchemaVendorExtensions>();
-                c.OperationFilter<ExamplesOperationFilter>();
+                                      })
+                    c.SwaggerDoc(info.Version, info);
+                c.DocInclusionPredicate((version, apiDesc) => ResolveVersionSupportByVersionsConstraint(apiDesc, version));
+                c.SchemaFilter<ApplySchemaVendorExtensions>();
+                c.ExampleFilters();
                 string dirName = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);
                 string[] filters = Directory.GetFiles(dirName, "*.xml");
                 foreach (string filtername in filters)
@@ -107,7 +103,6 @@ namespace SyreVo.Main.LauncherCommon
                         c.IncludeXmlComments(filtername);
                     }
                 }
-                c.DescribeAllEnumsAsStrings();
                 c.CustomSchemaIds(type => { return type.FullName; });
                 c.OperationFilter<FileUploadOperation>();
             });
@@ -118,32 +113,12 @@ namespace SyreVo.Main.LauncherCommon
 
 
 
-            services.Configure<RazorViewEngineOptions>(options =>
-            {
-                // Add runtime file's reference to the application! Without this step you should get violation compiled reference excaption!
-
-                Action <RoslynCompilationContext> previous = options.CompilationCallback; // Save default compilation Options
-                options.CompilationCallback = (context) =>
-                {
-
-                    previous?.Invoke(context); // call the previous
-
-                    List<PortableExecutableReference> compilationManager = typeof(Startup).GetTypeInfo().Assembly.GetReferencedAssemblies().Select(x => Assembly.Load(x).Location).Select(x => MetadataReference.CreateFromFile(x)).ToList();
-                    compilationManager.Add(MetadataReference.CreateFromFile(Assembly.Load(new AssemblyName("mscorlib")).Location));
-                    if (systemCoreDll != null)
-                    {
-                        compilationManager.Add(MetadataReference.CreateFromFile(systemCoreDll.Location));
-                    }
-                   
-                    context.Compilation = context.Compilation.AddReferences(compilationManager);
-                };
-            });
-
             services.Configure<FormOptions>(x =>
             {
                 x.ValueCountLimit = int.MaxValue; // <<<<< Set limit here (int.MaxValue == no limit)
             });
 
+            services.AddSwaggerExamples();
             services.AddMemoryCache();
 
             services.AddResponseCompression();
@@ -180,8 +155,8 @@ namespace SyreVo.Main.LauncherCommon
             app.UseAuthenticationMiddleware();
             app.UseCors("OBROVIKPolicy");
             app.UseMvc();
-            app.UseSwagger("apidocs/{apiVersion}/ndmapi.json");
-            app.UseSwaggerUi("swagger/ui", "/swagger/v1/swagger.json");
+            app.UseSwagger(c => c.RouteTemplate = "apidocs/{documentName}/ndmapi.json");
+            app.UseSwaggerUI(c => { c.RoutePrefix = "swagger/ui"; c.SwaggerEndpoint("/apidocs/SyreVo1.0/ndmapi.json", "SyreVo1.0"); });
 
             applicationLifetime.ApplicationStarted.Register(OnStarted);
             applicationLifetime.ApplicationStopping.Register(OnStopping);
@@ -206,7 +181,7 @@ namespace SyreVo.Main.LauncherCommon
 
         private static bool ResolveVersionSupportByVersionsConstraint(ApiDescription apiDesc, string version)
         {
-            VersionsAttribute attr = apiDesc.GetActionAttributes().OfType<VersionsAttribute>().FirstOrDefault();
+            VersionsAttribute attr = apiDesc.CustomAttributes().OfType<VersionsAttribute>().FirstOrDefault();
             if (attr == null) return true;
             return attr.AcceptedVersions.Contains(version);
         }

@@ -24,17 +24,8 @@ namespace SyreVo.Service.DerbyReader
         }
         private static Dictionary<string, string> GetJavaGWSettingsImpl(string tmmsDbPath)
         {
-            var domain = AppDomain.CreateDomain("DerbyReader");
-
-            try
-            {
-                return ((IDerbyReaderImpl)domain.CreateInstanceAndUnwrap(
-                   System.Reflection.Assembly.GetExecutingAssembly().FullName, typeof(DerbyReaderImpl).FullName)).GetJavaGWSettings(tmmsDbPath);
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            return ((IDerbyReaderImpl)Activator.CreateInstance(
+               System.Reflection.Assembly.GetExecutingAssembly().FullName, typeof(DerbyReaderImpl).FullName).Unwrap()).GetJavaGWSettings(tmmsDbPath);
         }
         private static void Copy(DirectoryInfo source, DirectoryInfo target)
         {

@@ -10,7 +10,6 @@ using Microsoft.Extensions.Logging;
 using OBROVIK.Utility.Common.DistinguishableLogging;
 using OBROVIK.Utility.Common.Security;
 using OBROVIK.Utility.Communication.Clients.Abstract;
-using OBROVIK.Utility.Communication.DomainModel.TaskManager.Request;
 using OBROVIK.Utility.Communication.Helpers;
 using OBROVIK.Utility.Communication.Routes;
 using OBROVIK.Utility.DomainModel.Event;

@@ -26,7 +26,7 @@ namespace SyreVo.DataAccess.Data.Abstract
         /// Gets the device discovered count.
         /// </summary>
         /// <param name="taskId">The task identifier.</param>
-        (int devicesDiscoveredCount, int devicesAttemptCount)? GetDeviceDiscoveredCount(int taskId);
+        (int TargetDevicesCount, int DiscoveredDevicesCount)? GetDeviceDiscoveredCount(int taskId);
 
         /// <summary>
         /// Deletes the GwFull device and all device information

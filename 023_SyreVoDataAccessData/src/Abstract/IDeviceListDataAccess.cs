@@ -1,6 +1,5 @@
 using SyreVo.Utility.DomainModel.DeviceList;
 using System.Collections.Generic;
-using SyreVo.Utility.DomainModel.DeviceList.SpecificDeviceListFields;
 using SyreVo.Utility.DomainModel.DeviceList.Enums;
 
 namespace SyreVo.DataAccess.Data.Abstract

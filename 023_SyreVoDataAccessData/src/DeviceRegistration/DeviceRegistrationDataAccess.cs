@@ -3,7 +3,6 @@ using OBROVIK.DataAccess.DbController;
 using OBROVIK.DataAccess.DbController.Common;
 using OBROVIK.DataAccess.DbController.Controller;
 using OBROVIK.DataAccess.DbController.Models;
-using OBROVIK.DataAccess.Data.Bulker.Abstract;
 using OBROVIK.DataAccess.Data.Helpers;
 using OBROVIK.Utility.Common.Security;
 using OBROVIK.Utility.DomainModel.Device;

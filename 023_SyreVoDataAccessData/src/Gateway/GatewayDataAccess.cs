@@ -11,7 +11,6 @@ using OBROVIK.Utility.DomainModel.Service;
 using OBROVIK.Utility.DomainModel.SystemConfiguration;
 using OBROVIK.Utility.DomainModel.SystemConfiguration.Enums;
 using OBROVIK.Utility.DomainModel.TaskManager;
-using OBROVIK.Utility.DomainModel.TaskManager.Enums;
 using Newtonsoft.Json;
 using SyreVo.DataAccess.Data.Abstract;
 using SyreVo.DataAccess.Data.Gateway.Converter;
@@ -21,7 +20,6 @@ using SyreVo.Utility.DomainModel.Gateway;
 using SyreVo.Utility.DomainModel.Gateway.Enum;
 using SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface;
 using SyreVo.Utility.DomainModel.GWSetup;
-using SyreVo.Utility.Helpers;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
 using Microsoft.Extensions.Options;
@@ -32,7 +30,6 @@ using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using System.IO;
-using SyreVo.Utility.DomainModel.Gateway.DealerAdmin;
 
 namespace SyreVo.DataAccess.Data.Gateway
 {

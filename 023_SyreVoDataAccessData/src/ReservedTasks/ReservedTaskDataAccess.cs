@@ -17,7 +17,6 @@ using SyreVo.DataAccess.Data.QueryBuildHelper;
 using SyreVo.DataAccess.Data.QueryBuildHelper.Models;
 using SyreVo.DataAccess.Data.QueryBuildHelper.Clause;
 using OBROVIK.Utility.Common;
-using OBROVIK.Utility.DomainModel.Criteria.SearchByNonDateColumns;
 
 namespace SyreVo.DataAccess.Data.ReservedTasks
 {

@@ -312,7 +312,7 @@ namespace SyreVo.Main.LauncherCommon.Initializers
                 string oldName = string.Empty;
                 string newName = string.Empty;
 
-                if (dbManager.TryUpdateDatabaseName(ref oldName, ref newName))
+                if (dbManager.TryUpdateDatabaseName(out oldName, out newName))
                 {
                     console.Info("Database name updated: old name = '" + oldName + "', new name = '" + newName + "'");
                 }

@@ -30,7 +30,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using OBROVIK.Worker.Manager;
 using Serilog;
-using OBROVIK.DataAccess.DbManager.Abstract.Exceptions;
 using SyreVo.Main.LauncherCommon.Helpers;
 using SyreVo.Main.LauncherCommon.Models;
 using SyreVo.Utility.DomainModel.Settings;
@@ -40,7 +39,7 @@ namespace SyreVo.Main.LauncherCommon.Initializers
 {
     public class WebApiInitializer
     {
-        private const string GatewaySettingsFile = @"conf\gateway_setting.json";
+        private const string GatewaySettingsFile = @"conf/gateway_setting.json";
         #region Fields
         private Microsoft.Extensions.Logging.ILogger<WebApiInitializer> logger;
         private ConsoleLog<WebApiInitializer> console;
@@ -95,7 +94,7 @@ namespace SyreVo.Main.LauncherCommon.Initializers
                 .UseUrls(baseUrl)
                 .UseStartup<Startup>()
                 .UseIISIntegration()
-                .UseSerilog();
+                .ConfigureLogging(logging => logging.AddSerilog());
         }
 
 
@@ -105,7 +104,7 @@ namespace SyreVo.Main.LauncherCommon.Initializers
         {
             var host = builder.ConfigureServices(services =>
             {
-                IMvcBuilder mvcBuilder = this.ConfigureMvcBuilder(services);
+                IMvcBuilder mvcBuilder = this.ConfigureMvcBuilder(services).AddNewtonsoftJson().AddMvcOptions(o => o.EnableEndpointRouting = false);
 
                 foreach (var assembly in bootstrapper.InitProcessAndLoadModules(services, processInfo.ProcessTypeDeclaration))
                 {

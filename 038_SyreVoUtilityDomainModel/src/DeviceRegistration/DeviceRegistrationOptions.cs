@@ -1,6 +1,5 @@
 using System.ComponentModel.DataAnnotations;
 using System.Runtime.Serialization;
-using OBROVIK.Utility.DomainModel.Utility.ValidationAttributes;
 using SyreVo.Utility.DomainModel.DeviceRegistration.Enums;
 using SyreVo.Utility.DomainModel.TmmsIntegration;
 using SyreVo.Utility.DomainModel.ModelAnnotations;

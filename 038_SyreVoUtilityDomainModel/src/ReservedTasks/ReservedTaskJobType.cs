@@ -7,6 +7,9 @@ namespace SyreVo.Utility.DomainModel.ReservedTasks
         FirmwareUpgrade,
         DeviceSendFile,
         DeviceSetting,
-        RestartDevice
+        RestartDevice,
+        AutoFirmwareUpgradePreprint = AutoFirmwareUpgradePreprinting,
+        DeviceRestart = RestartDevice,
+        DeviceSettings = DeviceSetting,
     }
 }

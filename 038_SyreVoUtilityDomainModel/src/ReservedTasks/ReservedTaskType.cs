@@ -6,6 +6,11 @@ namespace SyreVo.Utility.DomainModel.ReservedTasks
         FirmwareUpgrade,
         DeviceRestart,
         DeviceSetting,
-        DeviceSendFile
+        DeviceSendFile,
+        FwUpdate = FirmwareUpgrade,
+        Configurations = DeviceSetting,
+        Sync = AutoFirmwareUpgrade,
+        Clone = DeviceRestart,
+        Import = DeviceSendFile
     }
 }

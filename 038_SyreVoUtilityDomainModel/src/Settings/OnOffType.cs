@@ -3,5 +3,5 @@ namespace SyreVo.Utility.DomainModel.Settings
     /// <summary>
     /// Defines states of on and off switch.
     /// </summary>
-    public enum OnOffType { ON = 0, OFF = 1 }
+    public enum OnOffType { ON = 0, OFF = 1, Off = OFF }
 }

@@ -134,7 +134,7 @@ namespace BriroVan.Engine
             {
                 // Provider failures surface as HardFailure with the details accumulated so far.
                 // The finally block disposes the provider on both paths.
-                throw new ZENVIVIAEngineException(exc, DataCollectionErrors.HardFailure, string.Format("{0}{1}**{2}** -- A monster error occured processing the call to ZENVIVIAEngine.GetMachineData(Params, string, PropertyGroup)?{3}{4}", parentData.ErrorDetails, Environment.NewLine, "417051", Environment.NewLine, Converter.ToString(exc)));
+                throw new ZENVIVIAException(exc, DataCollectionErrors.HardFailure, string.Format("{0}{1}**{2}** -- A monster error occured processing the call to ZENVIVIAEngine.GetMachineData(Params, string, PropertyGroup)?{3}{4}", parentData.ErrorDetails, Environment.NewLine, "417051", Environment.NewLine, Converter.ToString(exc)));
             }
             finally
             {
@@ -399,7 +399,7 @@ namespace BriroVan.Engine
             }
             catch (Exception exc)
             {
-                throw new ZENVIVIAEngineException(exc, DataCollectionErrors.HardFailure, string.Format("{0}{1}**{2}** -- A monster error occured processing the call to ZENVIVIAEngine.GetMachineData(Params, string, PropertyGroup)?{3}{4}", parentData.ErrorDetails, Environment.NewLine, "417740", Environment.NewLine, Converter.ToString(exc)));
+                throw new ZENVIVIAException(exc, DataCollectionErrors.HardFailure, string.Format("{0}{1}**{2}** -- A monster error occured processing the call to ZENVIVIAEngine.GetMachineData(Params, string, PropertyGroup)?{3}{4}", parentData.ErrorDetails, Environment.NewLine, "417740", Environment.NewLine, Converter.ToString(exc)));
             }
             finally
             {

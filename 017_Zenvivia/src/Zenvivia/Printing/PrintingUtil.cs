@@ -13,7 +13,7 @@ namespace Zenvivia.Printing
     using System.Xml;
     using System.Xml.Serialization;
 
-    public sealed class PrintingUtil
+    public sealed partial class PrintingUtil
     {
         /// <summary>
         /// The static constructor fills this with Add, so a duplicate key would make the type

@@ -7,7 +7,7 @@ namespace Zenvivia.Printing
     /// Plain holder with no checks: after construction every field is null and Type holds its
     /// enum's zero value until set.
     /// </summary>
-    public class SnmpVariableWrapper
+    public partial class SnmpVariableWrapper
     {
         #region Variável privada da classe
         // Objeto que armazena o valor recebido do controle, que representa a

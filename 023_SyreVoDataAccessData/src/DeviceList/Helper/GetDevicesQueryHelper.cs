@@ -73,7 +73,7 @@ namespace SyreVo.DataAccess.Data.DeviceList.Helper
 
                 var localizer = this.localizer.Get(lang);
 
-                AddWhere<ConnectionType>(wheres, localizer, searchValue, SortColumn.ConnectionStatus);
+                AddWhere<ConnectionType>(wheres, localizer, searchValue, SortColumn.ConnectionType);
                 AddWhere<RegistrationType>(wheres, localizer, searchValue, SortColumn.RegistrationType);
                 AddWhere<RegistrationStatus>(wheres, localizer, searchValue, SortColumn.DeviceRegistered);
 
@@ -269,7 +269,7 @@ namespace SyreVo.DataAccess.Data.DeviceList.Helper
 
         private DbOrder Convert(SortColumn sortColumn, bool isAscSearchOrder)
         {
-            return new DbOrder(isAscSearchOrder ? OrderType.Asc : OrderType.Desc) {Fields = {Convert(sortColumn)}};
+            return new DbOrder(isAscSearchOrder ? OrderType.ASC : OrderType.DESC) {Fields = {Convert(sortColumn)}};
         }
 
         private static TableColumnPairField Convert(SortColumn sortColumn)
@@ -293,16 +293,16 @@ namespace SyreVo.DataAccess.Data.DeviceList.Helper
                 case SortColumn.LastPostAlertsPostingTime:
                     return new TableColumnPairField("DeviceBaseInfo", "post_alerts_result_time");
                 case SortColumn.ConsumablesPostingResult:
-                    return new TableColumnPairField("DeviceBaseInfo", "post_consumable_result");
+                    return new TableColumnPairField("DeviceBaseInfo", "post_counter_result");
                 case SortColumn.ConsumablesPostingTime:
-                    return new TableColumnPairField("DeviceBaseInfo", "post_consumable_result_time");
+                    return new TableColumnPairField("DeviceBaseInfo", "post_counter_result_time");
                 case SortColumn.AlertsPostingResult:
                     return new TableColumnPairField("DeviceBaseInfo", "post_consumable_result");
                 case SortColumn.AlertsPostingTime:
                     return new TableColumnPairField("DeviceBaseInfo", "post_consumable_result_time");
                 case SortColumn.RegisterationStatus:
                     return new TableColumnPairField("connectionStatus");
-                case SortColumn.ConnectionStatus:
+                case SortColumn.ConnectionType:
                     return new TableColumnPairField("DeviceBaseInfo", "connection_type");
                 case SortColumn.DeviceRegistered:
                     return new TableColumnPairField("DeviceBaseInfo", "registered_to_dordalix");

@@ -6,6 +6,7 @@ using System.Data;
 using System.Linq;
 using OBROVIK.Utility.DomainModel.Device;
 using OBROVIK.Utility.DomainModel.Device.Enums;
+using SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.Enum;
 
 namespace SyreVo.DataAccess.Data.DeviceRegistration.Converters
 {

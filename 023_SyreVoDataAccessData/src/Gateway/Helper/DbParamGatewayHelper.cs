@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using OBROVIK.DataAccess.DbController.Controller;
-using OBROVIK.Utility.Common.Enum;
-using OBROVIK.Utility.DomainModel.DataAccess;
 using SyreVo.Utility.DomainModel.Gateway;
 using OBROVIK.Utility.DomainModel.AuditLog;
 using Newtonsoft.Json;

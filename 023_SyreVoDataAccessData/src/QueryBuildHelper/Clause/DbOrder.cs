@@ -1,6 +1,5 @@
 using SyreVo.DataAccess.Data.QueryBuildHelper.Clause.Enums;
 using SyreVo.DataAccess.Data.QueryBuildHelper.Models;
-using SyreVo.Utility.DomainModel.Search.Models;
 using System.Collections.Generic;
 
 namespace SyreVo.DataAccess.Data.QueryBuildHelper.Clause

@@ -1,7 +1,5 @@
 using SyreVo.DataAccess.Data.QueryBuildHelper.Clause.Enums;
 using SyreVo.DataAccess.Data.QueryBuildHelper.Models;
-using SyreVo.Utility.DomainModel.Search;
-using SyreVo.Utility.DomainModel.Search.Models;
 
 namespace SyreVo.DataAccess.Data.QueryBuildHelper.Clause
 {

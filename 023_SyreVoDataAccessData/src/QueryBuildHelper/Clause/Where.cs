@@ -1,9 +1,6 @@
 using OBROVIK.Utility.DomainModel.Search;
-using OBROVIK.Utility.DomainModel.Search.Models;
 using SyreVo.DataAccess.Data.QueryBuildHelper.Clause.Enums;
 using SyreVo.DataAccess.Data.QueryBuildHelper.Models;
-using SyreVo.Utility.DomainModel.Search;
-using SyreVo.Utility.DomainModel.Search.Models;
 using System;
 using System.Collections.Generic;
 

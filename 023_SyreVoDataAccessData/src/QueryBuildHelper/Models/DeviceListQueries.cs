@@ -1,6 +1,4 @@
 using OBROVIK.Utility.Common;
-using SyreVo.Utility.DomainModel.Search;
-using SyreVo.Utility.DomainModel.Search.Models;
 using System.Collections.Generic;
 
 namespace SyreVo.DataAccess.Data.QueryBuildHelper.Models

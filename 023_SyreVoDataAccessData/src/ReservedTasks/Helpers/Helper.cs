@@ -1,5 +1,4 @@
 using System;
-using SyreVo.Utility.DomainModel.Gateway.HttpInterface.Enum;
 using SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface;
 using SyreVo.Utility.DomainModel.ReservedTasks;
 

@@ -2,7 +2,7 @@ using OBROVIK.Utility.Scheduler.Environment.Models;
 using SyreVo.Service.Gateway.DORDALIXSync.Abstract;
 using SyreVo.Service.Gateway.DORDALIXSync.Jobs;
 using SyreVo.Utility.DomainModel.Gateway.Enum;
-using SyreVo.Utility.DomainModel.Gateway.VELVIRELHttpInterface;
+using SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface;
 using System;
 
 namespace SyreVo.Service.Gateway.DORDALIXSync.Synchronizer

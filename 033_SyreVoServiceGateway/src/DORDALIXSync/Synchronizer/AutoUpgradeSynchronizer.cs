@@ -1,7 +1,7 @@
 using SyreVo.Service.Gateway.DORDALIXSync.Abstract;
 using SyreVo.Service.Gateway.DORDALIXSync.Jobs;
 using SyreVo.Utility.DomainModel.Gateway.Enum;
-using SyreVo.Utility.DomainModel.Gateway.VELVIRELHttpInterface;
+using SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface;
 using System;
 
 namespace SyreVo.Service.Gateway.DORDALIXSync.Synchronizer

@@ -7,6 +7,11 @@ namespace SyreVo.Utility.DomainModel.AccessToken.Enum
         password = 0,
         code,
         refresh,
+        Password = password,
+        AuthorizationCode = code,
+        ClientCredentials = code,
+        RefreshToken = refresh,
+        refresh_token = refresh,
     }
 
     public enum TokenInfoCode

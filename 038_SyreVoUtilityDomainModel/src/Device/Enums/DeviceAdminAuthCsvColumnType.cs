@@ -3,6 +3,8 @@ namespace SyreVo.Utility.DomainModel.Device.Enums
     public enum DeviceAdminAuthCsvColumnType
     {
         SerialNumber,
-        Password
+        Password,
+        DeviceIp = SerialNumber,
+        ProxyType = Password,
     }
 }

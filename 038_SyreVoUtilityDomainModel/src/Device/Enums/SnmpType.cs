@@ -4,5 +4,6 @@ namespace SyreVo.Utility.DomainModel.Device.Enums
     {
         SnmpV1V2 = 0, 
         SnmpV3 = 1,
+        SNMPv3 = SnmpV3,
     }
 }

@@ -5,6 +5,13 @@ namespace SyreVo.Utility.DomainModel.Device.Enums
         Good = 0,
         Warning = 1,
         NotSupported = 2,
-        Undefined = 3
+        Undefined = 3,
+        NotApplicable = Undefined,
+        KM = Good,
+        None = Good,
+        ThirdParty = Warning,
+        WsdTemporaryNotAvailable = Warning,
+        NA = NotSupported,
+        Inapplicable = NotSupported,
     }
 }

@@ -9,6 +9,14 @@ namespace SyreVo.Utility.DomainModel.DeviceList.Enums
         OfflineRegisteredDordalix = 4,
         OfflineRegisteredOther = 5,
         OnlineRegisteredDordalix = 6,
-        OnlineRegisteredOther = 7
+        OnlineRegisteredOther = 7,
+        NewDevice = OfflineReqistered,
+        ServerRegistation = Unregistered,
+        OnBoardDevice = OnlineRegistered,
+        ByFilter = All,
+        DatabaseUpload = OfflineRegisteredDordalix,
+        DeviceImport = OfflineRegisteredOther,
+        ProfileAssignments = OnlineRegisteredDordalix,
+        DeviceAssignment = OnlineRegisteredOther
     }
 }

@@ -19,6 +19,52 @@ namespace SyreVo.Utility.DomainModel.DeviceList.Enums
 
         SslSettings = 7,
 
-        MACAddress = 8
+        MACAddress = 8,
+
+        CounterResult = CountersResult,
+
+        ConsumablesPostingResult = CountersResult,
+
+        CountersLastPostingResult = CountersResult,
+
+        CounterResultTime = CountersTime,
+
+        CounterPostingTime = CountersTime,
+
+        CountersPostingTime = CountersTime,
+
+        ConsumableResult = ConsumablesResult,
+
+        AlertsPostingResult = ConsumablesResult,
+
+        ConsumablesLastPostingResult = ConsumablesResult,
+
+        ConsumableResultTime = ConsumablesTime,
+
+        ConsumablesPostingTime = ConsumablesTime,
+
+        LastPostAlertsPostingResult = AlertsResult,
+
+        AlertsLastPostingResult = AlertsResult,
+
+        AlertsResultTime = AlertsTime,
+
+        LastPostAlertsPostingTime = AlertsTime,
+
+        AlertsPostingTime = AlertsTime,
+
+        Snmp = SnmpSettings,
+
+        SnmpVersionSettings = SnmpSettings,
+
+        UseSsl = SslSettings,
+
+        SslControlStatus = SslSettings,
+
+        SecureProtocol = SslSettings,
+
+        MacAddress = MACAddress,
+
+        Mac = MACAddress
     }
 }

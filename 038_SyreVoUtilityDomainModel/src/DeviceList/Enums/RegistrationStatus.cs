@@ -12,6 +12,7 @@ namespace SyreVo.Utility.DomainModel.DeviceList.Enums
         Registered = 1,
 
         [LocalizationKey("DEVICE_LIST-DEVICE_REGISTRATION_FAILED_TO_REGISTER")]
-        FailedToRegister = 2
+        FailedToRegister = 2,
+        Error = FailedToRegister,
     }
 }

@@ -43,6 +43,36 @@ namespace SyreVo.Utility.DomainModel.DeviceList.Enums
 
         WsdConnection = 20,
 
-        RegistrationError = 21
+        RegistrationError = 21,
+
+        Ip = IpAddress,
+
+        Manufacturer = VendorName,
+
+        Mac = MacAddress,
+
+        Group = GroupName,
+
+        RegisterationStatus = ConnectionStatus,
+
+        DeviceRegistered = RegistrationStatus,
+
+        ConsumablesPostingResult = CountersResult,
+
+        ConsumablesPostingTime = CountersTime,
+
+        AlertsPostingResult = ConsumablesResult,
+
+        AlertsPostingTime = ConsumablesTime,
+
+        LastPostAlertsPostingResult = AlertsResult,
+
+        LastPostAlertsPostingTime = AlertsTime,
+
+        Snmp = SnmpSettings,
+
+        SSLControlStatus = SslSettings,
+
+        RegistrationMethod = WsdConnection
     }
 }

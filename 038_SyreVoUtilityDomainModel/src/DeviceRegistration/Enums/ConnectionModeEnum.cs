@@ -9,5 +9,10 @@ namespace SyreVo.Utility.DomainModel.DeviceRegistration.Enums
         Manage,
         [EnumMember] 
         Monitor,
+        Managed = Manage,
+        NetworkManagement = Manage,
+        Manager = Manage,
+        Monitored = Monitor,
+        NetworkMonitoring = Monitor,
     }
 }

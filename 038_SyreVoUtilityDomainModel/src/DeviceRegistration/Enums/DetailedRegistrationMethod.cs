@@ -5,6 +5,7 @@ namespace SyreVo.Utility.DomainModel.DeviceRegistration.Enums
         AutoAfterInitialSetup = 1,
         AutoAfterManualDiscovery = 2,
         AutoAfterPeriodicDiscovery = 3,
-        ManualRegistration = 4
+        ManualRegistration = 4,
+        RegisterDevice = ManualRegistration,
     }
 }

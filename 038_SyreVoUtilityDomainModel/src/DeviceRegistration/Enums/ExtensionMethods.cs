@@ -9,9 +9,9 @@ namespace SyreVo.Utility.DomainModel.DeviceRegistration.Enums
         {
             switch (detailedRegistrationMethod)
             {
-                case DetailedRegistrationMethod.AutomaticRegistrationUsingSNMPv1:
-                case DetailedRegistrationMethod.AutomaticRegistrationUsingSNMPv2:
-                case DetailedRegistrationMethod.AutomaticRegistrationUsingSNMPv3:
+                case DetailedRegistrationMethod.AutoAfterInitialSetup:
+                case DetailedRegistrationMethod.AutoAfterManualDiscovery:
+                case DetailedRegistrationMethod.AutoAfterPeriodicDiscovery:
                     return RegistrationMethod.Automatic;
 
                 case DetailedRegistrationMethod.ManualRegistration:

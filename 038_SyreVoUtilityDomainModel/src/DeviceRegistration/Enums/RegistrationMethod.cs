@@ -15,5 +15,7 @@ namespace SyreVo.Utility.DomainModel.DeviceRegistration.Enums
         Manual = 1,
         [EnumMember]
         Automatic = 2,
+        ManualRegistration = Manual,
+        ManualDiscovery = Automatic,
     }
 }

@@ -9,5 +9,7 @@ namespace SyreVo.Utility.DomainModel.DeviceRegistration.Enums
         Failed = 1,
         [EnumMember]
         Success = 2,
+        [EnumMember]
+        DORDALIXCentricDevice = Success,
     }
 }

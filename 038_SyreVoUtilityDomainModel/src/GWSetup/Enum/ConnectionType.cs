@@ -7,5 +7,7 @@ namespace SyreVo.Utility.DomainModel.GWSetup.Enum
         UNKNOWN = 0,
         MANAGE,
         MONITOR,
+        Push = MANAGE,
+        USBDevice = 3,
     }
 }

@@ -7,5 +7,12 @@ namespace SyreVo.Utility.DomainModel.GWSetup.Enum
         NONE = 0,
         MANUAL,
         REMOTE,
+        AutomaticUpgradingToKBF,
+        registeration = NONE,
+        migrate = MANUAL,
+        Migration = MANUAL,
+        MigrateAndInstall = 4,
+        MigrateOnly = 5,
+        RegistrationWithUnInstall = 6,
     }
 }

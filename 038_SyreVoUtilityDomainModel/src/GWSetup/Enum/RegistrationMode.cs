@@ -6,5 +6,7 @@ namespace SyreVo.Utility.DomainModel.GWSetup.Enum
     {
         AUTO = 0,
         MANUAL,
+        PreConfigured = AUTO,
+        Pin = MANUAL,
     }
 }

@@ -6,5 +6,9 @@ namespace SyreVo.Utility.DomainModel.GWSetup.Enum
     {
         SUCCESS = 1,
         FAILED,
+        Success = SUCCESS,
+        success = SUCCESS,
+        Failure = FAILED,
+        Fail = FAILED,
     }
 }

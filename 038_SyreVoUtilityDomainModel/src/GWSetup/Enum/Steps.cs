@@ -12,6 +12,15 @@ namespace SyreVo.Utility.DomainModel.GWSetup.Enum
         REGISTERING,
         RESETTING,
         REGISTRATIONERROR,
-        CONNECTIONMODE
+        CONNECTIONMODE,
+        EulaAccepted = EULA,
+        Connection = CONNECTION,
+        Registration = REGISTRATIONINFO,
+        End = REVIEW,
+        Finished_Registration = REGISTERED,
+        Registering = REGISTERING,
+        Resetting = RESETTING,
+        RegistrationError = REGISTRATIONERROR,
+        Mode = CONNECTIONMODE,
     }
 }

@@ -19,6 +19,14 @@ namespace SyreVo.Utility.DomainModel.Gateway.Enum
 
         Eula = 6,
 
-        GWMaintenanceRestart = 7
+        GWMaintenanceRestart = 7,
+        GeneralHealthInformation = HealthCheckInterval,
+        PeriodicDiscovery = DiscoveryInterval,
+        autoUpgradeSetting = AutoUpgradeSetting,
+        GatewayAutoUpdateProperties = AutoUpgradeSetting,
+        auditLogSubmissionSetting = AuditLogSubmission,
+        agentLogSubmissionSetting = AgentLogSubmission,
+        CounterConsumableWebNotification = DeviceDataSync,
+        EulaDetails = Eula,
     }
 }

@@ -8,5 +8,7 @@ namespace SyreVo.Utility.DomainModel.Gateway.Enum
     {
         FULL,
         PARTIAL,
+        AccessCode = 2,
+        UserCredential = 3,
     }
 }

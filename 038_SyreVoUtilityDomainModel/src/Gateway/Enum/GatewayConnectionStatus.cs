@@ -7,6 +7,10 @@ namespace SyreVo.Utility.DomainModel.Gateway.Enum
         ONLINE = 1,
         OFFLINE = 2,
         PROCESSING = 3,
-        OFFLINE_NOTFOUND = 4
+        OFFLINE_NOTFOUND = 4,
+        UNKNOWN = NONE,
+        CONNECTED = ONLINE,
+        CONNECTING = PROCESSING,
+        NOT_REGISTERED = OFFLINE_NOTFOUND,
     }
 }

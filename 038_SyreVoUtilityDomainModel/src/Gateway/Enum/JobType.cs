@@ -8,6 +8,12 @@ namespace SyreVo.Utility.DomainModel.Gateway.Enum
         AutoGWUpgrade = 3,
         PostDataToDORDALIX = 4,
         GWHealthCheck = 5,
-        GWMaintenanceRestart = 6
+        GWMaintenanceRestart = 6,
+        PeriodicDiscovery = Discovery,
+        AgentLogSubmissionReport = AgentLogSubmission,
+        AuditLogSubmissionReport = AuditLogSubmission,
+        AutoUpgrade = AutoGWUpgrade,
+        ConsumableByCounter = PostDataToDORDALIX,
+        HEALTH = GWHealthCheck,
     }
 }

@@ -6,6 +6,7 @@ namespace SyreVo.Utility.DomainModel.Gateway.Enum
     {
         UpToDate = 0,
         Updated = 1,
-        Failed = 2
+        Failed = 2,
+        CannotUpdate = Failed,
     }
 }

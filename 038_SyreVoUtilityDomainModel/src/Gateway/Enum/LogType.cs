@@ -6,5 +6,9 @@ namespace SyreVo.Utility.DomainModel.Gateway.Enum
     {
         AGENT_LOG = 0,
         AUDIT_LOG = 1,
+        AgentLog = AGENT_LOG,
+        AgentLogs = AGENT_LOG,
+        AuditLog = AUDIT_LOG,
+        AuditLogs = AUDIT_LOG,
     }
 }

@@ -1,8 +1,12 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using Microsoft.Extensions.DependencyInjection;
 using OBROVIK.Utility.Communication.Clients.Abstract;
 using OBROVIK.Utility.DomainModel.Event;
 using OBROVIK.Utility.DomainModel.Service;
+using OBROVIK.Utility.DomainModel.ServiceRegistry;
 using OBROVIK.Utility.FeatureSupport;
 using OBROVIK.Utility.Ioc;
 
@@ -16,8 +20,6 @@ namespace OBROVIK.Utility.Common.Inject
     {
         public abstract Feature ServiceFeature { get; }
 
-        protected IDependencyInjection DependencyContainer { get; private set; }
-
         public void Initialize(IServiceCollection services)
         {
             InitializeInternal(services);
@@ -25,13 +27,26 @@ namespace OBROVIK.Utility.Common.Inject
 
         public void Activate(IDependencyInjection dependencyContainer)
         {
-            DependencyContainer = dependencyContainer;
             ActivateInternal(dependencyContainer);
         }
 
         public void Shutdown()
         {
             ShutdownInternal();
+        }
+
+        /// <summary>
+        /// Registers in the service registry every service that a module describes by an ApplicationServiceDescriptor
+        /// (its controllers are routed under the descriptor's UriName).
+        /// </summary>
+        public static void RegisterDescriptors(IEnumerable<Assembly> assemblies)
+        {
+            var registry = IoC.Instance().Get<IRegistryClient>();
+            foreach (var type in assemblies.SelectMany(x => x.GetTypes()).Where(x => !x.IsAbstract && typeof(ApplicationServiceDescriptor).IsAssignableFrom(x)))
+            {
+                var descriptor = (ApplicationServiceDescriptor)Activator.CreateInstance(type, true);
+                registry.RegisterService(descriptor.UriName, descriptor.Name, descriptor.Operations, new ApplicationEventType[0]).Wait();
+            }
         }
 
         protected abstract void InitializeInternal(IServiceCollection services);
@@ -54,7 +69,7 @@ namespace OBROVIK.Utility.Common.Inject
 
         protected void RegisterService(string uriName, ServiceName serviceName, OperationType[] operations, ApplicationEventType[] events)
         {
-            var registry = (DependencyContainer ?? IoC.Instance()).Get<IRegistryClient>();
+            var registry = IoC.Instance().Get<IRegistryClient>();
             registry.RegisterService(uriName, serviceName, operations, events).Wait();
         }
     }

@@ -152,7 +152,7 @@ namespace BriroVan.Engine.Data {
 				// These assignments run after the reflection copy, so they override any value it
 				// set for the same members.
 				if (varPrinterAudit.Get(AuditField.PrinterIPAddress) != null) {
-					this.IPAddress = PrintingUtil.Convert(varPrinterAudit.Get(AuditField.PrinterIPAddress));
+					this.IPAddress = Convert.ToString(varPrinterAudit.Get(AuditField.PrinterIPAddress));
 				}
 			}
 			if (varPrinterAudit.Exists(AuditField.InstallationDate)) {
@@ -161,7 +161,7 @@ namespace BriroVan.Engine.Data {
 					// DateTime.TryParse rejects under the current culture, leaves InstallationDate
 					// unchanged.
 					if (!DateTime.MinValue.Equals(varPrinterAudit.Get(AuditField.InstallationDate))) {
-						if (DateTime.TryParse(PrintingUtil.Convert(varPrinterAudit.Get(AuditField.InstallationDate)), out OutDateTime)) {
+						if (DateTime.TryParse(Convert.ToString(varPrinterAudit.Get(AuditField.InstallationDate)), out OutDateTime)) {
 							this.InstallationDate = OutDateTime;
 						}
 					}
@@ -178,8 +178,8 @@ namespace BriroVan.Engine.Data {
 			}
 			// The status is created and filled before the meter loop and before supplies and
 			// alerts. It is discarded only at the end of this method.
-			this.DeviceStatus = ZENVIVIADeviceStatus.CreateInstance();
-			noDeviceStatus = this.DeviceStatus.PopulateZENVIVIADeviceStatusProperties(varPrinterAudit, collectionDate);
+			this.DeviceStatus = new ZENVIVIADeviceStatus();
+			noDeviceStatus = this.DeviceStatus.Parse(varPrinterAudit, collectionDate);
 			foreach (AuditField vParameter in varPrinterAudit.Fields) {
 				String parameterText = Enum.GetName(typeof(AuditField), vParameter);
 				String meterAbbr = String.Empty;
@@ -196,7 +196,7 @@ namespace BriroVan.Engine.Data {
 				}
 				// A null value becomes an empty string, which Double.TryParse rejects. The field
 				// then yields an entry only if ZENVIVIAUtil.ConvertToDouble accepts it.
-				String vValue = varPrinterAudit.Get(vParameter) != null ? PrintingUtil.Convert(varPrinterAudit.Get(vParameter)) : String.Empty;
+				String vValue = varPrinterAudit.Get(vParameter) != null ? Convert.ToString(varPrinterAudit.Get(vParameter)) : String.Empty;
                 NumberFormatInfo nf = ZENVIVIAUtil.GetNumberFormatInfo();
                 // The separator adjustment applies only to meter and coverage fields. The version
                 // and X-printer branches below parse without it.
@@ -222,16 +222,16 @@ namespace BriroVan.Engine.Data {
 					// sign, but no exponent. When both parses fail, no meter is added for this
 					// field and nothing is logged.
 					if (Double.TryParse(vValue, NumberStyles.Number, nf, out vMeter)) {
-						this.ZENVIVIAMeters.Add(ZENVIVIAMeter.CreateInstance(collectionDate, (ZENVIVIAMeterNames)Enum.Parse(typeof(ZENVIVIAMeterNames), meterAbbr), vMeter));
+						this.ZENVIVIAMeters.Add(new ZENVIVIAMeter(collectionDate, (ZENVIVIAMeterNames)Enum.Parse(typeof(ZENVIVIAMeterNames), meterAbbr), vMeter));
 					} else if (ZENVIVIAUtil.ConvertToDouble(vValue, ref vMeter)) {
-						this.ZENVIVIAMeters.Add(ZENVIVIAMeter.CreateInstance(collectionDate, (ZENVIVIAMeterNames)Enum.Parse(typeof(ZENVIVIAMeterNames), meterAbbr), vMeter));
+						this.ZENVIVIAMeters.Add(new ZENVIVIAMeter(collectionDate, (ZENVIVIAMeterNames)Enum.Parse(typeof(ZENVIVIAMeterNames), meterAbbr), vMeter));
 					}
 				} else if (!String.IsNullOrEmpty(coverageAbbr)) {
 					Double vCoverage = 0.0;
 					if (Double.TryParse(vValue, NumberStyles.Number, nf, out vCoverage)) {
-						this.ZENVIVIACoverages.Add(ZENVIVIACoverage.CreateInstance(collectionDate, (ZENVIVIACoverageNames)Enum.Parse(typeof(ZENVIVIACoverageNames), coverageAbbr), vCoverage));
+						this.ZENVIVIACoverages.Add(new ZENVIVIACoverage(collectionDate, (ZENVIVIACoverageNames)Enum.Parse(typeof(ZENVIVIACoverageNames), coverageAbbr), vCoverage));
 					} else if (ZENVIVIAUtil.ConvertToDouble(vValue, ref vCoverage)) {
-						this.ZENVIVIACoverages.Add(ZENVIVIACoverage.CreateInstance(collectionDate, (ZENVIVIACoverageNames)Enum.Parse(typeof(ZENVIVIACoverageNames), coverageAbbr), vCoverage));
+						this.ZENVIVIACoverages.Add(new ZENVIVIACoverage(collectionDate, (ZENVIVIACoverageNames)Enum.Parse(typeof(ZENVIVIACoverageNames), coverageAbbr), vCoverage));
 					}
                 } else if (vParameter == AuditField.PrinterF1Version || vParameter == AuditField.PrinterF3Version || vParameter == AuditField.PrinterF4Version) {
 					Double vF = 0.0;
@@ -240,18 +240,18 @@ namespace BriroVan.Engine.Data {
 					if (Double.TryParse(vValue, NumberStyles.Float, nf, out vF)) {
 						// The cast keeps the AuditField's numeric value. The meter gets whichever
 						// ZENVIVIAMeterNames member has that number, not a match by name as above.
-						this.ZENVIVIAMeters.Add(ZENVIVIAMeter.CreateInstance(collectionDate, (ZENVIVIAMeterNames)vParameter, vF));
+						this.ZENVIVIAMeters.Add(new ZENVIVIAMeter(collectionDate, (ZENVIVIAMeterNames)vParameter, vF));
 					} else if (ZENVIVIAUtil.ConvertToDouble(vValue, ref vF)) {
-						this.ZENVIVIAMeters.Add(ZENVIVIAMeter.CreateInstance(collectionDate, (ZENVIVIAMeterNames)vParameter, vF));
+						this.ZENVIVIAMeters.Add(new ZENVIVIAMeter(collectionDate, (ZENVIVIAMeterNames)vParameter, vF));
 					}
 				} else if (vParameter == AuditField.XPrinterNumber || vParameter == AuditField.XPrinterCaliber) {
 					Double vX = 0.0;
 					if (Double.TryParse(vValue, NumberStyles.Number, nf, out vX)) {
 						// As above, the meter name comes from the AuditField's numeric value, not
 						// its name.
-						this.ZENVIVIAMeters.Add(ZENVIVIAMeter.CreateInstance(collectionDate, (ZENVIVIAMeterNames)vParameter, vX));
+						this.ZENVIVIAMeters.Add(new ZENVIVIAMeter(collectionDate, (ZENVIVIAMeterNames)vParameter, vX));
 					} else if (ZENVIVIAUtil.ConvertToDouble(vValue, ref vX)) {
-						this.ZENVIVIAMeters.Add(ZENVIVIAMeter.CreateInstance(collectionDate, (ZENVIVIAMeterNames)vParameter, vX));
+						this.ZENVIVIAMeters.Add(new ZENVIVIAMeter(collectionDate, (ZENVIVIAMeterNames)vParameter, vX));
                     }
                 }
 			}
@@ -262,8 +262,8 @@ namespace BriroVan.Engine.Data {
 				if (vType == AuditGroup.PrinterConsumable) {
 					foreach (PrinterAuditData vData in varPrinterAudit.Groups[vType]) {
 						if (vData.Get(AuditField.PrinterConsumable) != null) {
-							ZENVIVIASupply vSupply = ZENVIVIASupply.CreateInstance();
-							vSupply.PopulateZENVIVIASupplyProperties(vData, collectionDate);
+							ZENVIVIASupply vSupply = new ZENVIVIASupply();
+							vSupply.Parse(vData, collectionDate);
 							this.ZENVIVIASupplies.Add(vSupply);
 						}
 					}
@@ -272,8 +272,8 @@ namespace BriroVan.Engine.Data {
 				if (vType == AuditGroup.PrinterAlert) {
 					foreach (PrinterAuditData vData in varPrinterAudit.Groups[vType]) {
 						if (vData.Get(AuditField.PrinterAlert) != null) {
-							ZENVIVIAAlertEntry vAlertEntry = ZENVIVIAAlertEntry.CreateInstance();
-							vAlertEntry.PopulateZENVIVIAAlertEntryProperties(vData, collectionDate);
+							ZENVIVIAAlertEntry vAlertEntry = new ZENVIVIAAlertEntry();
+							vAlertEntry.Parse(vData, collectionDate);
 							this.ZENVIVIAAlertEntries.Add(vAlertEntry);
 						}
 					}

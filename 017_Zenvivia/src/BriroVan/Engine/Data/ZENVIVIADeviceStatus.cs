@@ -36,7 +36,7 @@ namespace BriroVan.Engine.Data
 		{
 			// The scan date replaces the creation time set by the field initialiser.
 			Date = scansForDate;
-			ZENVIVIAAuditData.Parse(this, rfc);
+			ZENVIVIAAuditData.PopulateZENVIVIAAuditDataProperties(this, rfc);
 
 			//The printer status is good, doesn't include paper jams, etc
 			if (rfc.ContainsKey((int)AuditField.PrinterStatus))

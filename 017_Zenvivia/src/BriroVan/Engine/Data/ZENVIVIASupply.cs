@@ -32,7 +32,7 @@ namespace BriroVan.Engine.Data
 		internal void Parse(PrinterAuditData rfc, DateTime scansForDate)
 		{
 			Date = scansForDate;
-			ZENVIVIAAuditData.Parse(this, rfc);
+			ZENVIVIAAuditData.PopulateZENVIVIAAuditDataProperties(this, rfc);
 
 			// A missing key, a null value, or a value the enum does not define all end as Unknown.
 			if(rfc.ContainsKey((int)AuditField.ConsumableType))

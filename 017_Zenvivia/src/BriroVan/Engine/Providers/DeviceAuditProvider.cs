@@ -182,7 +182,7 @@ namespace BriroVan.Engine.Providers
             foreach (PrinterAuditData ad in this._printers)
             {
                 ZENVIVIADevice ld = new ZENVIVIADevice();
-                ld.ApplyData(ad, t);
+                ld.PopulateZENVIVIADeviceProperties(ad, t);
                 parentData.Devices.Add(ld);
             }
 
@@ -242,7 +242,7 @@ namespace BriroVan.Engine.Providers
             {
                 // apply the auditdata to the device in the paraent
                 ZENVIVIADevice ld = new ZENVIVIADevice();
-                ld.ApplyData(ad, t);
+                ld.PopulateZENVIVIADeviceProperties(ad, t);
                 parentData.Devices.Add(ld);
             }
 

@@ -7,5 +7,7 @@ namespace SyreVo.Utility.DomainModel.Alerts.TMMSHttpInterface.Enum
         ERROR = 2,
         WARNING = 1,
         NORMAL = 0,
+        ErrorAlert = ERROR,
+        CriticalError = 3,
     }
 }

@@ -27,5 +27,14 @@ namespace SyreVo.Utility.DomainModel.Alerts.TMMSHttpInterface.Enum
         MAINTENANCE_KIT_REPLACED_C = 18,
         MAINTENANCE_KIT_REPLACED_D = 19,
         MAINTENANCE_KIT_REPLACED_E = 20,
+
+        ParishableTonerEnd = 21,
+        ParishableTonerEndRepairRequest = 22,
+        PerishableTonerEnd2 = 23,
+        PerishableTonerEndRepairRequest2 = 24,
+        PerishableTonerEnd3 = 25,
+        PerishableTonerEndRepairRequest3 = 26,
+        PerishableTonerEnd4 = 27,
+        PerishableTonerEndRepairRequest4 = 28,
     }
 }

@@ -9,5 +9,9 @@ namespace SyreVo.Utility.DomainModel.Alerts.TMMSHttpInterface.Enum
         TONER_CONTAINER_YELLOW = 2,
         TOERN_CONTAINER_BLACK = 3,
         WASTE_TONER_BOX = 4,
+        Cyan = TONER_CONTAINER_CYAN,
+        Magenta = TONER_CONTAINER_MAGENTA,
+        Yellow = TONER_CONTAINER_YELLOW,
+        Black = TOERN_CONTAINER_BLACK,
     }
 }

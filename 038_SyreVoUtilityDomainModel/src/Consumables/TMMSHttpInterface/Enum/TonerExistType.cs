@@ -6,5 +6,7 @@ namespace SyreVo.Utility.DomainModel.Consumables.TMMSHttpInterface.Enum
     {
         NON_EXISTENCE = 0,
         EXISTENCE = 1,
+        Exist = EXISTENCE,
+        NotExists = NON_EXISTENCE,
     }
 }

@@ -7,5 +7,8 @@ namespace SyreVo.Utility.DomainModel.Consumables.TMMSHttpInterface.Enum
         NORMAL = 0,
         NEAR_FULL = 1,
         FULL = 2,
+        False = NORMAL,
+        NearFull = NEAR_FULL,
+        True = FULL,
     }
 }

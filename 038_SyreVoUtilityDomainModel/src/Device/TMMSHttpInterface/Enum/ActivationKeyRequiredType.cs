@@ -7,5 +7,8 @@ namespace SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.Enum
     {
         NOT_REQUIRED = 0,
         REQUIRED = 1,
+        NotRequired = NOT_REQUIRED,
+        Required = REQUIRED,
+        IsRequired = REQUIRED,
     }
 }

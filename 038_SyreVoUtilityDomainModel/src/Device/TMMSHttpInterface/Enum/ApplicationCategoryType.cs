@@ -11,5 +11,17 @@ namespace SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.Enum
         DEVICE_MANAGEMENT = 3,
         SECURITY = 4,
         MOBILE_APPLICATION = 5,
+        Management = DEVICE_MANAGEMENT,
+        Unknown = 6,
+        Administration = 7,
+        Utility = 8,
+        Dispatcher = 9,
+        Other = 10,
+        Copy = 11,
+        Scan = 12,
+        Print = 13,
+        Link = 14,
+        Tool = 15,
+        Fax = 16,
     }
 }

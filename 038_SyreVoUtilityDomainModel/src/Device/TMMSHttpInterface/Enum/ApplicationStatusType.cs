@@ -7,5 +7,7 @@ namespace SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.Enum
     {
         INACTIVE = 0,
         ACTIVE = 1,
+        Off = INACTIVE,
+        On = ACTIVE,
     }
 }

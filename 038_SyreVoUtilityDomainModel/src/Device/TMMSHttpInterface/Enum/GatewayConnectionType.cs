@@ -7,5 +7,6 @@ namespace SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.Enum
         OPTION_NIC = 1,
         FIERY = 2,
         USB = 3,
+        EmbeddedDeviceAgent = 4,
     }
 }

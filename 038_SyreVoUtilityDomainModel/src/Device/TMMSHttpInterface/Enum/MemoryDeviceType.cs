@@ -12,5 +12,14 @@ namespace SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.Enum
         USB = 4,
         SD = 5,
         SSD = 6,
+        InternalMemory = RAM,
+        RamDisk = RAM_DISK,
+        Hdd = HDD,
+        MemoryCard = CF,
+        UsbMemory = USB,
+        SdCard = SD,
+        SDCard = SD,
+        Ssd = SSD,
+        eMMC = SSD,
     }
 }

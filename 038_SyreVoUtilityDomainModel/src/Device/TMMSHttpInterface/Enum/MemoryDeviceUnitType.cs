@@ -8,5 +8,6 @@ namespace SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.Enum
         BYTE = 0,
         K_BYTE = 1,
         M_BYTE = 2,
+        Megabyte = M_BYTE,
     }
 }

@@ -7,5 +7,7 @@ namespace SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.Enum
     {
         OFF = 0,
         ON = 1,
+        Off = OFF,
+        On = ON,
     }
 }

@@ -7,5 +7,7 @@ namespace SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.Enum
     {
         NOT_INSTALLED = 0,
         INSTALLED = 1,
+        NotApplied = NOT_INSTALLED,
+        Applied = INSTALLED,
     }
 }

@@ -13,5 +13,13 @@ namespace SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.Enum
         PRINTER_EMULATION_KIT = 5,
         SECURITY_KIT_F = 6,
         SEARCHABLE_PDF_KIT = 7,
+        FaxKit = 8,
+        FaxKit2 = 9,
+        Enhanced3DKit = 10,
+        CoverogViewKit = 11,
+        EnhancedNetworkAddressBook = 12,
+        OptionalLanguagePack1 = 13,
+        OptionalLanguagePack2 = 14,
+        OptionalLanguagePack3 = 15,
     }
 }

@@ -7,5 +7,7 @@ namespace SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.Enum
     {
         USER_INITIATED = 0,
         RESIDENT = 1,
+        Local = 2,
+        Global = 3,
     }
 }

@@ -20,5 +20,9 @@ namespace SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.Enum
         DEBUG_LOG_ON_DEMAND = 12,
         BACKUP_DATA = 13,
         REMOTE_PANEL = 14,
+        RemoteSoftwareUpdateProgram = FW_UPGRADE,
+        ServiceMode = M_MODE,
+        RemoteCounter = 15,
+        RemoteNvram = 16,
     }
 }

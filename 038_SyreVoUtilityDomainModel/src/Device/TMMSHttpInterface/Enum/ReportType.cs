@@ -22,5 +22,7 @@ namespace SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.Enum
         SNAPSHOT_MBA = 14,
         SYSTEM_SETTING_LIST = 15,
         DEBUG_LOG_ON_DEMAND = 16,
+        AgentLog = AGENT_LOG,
+        AuditLog = AGENT_AUDIT_LOG,
     }
 }

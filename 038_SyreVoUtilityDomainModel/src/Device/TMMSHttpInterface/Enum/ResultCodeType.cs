@@ -15,5 +15,14 @@ namespace SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.Enum
         not_found = 4,
         [XmlEnum("internal-error")]
         internal_error = 5,
+        [XmlEnum("already-exists")]
+        AlreadyExists = 6,
+        [XmlEnum("exists-with-other-id")]
+        UnlessExistsWithOtherID = 7,
+        [XmlEnum("not-exists")]
+        NotExists = 8,
+        [XmlEnum("site-not-specified")]
+        SiteNotSpecified = 9,
+        Success = success,
     }
 }

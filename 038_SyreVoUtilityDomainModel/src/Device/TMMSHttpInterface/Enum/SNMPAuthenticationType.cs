@@ -7,5 +7,7 @@ namespace SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.Enum
     {
         MD5 = 0,
         SHA1 = 1,
+        Md5 = MD5,
+        Sha = SHA1,
     }
 }

@@ -7,5 +7,7 @@ namespace SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.Enum
     {
         AES = 0,
         DES = 1,
+        Aes = AES,
+        Des = DES,
     }
 }

@@ -10,5 +10,10 @@ namespace SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.Enum
         JOB = 2,
         PRINT = 3,
         PANEL = 4,
+        NetworkDevice = NETWORK,
+        Communication = 5,
+        Maintenance = 6,
+        ClientLicense = 7,
+        InstallationOptions = 8,
     }
 }

@@ -7,5 +7,8 @@ namespace SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.Enum
     {
         CANNOT_BE_ENABLED = 0,
         CAN_BE_ENABLED = 1,
+        Off = CANNOT_BE_ENABLED,
+        On = CAN_BE_ENABLED,
+        True = CAN_BE_ENABLED,
     }
 }

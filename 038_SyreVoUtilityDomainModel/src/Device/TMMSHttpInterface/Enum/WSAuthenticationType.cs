@@ -7,5 +7,8 @@ namespace SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.Enum
     {
         LOCAL_AUTHENTICATION = 0,
         DEVICE_AUTHENTICATION = 1,
+        Local = LOCAL_AUTHENTICATION,
+        Basic = LOCAL_AUTHENTICATION,
+        Admin = DEVICE_AUTHENTICATION,
     }
 }

@@ -10,7 +10,8 @@ namespace SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface.Enum
         PC_AGENT = 2, //02
         MOBILE_AGENT = 3, //03
         EXTERNAL_SERVICE = 4,//04
-        NETGATEWAY_AGENT = 5,//05
+        NETGATEWAY_AGENT = 5,//05,
+        Gateway = NETGATEWAY_AGENT,
 
     }
 }

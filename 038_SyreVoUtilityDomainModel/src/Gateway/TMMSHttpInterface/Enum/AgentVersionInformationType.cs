@@ -46,6 +46,11 @@ namespace SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface.Enum
         /// GW Updater
         /// </summary>
         GW_UPDATER,
+        Component = AGENT,
+        Flash = 11,
+        Bios = 12,
+        Firmware = 13,
+        ArchitectureType = 14,
 
     }
 }

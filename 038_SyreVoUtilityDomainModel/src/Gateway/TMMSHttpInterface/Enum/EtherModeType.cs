@@ -37,7 +37,10 @@ namespace SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface.Enum
         /// <summary>
         /// ETH_100GBASE
         /// </summary>
-        ETH_100GBASE
+        ETH_100GBASE,
+        TenBaseT100BaseTX = ETH_100BASE_FULL,
+        TenBaseT100BaseTX1000BaseT = ETH_1000BASE,
+        AutoSensing = 9,
 
     }
 }

@@ -29,6 +29,8 @@ namespace SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface.Enum
         /// <summary>
         /// OPTION_WIFI_SINGLEBAND
         /// </summary>
-        OPTION_WIFI_SINGLEBAND
+        OPTION_WIFI_SINGLEBAND,
+        Ethernet = WIRED,
+        WiFi = WIRELESS,
     }
 }

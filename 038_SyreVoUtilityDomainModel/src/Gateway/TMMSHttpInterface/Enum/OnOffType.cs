@@ -11,5 +11,7 @@ namespace SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface.Enum
         /// ON
         /// </summary>
         ON,
+        Off = OFF,
+        On = ON,
     }
 }

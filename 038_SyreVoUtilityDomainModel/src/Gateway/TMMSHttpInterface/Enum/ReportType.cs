@@ -65,6 +65,9 @@ namespace SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface.Enum
         /// <summary>
         /// SYSTEM_SETTING_LIST
         /// </summary>
-        SYSTEM_SETTING_LIST
+        SYSTEM_SETTING_LIST,
+        AgentLog = AGENT_LOG,
+        AuditLog = AGENT_AUDIT_LOG,
+        HardwareStatusPage = STATUS_PAGE,
     }
 }

@@ -14,6 +14,8 @@ namespace SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface.Enum
         /// NETWORK
         /// </summary>
         [EnumMember]
-        NETWORK
+        NETWORK,
+        Soft = DEVICE,
+        Reset = NETWORK,
     }
 }

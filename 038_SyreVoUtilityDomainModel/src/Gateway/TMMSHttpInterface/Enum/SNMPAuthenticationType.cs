@@ -10,6 +10,7 @@ namespace SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface.Enum
         /// <summary>
         /// SHA1
         /// </summary>
-        SHA1
+        SHA1,
+        SHA = SHA1,
     }
 }

@@ -21,6 +21,9 @@ namespace SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface.Enum
         /// <summary>
         /// COMPLETED
         /// </summary>
-        COMPLETED
+        COMPLETED,
+        Open = WAITING,
+        Completed = COMPLETED,
+        Closed = FAILED
     }
 }

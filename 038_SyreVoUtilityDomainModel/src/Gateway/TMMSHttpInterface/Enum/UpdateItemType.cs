@@ -37,6 +37,13 @@ namespace SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface.Enum
         /// <summary>
         ///communication_setting
         /// </summary>
-        communication_setting
+        communication_setting,
+        XmppSetting = xmpp_setting,
+        DiscoverySetting = discovery_setting,
+        LogSubmission = log_submission,
+        CustomizationSetting = customization_setting,
+        AgentSetting = agent_setting,
+        CommunicationSetting = communication_setting,
+        DeviceConfiguration = 9,
     }
 }

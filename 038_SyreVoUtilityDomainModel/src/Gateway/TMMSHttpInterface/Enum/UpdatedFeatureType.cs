@@ -30,6 +30,11 @@ namespace SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface.Enum
         /// <summary>
         /// RESERVED_TASK
         /// </summary>
-        RESERVED_TASK
+        RESERVED_TASK,
+        DeviceDiscoveryConfig = DISCOVERY_INTERVAL_SETTING,
+        AgentFirmware = AUTO_SOFTWARE_UPGRADE,
+        AgentLog = 6,
+        AgentConfig = 7,
+        IPConfig = 8,
     }
 }

@@ -9,6 +9,11 @@ namespace SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface.Enum
         /// <summary>
         /// SPECIFIED_TIME
         /// </summary>
-        SPECIFIED_TIME
+        SPECIFIED_TIME,
+        DeviceRegTime = REGISTRATION_TIME,
+        UserSetTime = SPECIFIED_TIME,
+        CheckTime = SPECIFIED_TIME,
+        Constant = SPECIFIED_TIME,
+        Hourly = 2,
     }
 }

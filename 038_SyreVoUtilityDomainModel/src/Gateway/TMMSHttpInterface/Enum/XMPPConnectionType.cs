@@ -6,6 +6,7 @@ namespace SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface.Enum
         /// <summary>
         /// NOT_CONNECT
         /// </summary>
-        NOT_CONNECT
+        NOT_CONNECT,
+        LongTermConnection = 1,
     }
 }

@@ -27,6 +27,7 @@ namespace SyreVo.Utility.DomainModel.Package.TMMSHttpInterface.Enum
         /// <summary>
         /// internal-error
         /// </summary>
-        [Description("internal-error")] internal_error
+        [Description("internal-error")] internal_error,
+        Success = success
     }
 }

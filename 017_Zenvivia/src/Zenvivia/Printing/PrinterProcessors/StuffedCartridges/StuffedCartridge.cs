@@ -189,6 +189,10 @@ namespace Zenvivia.Printing.PrinterProcessors.StuffedCartridges
 			}
 		}
 
+		public string SerialNumber { get; set; }
+
+		public string Barcode { get; set; }
+
 		/// <summary>
 		/// Generates a comma delimited string of all of the property values in the order
 		/// that they were declared.

@@ -1,0 +1,8 @@
+namespace Zenvivia.Printing
+{
+    public enum SnmpTypes
+    {
+        Other,
+        OctetString
+    }
+}

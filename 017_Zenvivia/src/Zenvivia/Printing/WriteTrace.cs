@@ -1,0 +1,11 @@
+namespace Zenvivia.Printing
+{
+    internal static class WriteTrace
+    {
+        internal static void A(Logger logger, string text)
+        {
+            if (logger != null)
+                logger.Log(text);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+/* Default rows of a new gateway database. */
+
+INSERT INTO "AuditLogSettings" ("audit_log_settings_id", "storage_period", "export_before_cleanup", "audit_error_notification", "report_notification")
+VALUES (1, 90, 0, 0, 0);
+
+INSERT INTO "SystemInformation" ("operations_port", "web_port", "dordalix_connection_port")
+VALUES (NULL, NULL, NULL);

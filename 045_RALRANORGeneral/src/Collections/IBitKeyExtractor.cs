@@ -1,0 +1,7 @@
+namespace RALRANOR.General.Collections
+{
+    public interface IBitKeyExtractor<T>
+    {
+        BitKey GetKey(T item);
+    }
+}

@@ -1,0 +1,13 @@
+namespace OBROVIK.Utility.DomainModel.AuditLog
+{
+    public class AuditLogSettings
+    {
+        public int StoragePeriod { get; set; }
+
+        public bool ExportLogBeforeCleanUp { get; set; }
+
+        public bool AuditErrorNotification { get; set; }
+
+        public bool ReportNotification { get; set; }
+    }
+}

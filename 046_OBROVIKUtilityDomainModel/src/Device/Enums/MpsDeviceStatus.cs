@@ -1,0 +1,10 @@
+namespace OBROVIK.Utility.DomainModel.Device.Enums
+{
+    public enum MpsDeviceStatus
+    {
+        Authentication,
+        Ready,
+        Job,
+        Sleep
+    }
+}

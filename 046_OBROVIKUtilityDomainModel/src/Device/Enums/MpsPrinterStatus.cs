@@ -1,0 +1,8 @@
+namespace OBROVIK.Utility.DomainModel.Device.Enums
+{
+    public enum MpsPrinterStatus
+    {
+        PrinterSleepMode,
+        PrinterScannerMode
+    }
+}

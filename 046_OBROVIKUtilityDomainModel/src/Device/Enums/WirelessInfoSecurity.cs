@@ -1,0 +1,7 @@
+namespace OBROVIK.Utility.DomainModel.Device.Enums
+{
+    public enum WirelessInfoSecurity
+    {
+
+    }
+}

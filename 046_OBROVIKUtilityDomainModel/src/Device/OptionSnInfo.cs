@@ -1,0 +1,9 @@
+namespace OBROVIK.Utility.DomainModel.Device
+{
+    public class OptionSnInfo
+    {
+        public int Type { get; set; }
+
+        public string SerialNumber { get; set; }
+    }
+}

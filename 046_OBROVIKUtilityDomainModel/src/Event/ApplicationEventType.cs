@@ -1,0 +1,16 @@
+namespace OBROVIK.Utility.DomainModel.Event
+{
+    public enum ApplicationEventType
+    {
+        Maintenance,
+        GWReset,
+        GWResetDBSettings,
+        GWMaintenanceRestart,
+        GWPollingCompleted,
+        TaskFinished,
+        PersistTaskFinished,
+        DiscoveryDeleted,
+        DevicesDiscovered,
+        DevicesForRegistration
+    }
+}

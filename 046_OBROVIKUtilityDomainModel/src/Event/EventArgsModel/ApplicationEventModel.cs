@@ -1,0 +1,7 @@
+namespace OBROVIK.Utility.DomainModel.Event.EventArgsModel
+{
+    public class ApplicationEventModel
+    {
+        public ApplicationEventType EventType { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace OBROVIK.Utility.DomainModel.Event.EventArgsModel
+{
+    public class GWResetEventModel : ApplicationEventModel
+    {
+        public bool ResetDb { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace OBROVIK.Utility.DomainModel.Logging
+{
+    public interface ILoggingRuleRegistrationRequest
+    {
+        string RegistrationMode { get; }
+    }
+}

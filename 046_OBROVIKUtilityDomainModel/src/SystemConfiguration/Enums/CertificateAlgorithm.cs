@@ -1,0 +1,7 @@
+namespace OBROVIK.Utility.DomainModel.SystemConfiguration.Enums
+{
+    public enum CertificateAlgorithm
+    {
+        RsaSha256,
+    }
+}

@@ -1,0 +1,6 @@
+namespace OBROVIK.Utility.DomainModel.TaskManager.Enum
+{
+    public enum TargetDisplayType
+    {
+    }
+}

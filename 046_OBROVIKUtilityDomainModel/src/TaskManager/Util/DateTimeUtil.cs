@@ -1,0 +1,14 @@
+using System;
+
+namespace OBROVIK.Utility.DomainModel.TaskManager.Util
+{
+    public static class DateTimeUtil
+    {
+        private static readonly DateTime Epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+
+        public static long DateTimeToMilliSec(DateTime dateTime)
+        {
+            return (long)(dateTime.ToUniversalTime() - Epoch).TotalMilliseconds;
+        }
+    }
+}

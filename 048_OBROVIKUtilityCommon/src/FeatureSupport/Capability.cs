@@ -1,0 +1,7 @@
+namespace OBROVIK.Utility.FeatureSupport
+{
+    public enum Capability
+    {
+        AlwaysEncryptEndPoints,
+    }
+}

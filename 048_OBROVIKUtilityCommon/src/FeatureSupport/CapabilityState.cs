@@ -1,0 +1,8 @@
+namespace OBROVIK.Utility.FeatureSupport
+{
+    public enum CapabilityState
+    {
+        Disabled,
+        Enabled,
+    }
+}

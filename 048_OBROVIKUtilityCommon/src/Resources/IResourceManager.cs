@@ -1,0 +1,9 @@
+using System.Globalization;
+
+namespace OBROVIK.Utility.Resources
+{
+    public interface IResourceManager
+    {
+        string GetString(StringKey key, CultureInfo culture);
+    }
+}

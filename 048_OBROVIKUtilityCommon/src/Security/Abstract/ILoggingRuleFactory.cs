@@ -1,0 +1,7 @@
+namespace OBROVIK.Utility.Common.Security.Abstract
+{
+    public interface ILoggingRuleFactory
+    {
+        SpecialLoggingRuleChecker RegistrationParameters { get; }
+    }
+}

@@ -1,0 +1,42 @@
+using System.Collections.Concurrent;
+using System.Linq;
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Mvc;
+using OBROVIK.Utility.Communication.Clients.Abstract;
+using OBROVIK.Utility.Communication.Routes;
+
+namespace OBROVIK.Utility.Communication.ServiceRegistry
+{
+    /// <summary>
+    /// The service registry the Master hosts: services register their endpoint and are found by their ServiceName.
+    /// </summary>
+    [Route(ServiceRegistryRoutes.MainRoute)]
+    [AllowAnonymous]
+    public class ServiceRegistryController : Controller
+    {
+        private static readonly ConcurrentDictionary<int, ServiceInfo> Services = new ConcurrentDictionary<int, ServiceInfo>();
+
+        [HttpPost("services")]
+        public IActionResult Register([FromBody] ServiceInfo service)
+        {
+            if (service?.ServiceEndpoint == null)
+            {
+                return BadRequest();
+            }
+            Services[(int)service.Name] = service;
+            return Ok();
+        }
+
+        [HttpGet("services/{name}")]
+        public IActionResult GetService(int name)
+        {
+            return Services.TryGetValue(name, out var service) ? (IActionResult)Json(service) : NotFound();
+        }
+
+        [HttpGet("events/{eventType}")]
+        public IActionResult GetEventListeners(int eventType)
+        {
+            return Json(Services.Values.Where(x => x.Events.Any(e => (int)e == eventType)).ToList());
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+namespace OBROVIK.Main.ProcessController
+{
+    /// <summary>
+    /// Starts a process of the product by its process id ("master" or "replica"): the program
+    /// SyreVo.Main.Master / SyreVo.Main.Replica beside the running one, in the same working directory.
+    /// </summary>
+    public class ProcessController : IProcessController
+    {
+        public void Execute(string processId, string arguments, string workingDirectory, string[] environment)
+        {
+            string name = "SyreVo.Main." + char.ToUpperInvariant(processId[0]) + processId.Substring(1);
+            string program = Path.Combine(AppContext.BaseDirectory, name + ".dll");
+            var startInfo = new ProcessStartInfo(Environment.ProcessPath)
+            {
+                WorkingDirectory = workingDirectory ?? Directory.GetCurrentDirectory(),
+                UseShellExecute = false,
+            };
+            if (Path.GetFileNameWithoutExtension(Environment.ProcessPath) == "dotnet")
+                startInfo.ArgumentList.Add(program);
+            else
+                startInfo.FileName = Path.Combine(Path.GetDirectoryName(Environment.ProcessPath), name);
+            if (!string.IsNullOrEmpty(arguments))
+                startInfo.ArgumentList.Add(arguments);
+            foreach (string variable in environment ?? new string[0])
+            {
+                string[] pair = variable.Split('=', 2);
+                startInfo.Environment[pair[0]] = pair.Length > 1 ? pair[1] : string.Empty;
+            }
+            Process.Start(startInfo);
+        }
+    }
+}

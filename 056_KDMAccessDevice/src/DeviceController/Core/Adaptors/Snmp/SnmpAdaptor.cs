@@ -1,0 +1,41 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Lextm.SharpSnmpLib;
+using Lextm.SharpSnmpLib.Messaging;
+
+namespace KDM.AccessDevice.DeviceController.Core.Adaptors.Snmp
+{
+    /// <summary>Sends SNMP requests to a device. A device that does not answer ends in
+    /// <see cref="Lextm.SharpSnmpLib.Messaging.TimeoutException"/>; an agent refusing the request for its credentials
+    /// (error-status authorizationError) gives <see cref="OperationStatus.AuthenticationFailed"/>.</summary>
+    public class SnmpAdaptor
+    {
+        private const int AuthorizationError = 16;
+
+        public Task<SnmpData> SendGetAsync(SnmpTarget target, string oid)
+        {
+            return Task.Run(() => Send(() => Messenger.Get(target.VersionCode, target.EndPoint, target.ReadCommunity, new[] { oid }, target.Timeout, target.Retry)));
+        }
+
+        internal Task<SnmpData> SendWalkAsync(SnmpTarget target, string rootOid)
+        {
+            return Task.Run(() => Send(() => Messenger.Walk(target.VersionCode, target.EndPoint, target.ReadCommunity, rootOid, target.Timeout, target.Retry)));
+        }
+
+        private static SnmpData Send(System.Func<IList<Variable>> request)
+        {
+            try
+            {
+                return new SnmpData(OperationStatus.Success, request());
+            }
+            catch (ErrorException e) when (e.ErrorStatus == AuthorizationError)
+            {
+                return new SnmpData(OperationStatus.AuthenticationFailed, null);
+            }
+            catch (ErrorException)
+            {
+                return new SnmpData(OperationStatus.Error, null);
+            }
+        }
+    }
+}

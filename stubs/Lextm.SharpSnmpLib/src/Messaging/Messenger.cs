@@ -1,0 +1,309 @@
+// Stand-in for Lextm.SharpSnmpLib (not served on NuGet), written for SyreVo: SNMP v1/v2c requests over UDP
+// (GET, GET-NEXT and a GET-NEXT walk of a subtree) with the BER encoding they need.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+
+namespace Lextm.SharpSnmpLib.Messaging
+{
+    public static class Messenger
+    {
+        private const byte GetRequestPdu = 0xA0;
+        private const byte GetNextRequestPdu = 0xA1;
+        private const byte ResponsePdu = 0xA2;
+
+        private static int requestId = Environment.TickCount & 0x3FFFFFFF;
+
+        /// <summary>GET of the given OIDs. Throws <see cref="TimeoutException"/> when nothing answers and
+        /// <see cref="ErrorException"/> on a non-zero error-status.</summary>
+        public static IList<Variable> Get(VersionCode version, IPEndPoint endpoint, string community, IList<string> oids, int timeout, int retry = 0)
+        {
+            return Request(GetRequestPdu, version, endpoint, community, oids, timeout, retry);
+        }
+
+        /// <summary>GET-NEXT of one OID: the first variable after it in the agent's order.</summary>
+        public static Variable GetNext(VersionCode version, IPEndPoint endpoint, string community, string oid, int timeout, int retry = 0)
+        {
+            return Request(GetNextRequestPdu, version, endpoint, community, new[] { oid }, timeout, retry)[0];
+        }
+
+        /// <summary>All variables under <paramref name="rootOid"/>, by GET-NEXT until the subtree ends.</summary>
+        public static IList<Variable> Walk(VersionCode version, IPEndPoint endpoint, string community, string rootOid, int timeout, int retry = 0)
+        {
+            string root = rootOid.Trim('.');
+            var result = new List<Variable>();
+            string current = root;
+            while (true)
+            {
+                Variable next;
+                try
+                {
+                    next = GetNext(version, endpoint, community, current, timeout, retry);
+                }
+                catch (ErrorException e) when (e.ErrorStatus == 2)
+                {
+                    break; // v1: noSuchName past the last variable
+                }
+                if (!next.Exists || !(next.Id + ".").StartsWith(root + ".") || next.Id == current)
+                    break;
+                result.Add(next);
+                current = next.Id;
+            }
+            return result;
+        }
+
+        private static IList<Variable> Request(byte pduType, VersionCode version, IPEndPoint endpoint, string community, IList<string> oids, int timeout, int retry)
+        {
+            if (version == VersionCode.V3)
+                throw new NotSupportedException("SNMP v3 is not supported by this stand-in");
+            int id = Interlocked.Increment(ref requestId) & 0x7FFFFFFF;
+            byte[] message = Sequence(0x30,
+                Integer(0x02, (int)version),
+                Tlv(0x04, Encoding.UTF8.GetBytes(community ?? string.Empty)),
+                Sequence(pduType,
+                    Integer(0x02, id),
+                    Integer(0x02, 0),
+                    Integer(0x02, 0),
+                    Sequence(0x30, oids.Select(o => Sequence(0x30, Tlv(0x06, EncodeOid(o)), Tlv(0x05, new byte[0]))).ToArray())));
+
+            using (var socket = new Socket(endpoint.AddressFamily, SocketType.Dgram, ProtocolType.Udp))
+            {
+                socket.Connect(endpoint);
+                var buffer = new byte[65535];
+                for (int attempt = 0; attempt <= retry; attempt++)
+                {
+                    try
+                    {
+                        socket.Send(message);
+                    }
+                    catch (SocketException)
+                    {
+                        // an earlier "port unreachable" is reported on the next send: wait out this attempt like a lost one
+                    }
+                    DateTime deadline = DateTime.UtcNow.AddMilliseconds(timeout);
+                    while (true)
+                    {
+                        int left = (int)(deadline - DateTime.UtcNow).TotalMilliseconds;
+                        if (left <= 0 || !socket.Poll(left * 1000, SelectMode.SelectRead))
+                            break;
+                        int length;
+                        try
+                        {
+                            length = socket.Receive(buffer);
+                        }
+                        catch (SocketException)
+                        {
+                            break; // e.g. port unreachable: same as no answer
+                        }
+                        IList<Variable> variables = ParseResponse(buffer, length, id);
+                        if (variables != null)
+                            return variables;
+                    }
+                }
+            }
+            throw new TimeoutException(endpoint, timeout);
+        }
+
+        // Returns null when the datagram is not the response to this request.
+        private static IList<Variable> ParseResponse(byte[] data, int length, int id)
+        {
+            try
+            {
+                var reader = new BerReader(data, 0, length);
+                var message = reader.Enter(0x30);
+                message.ReadInteger();
+                message.Read(out _);
+                var pdu = message.Enter(ResponsePdu);
+                if (pdu.ReadInteger() != id)
+                    return null;
+                int errorStatus = (int)pdu.ReadInteger();
+                int errorIndex = (int)pdu.ReadInteger();
+                if (errorStatus != 0)
+                    throw new ErrorException(errorStatus, errorIndex);
+                var list = pdu.Enter(0x30);
+                var result = new List<Variable>();
+                while (!list.End)
+                {
+                    var binding = list.Enter(0x30);
+                    byte[] oid = binding.Read(out _);
+                    byte[] value = binding.Read(out byte type);
+                    result.Add(new Variable(DecodeOid(oid), (SnmpType)type, Decode(type, value)));
+                }
+                return result;
+            }
+            catch (InvalidDataException)
+            {
+                return null;
+            }
+        }
+
+        private static object Decode(byte type, byte[] value)
+        {
+            switch (type)
+            {
+                case 0x02:
+                    return (int)SignedValue(value);
+                case 0x41:
+                case 0x42:
+                case 0x43:
+                    return (uint)SignedValue(value);
+                case 0x46:
+                    return (ulong)SignedValue(value);
+                case 0x04:
+                case 0x44:
+                    return value;
+                case 0x06:
+                    return DecodeOid(value);
+                case 0x40:
+                    return value.Length == 4 ? new IPAddress(value) : null;
+                default:
+                    return null;
+            }
+        }
+
+        private static long SignedValue(byte[] value)
+        {
+            long v = value.Length > 0 && (value[0] & 0x80) != 0 && value.Length < 9 ? -1 : 0;
+            foreach (byte b in value)
+                v = (v << 8) | b;
+            return v;
+        }
+
+        private static byte[] Integer(byte tag, long value)
+        {
+            var bytes = new List<byte>();
+            do
+            {
+                bytes.Insert(0, (byte)value);
+                value >>= 8;
+            }
+            while (!((value == 0 && (bytes[0] & 0x80) == 0) || (value == -1 && (bytes[0] & 0x80) != 0)));
+            return Tlv(tag, bytes.ToArray());
+        }
+
+        private static byte[] EncodeOid(string oid)
+        {
+            uint[] parts = oid.Trim('.').Split('.').Select(uint.Parse).ToArray();
+            var bytes = new List<byte>();
+            var subIds = new List<uint> { parts[0] * 40 + (parts.Length > 1 ? parts[1] : 0) };
+            subIds.AddRange(parts.Skip(2));
+            foreach (uint subId in subIds)
+            {
+                var chunk = new List<byte> { (byte)(subId & 0x7F) };
+                for (uint rest = subId >> 7; rest != 0; rest >>= 7)
+                    chunk.Insert(0, (byte)(0x80 | (rest & 0x7F)));
+                bytes.AddRange(chunk);
+            }
+            return bytes.ToArray();
+        }
+
+        private static string DecodeOid(byte[] value)
+        {
+            var parts = new List<ulong>();
+            ulong current = 0;
+            foreach (byte b in value)
+            {
+                current = (current << 7) | (uint)(b & 0x7F);
+                if ((b & 0x80) == 0)
+                {
+                    if (parts.Count == 0)
+                    {
+                        parts.Add(current < 80 ? current / 40 : 2);
+                        parts.Add(current < 80 ? current % 40 : current - 80);
+                    }
+                    else
+                    {
+                        parts.Add(current);
+                    }
+                    current = 0;
+                }
+            }
+            return string.Join(".", parts);
+        }
+
+        private static byte[] Sequence(byte tag, params byte[][] items)
+        {
+            return Tlv(tag, items.SelectMany(i => i).ToArray());
+        }
+
+        private static byte[] Tlv(byte tag, byte[] content)
+        {
+            var bytes = new List<byte> { tag };
+            int length = content.Length;
+            if (length < 0x80)
+            {
+                bytes.Add((byte)length);
+            }
+            else
+            {
+                var lengthBytes = new List<byte>();
+                for (; length > 0; length >>= 8)
+                    lengthBytes.Insert(0, (byte)length);
+                bytes.Add((byte)(0x80 | lengthBytes.Count));
+                bytes.AddRange(lengthBytes);
+            }
+            bytes.AddRange(content);
+            return bytes.ToArray();
+        }
+
+        private sealed class BerReader
+        {
+            private readonly byte[] data;
+            private int position;
+            private readonly int end;
+
+            public BerReader(byte[] data, int offset, int end)
+            {
+                this.data = data;
+                position = offset;
+                this.end = end;
+            }
+
+            public bool End => position >= end;
+
+            public byte[] Read(out byte tag)
+            {
+                if (position + 2 > end)
+                    throw new InvalidDataException();
+                tag = data[position++];
+                int length = data[position++];
+                if ((length & 0x80) != 0)
+                {
+                    int count = length & 0x7F;
+                    if (count > 4 || position + count > end)
+                        throw new InvalidDataException();
+                    length = 0;
+                    for (int i = 0; i < count; i++)
+                        length = (length << 8) | data[position++];
+                }
+                if (length < 0 || position + length > end)
+                    throw new InvalidDataException();
+                var content = new byte[length];
+                Array.Copy(data, position, content, 0, length);
+                position += length;
+                return content;
+            }
+
+            public BerReader Enter(byte expectedTag)
+            {
+                byte[] content = Read(out byte tag);
+                if (tag != expectedTag)
+                    throw new InvalidDataException();
+                return new BerReader(content, 0, content.Length);
+            }
+
+            public long ReadInteger()
+            {
+                byte[] content = Read(out byte tag);
+                if (tag != 0x02)
+                    throw new InvalidDataException();
+                return SignedValue(content);
+            }
+        }
+    }
+}
