@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using OBROVIK.DataAccess.Data.Abstract;
-using OBROVIK.DataAccess.Data.Impl;
 using OBROVIK.Utility.AuditLogCore.Factory.Abstract;
 using OBROVIK.Utility.AuditLogCore.Model;
 using OBROVIK.Utility.DomainModel.LicenseActivation;

@@ -9,7 +9,7 @@ using OBROVIK.Utility.DomainModel.Device.Enums;
 
 namespace SyreVo.AccessDevice.Competitor
 {
-    public class CompetitorDeviceController : IDeviceController, IMpsDeviceController
+    public partial class CompetitorDeviceController : IDeviceController, IMpsDeviceController
     {
         private const int SnmpOnlyPropertyId = 5042;
 
@@ -42,7 +42,7 @@ namespace SyreVo.AccessDevice.Competitor
 
         public async Task<List<object>> SetPropertiesAsync(Dictionary<int, object> props, Dictionary<int, Hashtable> additionalParams) => await mpsController.SetPropertiesAsync(props, additionalParams);
 
-        public void ClearCache() => mpsController.ClearCache();
+        public void ClearCache() => mpsController?.ClearCache();
 
         public async Task WakeUpAsync() => await mpsController.WakeUpAsync();
 

@@ -14,6 +14,8 @@ using SyreVo.Main.Update.Helpers.Models;
 using SyreVo.Main.Update.Dordalix;
 using SyreVo.Main.Update.Dordalix.Abstract;
 using SyreVo.Main.Update;
+using AuditEventType = SyreVo.Utility.DomainModel.Gateway.EventType;
+using AuditEventOutcome = SyreVo.Utility.DomainModel.Gateway.Outcome;
 
 namespace SyreVo.Main.Update
 {
@@ -28,11 +30,11 @@ namespace SyreVo.Main.Update
 
 		private static class Config
 		{
-			public const string SevenZip          = @"..\util\7za.exe";
-			public const string ManifestCurrent   = @"..\conf\PackageManifest.json";
-			public const string ManifestPending   = @"..\conf\PackageManifest_PendingUpdates.json";
-			public const string ManifestInPackage = @"conf\PackageManifest.json";
-			public const string DownloadFolder    = @"..\updates";
+			public const string SevenZip          = @"../util/7za.exe";
+			public const string ManifestCurrent   = @"../conf/PackageManifest.json";
+			public const string ManifestPending   = @"../conf/PackageManifest_PendingUpdates.json";
+			public const string ManifestInPackage = @"conf/PackageManifest.json";
+			public const string DownloadFolder    = @"../updates";
 
 			public static string DbSalt
 			{
@@ -50,7 +52,7 @@ namespace SyreVo.Main.Update
 			}
 
 			private static readonly Lazy<string>                   lazyDbSalt             = new Lazy<string>(() => { var secure = new SecureString();  foreach (var c in new byte[] { 80, 76, 65, 67, 69, 72, 79, 76, 68, 69, 82 }) { var s = (char)Convert.ToInt32(c); secure.AppendChar(s);} return new NetworkCredential(string.Empty, secure).Password; });
-			private static readonly Lazy<object[]>                 lazyExcludedUpdatePaths= new Lazy<object[]>(() => { return new object[] { @"conf\appsettings.json", @"conf\ProfileMain.json", @"conf\DiscoveryDefaultConfiguration.json", @"conf\DatabaseConfiguration.json", new Regex(@"^lib\\.*", RegexOptions.IgnoreCase)}; });
+			private static readonly Lazy<object[]>                 lazyExcludedUpdatePaths= new Lazy<object[]>(() => { return new object[] { @"conf/appsettings.json", @"conf/ProfileMain.json", @"conf/DiscoveryDefaultConfiguration.json", @"conf/DatabaseConfiguration.json", new Regex(@"^lib/.*", RegexOptions.IgnoreCase)}; });
 			private static readonly Lazy<GwDbFirebirdConfig>       lazyDbConfig           = new Lazy<GwDbFirebirdConfig>(() => new GwDbFirebirdConfig {FbDll = new System.IO.FileInfo(System.IO.Path.Combine(@"fembed", IntPtr.Size == 4 ? @"x86" : @"x64", @"fbembed.dll")).FullName,Host = "localhost",Port = 3050,DbPath = @"..\database\Firebird\GWDB.fdb",User = "SYSDBA",Pass = DbSalt });
 		}
 
@@ -61,8 +63,8 @@ namespace SyreVo.Main.Update
 
 		public static async Task MainAsync(string[] s)
 		{
-			var log           = new FileLogger(@"..\log\service\Log-01.log");
-			var fileService   = new FileService(@"..\util\7za.exe");
+			var log           = new FileLogger(@"../log/service/Log-01.log");
+			var fileService   = new FileService(@"../util/7za.exe");
 			var settingsProvider = new GwDbSettingsProvider(new GwDbConnectionFirebird(Config.DbConfig));
 
 			var exitCode = 0;
@@ -145,7 +147,7 @@ namespace SyreVo.Main.Update
 					log.Write($"Fail to extract package {e}");
 					fileService.Delete(Config.DownloadFolder);
 					fileService.UpdateManifestTimestamp(Config.ManifestCurrent,
-					                                     DateTime.Now.AddHours(-23)); // force update after 1 hour
+					                                     DateTime.UtcNow.AddHours(-23)); // force update after 1 hour
 				}
 			}
 
@@ -250,7 +252,7 @@ namespace SyreVo.Main.Update
 
 		private static bool IsTimestampStale(PackageManifestVersions manifest)
 		{
-			return manifest.UpdateTimestamp != null && (DateTime.Now - manifest.UpdateTimestamp.Value).TotalDays > 1;
+			return manifest.UpdateTimestamp != null && (DateTime.UtcNow - manifest.UpdateTimestamp.Value).TotalDays > 1;
 		}
 
 		private static bool ExcludeFromExtract(string file)

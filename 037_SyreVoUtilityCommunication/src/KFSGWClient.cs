@@ -24,7 +24,6 @@ using SyreVo.Utility.DomainModel.AccessToken.Enum;
 using SyreVo.Utility.DomainModel.Alerts.TMMSHttpInterface;
 using SyreVo.Utility.DomainModel.Consumables.TMMSHttpInterface;
 using SyreVo.Utility.DomainModel.Counters.TMMSHttpInterface;
-using SyreVo.Utility.DomainModel.Device.ConfigurationMatrix;
 using SyreVo.Utility.DomainModel.Device.TMMSHttpInterface;
 using SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.Enum;
 using SyreVo.Utility.DomainModel.Gateway;

@@ -10,7 +10,7 @@ namespace SyreVo.Worker.EvriZa.Services
             services.AddTransient<ITmmsIntegrationLegacyDeviceService, TmmsIntegrationDeviceService>();
             services.AddTransient<ITmmsIntegrationWsdlDeviceService, TmmsIntegrationWsdlDeviceService>();
             services.AddTransient<ITmmsIntegrationHttpDeviceService, TmmsIntegrationHttpDeviceService>();
-            services.AddTransient<ITmmsIntegrationAlertsService, TmmsIntegrationAlertsService>();
+            services.AddTransient<ITmmsIntegrationAlertsService, VelvirelIntegrationAlertsService>();
             services.AddTransient<ITmmsIntegrationConsumablesService, TmmsIntegrationConsumablesService>();
             services.AddTransient<ITmmsIntegrationCountersService, TmmsIntegrationCountersService>();
         }

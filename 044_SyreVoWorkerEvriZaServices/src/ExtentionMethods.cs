@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using SyreVo.Utility.DomainModel.AccessToken;
-using SyreVo.Utility.DomainModel.Job;
 using SyreVo.Utility.DomainModel.Device.TMMSHttpInterface;
 
 using OBROVIK.Utility.Common.Security;

@@ -1,9 +1,7 @@
 using OBROVIK.Utility.Common.DistinguishableLogging;
-using OBROVIK.Utility.Common.Extensions;
 using OBROVIK.Utility.Common.Security;
 using OBROVIK.Utility.Common.Security.Logger;
 using SyreVo.Utility.DomainModel.Consumables.TMMSHttpInterface;
-using SyreVo.Utility.DomainModel.General;
 using SyreVo.Utility.DomainModel.Settings;
 using SyreVo.Utility.DomainModel.TmmsIntegration;
 using SyreVo.Worker.EvriZa.Services.Abstract;

@@ -1,27 +1,21 @@
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
 using Newtonsoft.Json;
-using OBROVIK.DataAccess.Data.Contracts;
 using OBROVIK.Utility.Common.Security;
 using OBROVIK.Utility.Common.Security.Logger;
 using OBROVIK.Utility.DomainModel.Application;
 using OBROVIK.Utility.DomainModel.Device;
 using OBROVIK.Utility.DomainModel.Device.Enums;
-using OBROVIK.Utility.DomainModel.Device.ExtensionUnits;
 using OBROVIK.Utility.DomainModel.Device.OptionalsFunctions;
 using OBROVIK.Utility.DomainModel.DeviceController.Enum;
 using OBROVIK.Utility.DomainModel.HyPASApplications;
 using OBROVIK.Utility.DomainModel.TaskManager.Enum;
 using OBROVIK.Utility.Ioc;
-using SyreVo.AccessDevice.DeviceRegistration.Clients.Abstract;
-using SyreVo.AccessDevice.DeviceRegistration.Gateway.Legacy.Settings;
-using SyreVo.DataAccess.Data.Contracts;
 using SyreVo.Utility.DomainModel.AccessToken;
 using SyreVo.Utility.DomainModel.AccessToken.Enum;
 using SyreVo.Utility.DomainModel.DeviceRegistration;
 using SyreVo.Utility.DomainModel.Device.TMMSHttpInterface;
 using SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.Enum;
-using SyreVo.Utility.DomainModel.Gateway.Legacy.Setting;
 using SyreVo.Utility.DomainModel.TmmsIntegration;
 using SyreVo.Worker.EvriZa.Services.Abstract;
 using System;
@@ -202,7 +196,7 @@ namespace SyreVo.Worker.EvriZa.Services
                     return OperationStatusInfo.NotAccessible;
                 }
 
-                var (accessTokenRequest, deviceAccessToken) = CreateAccessTokensForPostDevice(deviceId, registrationSettings, false);
+                var (accessTokenRequest, deviceAccessToken) = CreateAccessTokensForPostDevice(deviceId, registrationSettings, updateOnly);
                 var mode = updateOnly ? "update-only" : accessTokenRequest.GrantType == TokenGrantType.Password ? "full" : "partial";
                 var tokenRefreshCallback = accessTokenRequest.GrantType == TokenGrantType.RefreshToken && string.IsNullOrEmpty(deviceAccessToken) ? 
                     (Action<string, string>)null 
@@ -336,7 +330,7 @@ namespace SyreVo.Worker.EvriZa.Services
 
             deviceInfoForRegistration.DeviceProperties.GatewayInformation = new GatewayInformation
             {
-                GatewayConnectionType = device.BaseInfo.GwConnectionType
+                GatewayConnectionType = device.BaseInfo.GwConnectionType switch { ConnectionType.USB => GatewayConnectionType.USB, ConnectionType.IndirectFiery or ConnectionType.IndirectFierySD => GatewayConnectionType.FIERY, ConnectionType.Indirect => GatewayConnectionType.OPTION_NIC, _ => GatewayConnectionType.NETWORK }
             };
 
             deviceInfoForRegistration.DeviceProperties.SupporttedSettingCategory = new List<SettingCategoryInformationType>()
@@ -808,7 +802,7 @@ namespace SyreVo.Worker.EvriZa.Services
                         {
                             ConnectionStatus = (WirelessLANConnectionStatusType)device.NetworkInfo.WirelessInfo.ConnectionStatus.Value,
                             SSID = device.NetworkInfo.WirelessInfo.Ssid,
-                            Security = device.NetworkInfo.WirelessInfo.Security.Value,
+                            Security = (WirelessLANSecurityType)device.NetworkInfo.WirelessInfo.Security.Value,
                             Channel = device.NetworkInfo.WirelessInfo.Channel.Value,
                             rssi = device.NetworkInfo.WirelessInfo.Rssi
 
@@ -838,7 +832,7 @@ namespace SyreVo.Worker.EvriZa.Services
                         {
                             DeviceName = device.NetworkInfo.WiFiInfo.DeviceName,
                             SSID = device.NetworkInfo.WiFiInfo.Ssid,
-                            Security = device.NetworkInfo.WiFiInfo.Security.Value,
+                            Security = (WirelessLANSecurityType)device.NetworkInfo.WiFiInfo.Security.Value,
                             PreSharedKey = device.NetworkInfo.WiFiInfo.PreSharedKey,
                             Channel = device.NetworkInfo.WiFiInfo.Channel.Value,
                             ConnectedClient = device.NetworkInfo.WiFiInfo.Clients != null && device.NetworkInfo.WiFiInfo.Clients.Count > 0 ?
@@ -1116,9 +1110,9 @@ namespace SyreVo.Worker.EvriZa.Services
             // OptionKitInformation is optional field
             if (!optionalFunctions.IsNullOrEmpty())
             {
-                functionalityInformation.OptionKitInformation = optionalFunctions.Select(of => new OptionKitInformation()
+                functionalityInformation.OptionKitInformation = optionalFunctions.Where(of => _optionFunctMapping.ContainsKey(of.Type)).Select(of => new OptionKitInformation()
                 {
-                    OptionKitType = of.Type,
+                    OptionKitType = _optionFunctMapping[of.Type],
                     OptionKitStatusType = of.Status == StatusType.Used ? OptionKitStatusType.Applied : OptionKitStatusType.NotApplied
                 }).ToList();
             }

@@ -29,10 +29,10 @@ namespace SyreVo.Worker.EvriZa.Services
 
         protected IGatewayService _gatewayService = IoC.Instance().Get<IGatewayService>();
 
-        private readonly Lazy<IDeviceDataAccess> _obrovikLazyDeviceDataAccess
-            = IoC.Instance().GetLazy<IDeviceDataAccess>();
+        private readonly Lazy<OBROVIK.DataAccess.Data.Abstract.IDeviceDataAccess> _obrovikLazyDeviceDataAccess
+            = IoC.Instance().GetLazy<OBROVIK.DataAccess.Data.Abstract.IDeviceDataAccess>();
 
-        private IDeviceDataAccess _obrovikDeviceDataAccess => _obrovikLazyDeviceDataAccess.Value;
+        private OBROVIK.DataAccess.Data.Abstract.IDeviceDataAccess _obrovikDeviceDataAccess => _obrovikLazyDeviceDataAccess.Value;
 
         private readonly Lazy<IDeviceRegistrationDataAccess> _lazyDeviceRegistrationDataAccess
             = IoC.Instance().GetLazy<IDeviceRegistrationDataAccess>();

@@ -8,27 +8,14 @@ using Microsoft.Extensions.Logging;
 
 using SyreVo.DataAccess.Data;
 using SyreVo.DataAccess.Data.Abstract;
-using SyreVo.Utility.Communication.Clients;
-using SyreVo.Utility.Communication.Clients.Abstract;
-using SyreVo.Utility.Communication.SoapMessages;
-using SyreVo.Utility.Communication.SoapMessages.Constants;
 using SyreVo.Utility.DomainModel.AccessToken;
-using SyreVo.Utility.DomainModel.Configuration;
 using SyreVo.Utility.DomainModel.DeviceRegistration;
-using SyreVo.Utility.DomainModel.Job;
-using SyreVo.Utility.DomainModel.LocalAgent;
-using SyreVo.Utility.DomainModel.MessageExchange;
-using SyreVo.Utility.DomainModel.PropertiesMandatoryness;
 using SyreVo.Utility.DomainModel.TmmsIntegration;
 using SyreVo.Worker.EvriZa.Services.Abstract;
-using SyreVo.Utility.DomainModel.Device.TMMS;
 using SyreVo.Utility.DomainModel.Device.TMMSHttpInterface;
-using TMMSWebService.Client;
 
 using OBROVIK.DataAccess.Data.Abstract;
 using OBROVIK.DataAccess.Data;
-using OBROVIK.Utility.DomainModel.Common;
-using OBROVIK.Utility.DomainModel.Common.Filter;
 using OBROVIK.Utility.Ioc;
 using OBROVIK.Utility.DomainModel.Service;
 using OBROVIK.Utility.DomainModel.TaskManager.Enum;
@@ -36,9 +23,7 @@ using OBROVIK.Utility.Communication.Clients.Abstract;
 using OBROVIK.Utility.Communication.Routes;
 using OBROVIK.Utility.Common.Security;
 using OBROVIK.Utility.Common.Security.Logger;
-using OBROVIK.Utility.Communication.Enum;
 
-using SyreVo.Utility.DomainModel.Gateway.DORDALIX;
 
 using SyreVo.Service.Gateway.DORDALIXSync;
 

@@ -231,8 +231,7 @@ namespace SyreVo.Worker.EvriZa.Services
             }
             catch (DeviceRegistrationException deviceRegistrationException)
             {
-                this._logger.SecureLogError(deviceRegistrationException, $"RegisterDevice(): "
-                    + $"Device registration exception occurred with error {deviceRegistrationException.Error}");
+                this._logger.SecureLogError(deviceRegistrationException, $"RegisterDevice(): Device registration exception occurred with error {deviceRegistrationException.Error}");
 
                 if (deviceRegistrationException.Error.CheckDeviceregistrationError())
                 {

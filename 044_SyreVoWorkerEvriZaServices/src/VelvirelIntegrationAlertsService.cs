@@ -26,7 +26,7 @@ using OBROVIK.Utility.Common.DistinguishableLogging;
 
 namespace SyreVo.Worker.EvriZa.Services
 {
-    internal class VelvirelIntegrationAlertsService : BaseVelvirelIntegrationService, IVelvirelIntegrationAlertsService
+    internal class VelvirelIntegrationAlertsService : BaseTmmsIntegrationService, ITmmsIntegrationAlertsService
     {
         private readonly Lazy<ILogger<VelvirelIntegrationAlertsService>> _lazyLogger = IoC.Instance().GetLazy<ILogger<VelvirelIntegrationAlertsService>>();
         private IDeviceAlertDataAccess _obrovikDeviceAlertDataAccess = IoC.Instance().Get<IDeviceAlertDataAccess>();
@@ -307,7 +307,7 @@ namespace SyreVo.Worker.EvriZa.Services
             }
             else
             {
-                ReadOnlyCollection<OBROVIK.Utility.DomainModel.Device.Alerts.Enum.DecodedAlert> skippedAlerts = OBROVIK.Utility.DomainModel.Alerts.VELVIRELAlertDefinition.GatewayConstants.GetAlerts();
+                ReadOnlyCollection<OBROVIK.Utility.DomainModel.Device.Alerts.Enum.DecodedAlert> skippedAlerts = OBROVIK.Utility.DomainModel.Alerts.TMMSAlertDefinition.GatewayConstants.GetAlerts();
 
                 if (alerts.All(a => skippedAlerts.Contains(a.CodeDecoded)))
                 {

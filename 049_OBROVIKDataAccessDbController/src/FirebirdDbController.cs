@@ -110,7 +110,8 @@ namespace OBROVIK.DataAccess.DbController
             {
                 foreach (IDbDataParameter parameter in parameters)
                 {
-                    command.Parameters.Add(parameter);
+                    // a copy: callers hand the same parameters to several commands (the device list's page and count queries)
+                    command.Parameters.Add(parameter is ICloneable cloneable ? cloneable.Clone() : parameter);
                 }
             }
 

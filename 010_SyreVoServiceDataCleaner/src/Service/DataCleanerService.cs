@@ -6,6 +6,7 @@ using OBROVIK.Utility.Ioc;
 using OBROVIK.Utility.Scheduler.Environment.Abstract;
 using OBROVIK.Utility.Scheduler.Environment.Models;
 using SyreVo.DataAccess.Data.Abstract;
+using IDeviceDataAccess = SyreVo.DataAccess.Data.Abstract.IDeviceDataAccess;
 using SyreVo.Service.DataCleaner.Scheduler;
 using SyreVo.Service.DataCleaner.Service.Abstract;
 using System;

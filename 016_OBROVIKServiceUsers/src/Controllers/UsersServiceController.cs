@@ -7,7 +7,6 @@ using OBROVIK.Utility.AuditLogCore.Factory.Abstract;
 using OBROVIK.Utility.AuditLogCore.Model;
 using OBROVIK.Utility.Common.Authentication;
 using OBROVIK.Utility.Common.Filters;
-using OBROVIK.Utility.Common.Validation;
 using OBROVIK.Utility.DomainModel.AspNetCore.Mvc;
 using OBROVIK.Utility.DomainModel.Users.Enums;
 using OBROVIK.Utility.FeatureSupport.AccessAttribute;

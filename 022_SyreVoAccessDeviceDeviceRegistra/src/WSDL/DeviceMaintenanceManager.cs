@@ -6,6 +6,7 @@ using OBROVIK.Utility.Common.Common;
 using OBROVIK.Utility.Common.Security;
 using OBROVIK.Utility.Ioc;
 using SyreVo.AccessDevice.DeviceRegistration.Exceptions;
+using RESULT_CODE_TYPE = KDM.AccessDevice.DeviceController.Core.Services.Soap.DeviceSettingManagement.DeviceSettings.RESULT_CODE_TYPE;
 
 namespace SyreVo.AccessDevice.DeviceRegistration.WSDL
 {
@@ -69,7 +70,7 @@ namespace SyreVo.AccessDevice.DeviceRegistration.WSDL
                         throw new DeviceRegistrationException(ErrorConverter.Convert(response.result));
                     }
 
-                    if (!RetryInvoker.InvokeOperation(IsMaintenanceModeEnabled, TimeSpan.FromSeconds(2), 15, result => true))
+                    if (!RetryInvoker.InvokeOperation(IsMaintenanceModeEnabled, TimeSpan.FromSeconds(2), 15, result => result))
                     {
                         return false;
                     }

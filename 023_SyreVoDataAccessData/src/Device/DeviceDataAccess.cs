@@ -20,6 +20,7 @@ using SyreVo.Utility.DomainModel.DeviceRegistration;
 
 namespace SyreVo.DataAccess.Data.Device
 {
+    [ImplementationOf(typeof(IDeviceDataAccess))]
     public class DeviceDataAccess : BaseDataAccess, IDeviceDataAccess
     {
         private readonly Lazy<ILogger<DeviceDataAccess>> lazyLogger = IoC.Instance().GetLazy<ILogger<DeviceDataAccess>>();

@@ -9,6 +9,10 @@ using Newtonsoft.Json;
 using SyreVo.Main.Update.Helpers.Models;
 using SyreVo.Main.Update.Dordalix.Abstract;
 using SyreVo.Main.Update.Dordalix.Models;
+using AccessTokenResponse = SyreVo.Utility.DomainModel.AccessToken.AccessTokenResponse;
+using SyreVo.Utility.DomainModel.AccessToken.Enum;
+using SyreVo.Utility.DomainModel.GWSetup.Enum;
+using SyreVo.Utility.DomainModel.Package.TMMSHttpInterface;
 using System;
 using System.Threading.Tasks;
 
@@ -46,14 +50,14 @@ namespace SyreVo.Main.Update.Dordalix
 		{
 			await InitAccessToken();
 
-			var packages = await RequestXml<PackageInfoResponse>(HttpMethod.Get, "api/packages?type=netgateway_agent");
+			var packages = await RequestXml<GetPackageResponse>(HttpMethod.Get, "api/packages?type=netgateway_agent");
 
-			if (packages == null || packages.Packages == null || packages.Packages.Length == 0)
+			if (packages == null || packages.PackageList?.PackageInfo == null || packages.PackageList.PackageInfo.Count == 0)
 			{
 				throw new Exception("No packages in response");
 			}
 
-			return packages.Packages[0];
+			return packages.PackageList.PackageInfo[0];
 		}
 
 		public async Task DownloadPackage(string url, string saveFile)

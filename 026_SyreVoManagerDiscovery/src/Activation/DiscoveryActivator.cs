@@ -36,7 +36,8 @@ namespace SyreVo.Manager.Discovery.Activation
 			var applicationEventTypes = new[]
 			                            {
 				                            ApplicationEventType.DiscoveryDeleted,
-				                            ApplicationEventType.DevicesDiscovered
+				                            ApplicationEventType.DevicesDiscovered,
+				                            ApplicationEventType.PersistTaskFinished
 			                            };
 
 			RegisterService("gw-discovery-service", ServiceName.GW_DiscoveryService, applicationEventTypes);

@@ -34,7 +34,6 @@ using OBROVIK.Utility.Scheduler.Environment.Models;
 using OBROVIK.Utility.Common.Common;
 
 using OBROVIK.Utility.Communication.Clients.Abstract;
-using KDM.AccessDevice.CommonUtils.Debug.Extentions;
 
 using SyreVo.Manager.Discovery.Helpers;
 using SyreVo.Manager.Discovery.Handlers;

@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using OBROVIK.Utility.Communication.Helpers;
-using SyreVo.Utility.Communication.Clients;
 using OBROVIK.Utility.DomainModel.Service;
 
 namespace SyreVo.Manager.Discovery.Services

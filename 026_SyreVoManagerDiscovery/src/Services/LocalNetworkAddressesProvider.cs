@@ -94,7 +94,7 @@ namespace SyreVo.Manager.Discovery.Services
                     foreach (IPAddress ipAddress in addresses)
                     {
                         logger.SecureLogInformation($"Local Network - Found {ipAddress:secure}");
-                        discoveryTargets.Add(new OperationTarget { Target = ConvertIpAddressToString(ipAddress), TargetType = TargetType.Device });
+                        discoveryTargets.Add(new OperationTarget { Target = ConvertIpAddressToString(ipAddress), TargetType = TargetType.Host });
                     }
                 }
             }
@@ -135,7 +135,7 @@ namespace SyreVo.Manager.Discovery.Services
                     foreach (IPAddress ipAddress in addresses)
                     {
                         logger.SecureLogInformation($"Local Network ZENVIVIA Agents - Found {ipAddress:secure}");
-                        discoveryTargets.Add(new OperationTarget { Target = ConvertIpAddressToString(ipAddress), TargetType = TargetType.Device });
+                        discoveryTargets.Add(new OperationTarget { Target = ConvertIpAddressToString(ipAddress), TargetType = TargetType.Host });
                     }
                 }
             }

@@ -9,7 +9,7 @@ namespace SyreVo.Recovery.AutoUpdate.Application
 {
     public class ApplicationManager : SyreVo.Recovery.AutoUpdate.Application.Abstract.IApplicationManager
     {
-        private const string RootDirectory = @".\";
+        private const string RootDirectory = @"./";
 
         private readonly ILogger<ApplicationManager> _log;
         private readonly IWatchdog _dog;
@@ -19,7 +19,7 @@ namespace SyreVo.Recovery.AutoUpdate.Application
         {
             get
             {
-                return "conf\\PackageManifest.json";
+                return "conf/PackageManifest.json";
             }
         }
 
@@ -27,7 +27,7 @@ namespace SyreVo.Recovery.AutoUpdate.Application
         {
             get
             {
-                return "conf\\PackageManifest_PendingUpdates.json";
+                return "conf/PackageManifest_PendingUpdates.json";
             }
         }
 

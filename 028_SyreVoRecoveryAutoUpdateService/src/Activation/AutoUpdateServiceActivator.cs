@@ -99,6 +99,7 @@ namespace SyreVo.Recovery.AutoUpdateService.Activation
 
                     var job = IoC.Instance().Get<ICommonDataAccess>().GetSystemLevelQuartzJob(SystemLevelQuartzJobType.AutoUpdateJob);
                     var service = IoC.Instance().Get<IAutoUpdateService>();
+                    setting = service.GetAutoupdateInfo(); // the stored setting (default On): a restart keeps a disabled auto-update off
 
                     bool autoJobExists = false;
                     if (job != null) autoJobExists = true;

@@ -83,6 +83,13 @@ namespace SyreVo.Recovery.AutoUpdateService.Controllers
             var setting = new AutoUpgradeSetting();
             setting.AutoUpgrade = request.AutoUpgrade;
 
+            //refuse a time that is not HH:mm
+            if (incoming == null || !DateTime.TryParseExact(incoming.Trim('{', '}'), "H:mm", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out _))
+            {
+                logger.LogDebug($"PostAutoUpdateSettings(): check time is not HH:mm");
+                return new BadRequestObjectResult("check time must be HH:mm");
+            }
+
             incoming = incoming.Replace("{", string.Empty);
             incoming = incoming.Replace("}", string.Empty);
             setting.CheckTime = incoming;

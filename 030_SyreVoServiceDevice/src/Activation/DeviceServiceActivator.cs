@@ -1,6 +1,9 @@
 using Microsoft.Extensions.DependencyInjection;
 using OBROVIK.Utility.Common.Inject;
+using OBROVIK.Utility.DomainModel.Event;
+using OBROVIK.Utility.DomainModel.Service;
 using OBROVIK.Utility.FeatureSupport;
+using OBROVIK.Utility.Ioc;
 using SyreVo.DataAccess.Data.Abstract;
 using SyreVo.DataAccess.Data.DeviceRegistration;
 using SyreVo.DataAccess.Data.TmmsIntegration;
@@ -23,6 +26,13 @@ namespace SyreVo.Service.Device.Activation
             services.AddSingleton<IDeviceWorkerService, DeviceWorkerService>();
             services.AddSingleton<ITmmsIntegrationDataAccess, TmmsIntegrationDataAccess>();
             services.AddSingleton<IDeviceRegistrationDataAccess, DeviceRegistrationDataAccess>();
+        }
+
+        protected override void ActivateInternal(IDependencyInjection dependencyContainer)
+        {
+            RegisterService("device-service-gw", ServiceName.DeviceService,
+                new[] { OperationType.UpdateDeviceCommunicationSettings, OperationType.HandleTonerLevelChangedEvent, OperationType.RefreshDeviceListData },
+                new[] { ApplicationEventType.GWPollingCompleted });
         }
 
         protected override void ShutdownInternal()

@@ -1,6 +1,7 @@
 using System;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Logging;
+using OBROVIK.Utility.Common.Filters;
 using OBROVIK.Utility.Communication.Helpers;
 using OBROVIK.Utility.DomainModel.AspNetCore.Mvc;
 using OBROVIK.Utility.DomainModel.Event;

@@ -250,7 +250,7 @@ namespace SyreVo.Service.Device.Services
 
         public async Task<DeviceAuthSettingsUpdated> SetPasswordsFromCsv(ImportRequest<int> request)
         {
-            if(request != null && request.Mapping != null && request.Mapping.Count() == Enum.GetNames(typeof(DeviceAdminAuthCsvColumnType)).Length && request.FileId != null)
+            if(request != null && request.Mapping != null && request.Mapping.Count() == Enum.GetValues(typeof(DeviceAdminAuthCsvColumnType)).Cast<DeviceAdminAuthCsvColumnType>().Count(x => x >= 0) && request.FileId != null)
             {
                 var storedFile = this.fileStorage.RetrieveFile(request.FileId);
 

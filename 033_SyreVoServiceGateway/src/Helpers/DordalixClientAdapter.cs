@@ -1,4 +1,3 @@
-using OBROVIK.Utility.Communication.Abstract;
 using SyreVo.Service.Gateway.Service.Abstract;
 using SyreVo.Utility.Communication;
 using SyreVo.Utility.Communication.Abstract;

@@ -26,8 +26,6 @@ using OBROVIK.Utility.Common.Security.Logger;
 using OBROVIK.Utility.Ioc;
 using OBROVIK.Utility.Communication.Clients.Abstract;
 using OBROVIK.Utility.Communication.Helpers;
-using SyreVo.Utility.Communication.Routes.AddOn;
-using OBROVIK.Utility.Communication.Client;
 using SyreVo.Utility.Communication.Routes;
 
 namespace SyreVo.Service.Gateway.Service

@@ -1,56 +1,33 @@
 using System;
 using System.Threading.Tasks;
 
-using OBROVIK.Utility.Communication.Exceptions;
-using OBROVIK.Utility.Common.Constants;
 using OBROVIK.Utility.Common.Security;
-using OBROVIK.Utility.DomainModel.Apps;
-using OBROVIK.Utility.DomainModel.Common.Resp;
-using OBROVIK.Utility.DomainModel.Discovery.Request;
 using OBROVIK.Utility.DomainModel.Gateway;
 using OBROVIK.Utility.DomainModel.TaskManager;
 using OBROVIK.Utility.DomainModel.TaskManager.Enum;
-using OBROVIK.Utility.AuditLogCore.Attributes;
-using OBROVIK.Utility.AuditLogCore.Constants;
 using OBROVIK.Utility.DomainModel.Service;
 using SyreVo.DataAccess.Data.Abstract;
-using SyreVo.Service.Gateway.Data.Repositories.Interface;
 using SyreVo.Service.Gateway.Service.Abstract;
-using SyreVo.Utility.Domain.Device.Miscs;
 using SyreVo.Utility.DomainModel.Device.TMMSHttpInterface;
 using SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.Enum;
 using SyreVo.Utility.DomainModel.Discovery;
 using SyreVo.Utility.DomainModel.Gateway.Enum;
 using SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface;
 using OBROVIK.Utility.DomainModel.Discovery;
-using SyreVo.Utility.Resources;
 using SyreVo.Utility.DomainModel.AccessToken;
 using SyreVo.Utility.DomainModel.AccessToken.Enum;
-using SyreVo.Utility.Domain.AccessToken;
 using SyreVo.Utility.DomainModel.GWSetup;
 using Microsoft.Extensions.Logging;
 using SyreVo.Utility.Communication.Abstract;
-using OBROVIK.Utility.DomainModel.TMops;
-using SyreVo.Utility.DomainModel.Gateway.Exceptions;
 using SyreVo.Utility.Communication;
-using KDM.Service.FirmwareUpgrade.Model.Event;
 using KDM.Service.FirmwareUpgrade.Service.Abstract;
-using SyreVo.DataAccess.Data.SettingsManagement;
 using OBROVIK.Utility.Communication.Clients.Abstract;
 using System.Net.Http;
-using OBROVIK.Utility.Ioc.DependencyInjection.Attributes;
-using SystemConfiguration.DomainModel.Client.Attributes;
 
-using OBROVIKLogging = OBROVIK.Utility.DomainModel.Common.Logging;
 using SyreVo.Utility.Communication.Proxy;
-using SyreVo.Utility.DomainModel.Gateway.Entities;
-using TMRestApi = SyreVo.Utility.DomainModel.Gateway.Constants.TMMSHttpInterface;
-using SyreVo.Utility.Domain.Device;
 using System.Net;
 using System.Net.Http.Headers;
-using OBROVIK.Utility.DomainModel.Gateway.ManageGW;
 using SyreVo.Utility.DomainModel.GWSetup.Enum;
-using SyreVo.Worker.GatewayLogs.Worker.Abstract;
 
 namespace SyreVo.Service.Gateway.Service
 {

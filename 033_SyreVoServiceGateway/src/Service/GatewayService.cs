@@ -22,7 +22,6 @@ using Microsoft.Extensions.Logging;
 using OBROVIK.Utility.AuditLogCore.Model;
 using OBROVIK.Utility.AuditLogCore.Factory.Abstract;
 using OBROVIK.Utility.Ioc;
-using OBROVIK.Utility.AuditLogCore.Controllers.ViewModel;
 using SyreVo.Utility.DomainModel.GatewayInfoAnonymization;
 using Microsoft.Extensions.Options;
 using OBROVIK.Utility.DomainModel.Application;

@@ -1,13 +1,11 @@
 using System;
 using Microsoft.Extensions.Logging;
 using OBROVIK.Utility.Communication.Clients.Abstract;
-using OBROVIK.Utility.DomainModel.Apps;
 using OBROVIK.Utility.DomainModel.Polling;
 using SyreVo.Service.Gateway.PollingInterval;
 using SyreVo.Service.Gateway.PollingInterval.Abstract;
 using SyreVo.Service.Gateway.Service.Abstract;
 using OBROVIK.Utility.Communication.Routes;
-using OBROVIK.Utility.Communication.Exceptions;
 using SyreVo.DataAccess.Data.Abstract;
 using OBROVIK.Utility.Communication.Helpers;
 

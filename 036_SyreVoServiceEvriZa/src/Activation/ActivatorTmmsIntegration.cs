@@ -9,6 +9,8 @@ using SyreVo.DataAccess.Data.Abstract;
 using SyreVo.DataAccess.Data.TmmsIntegration;
 using OBROVIK.Utility.Communication.Clients.Abstract;
 using OBROVIK.Utility.Communication.Clients;
+using OBROVIK.Utility.DomainModel.Service;
+using OBROVIK.Utility.Ioc;
 
 namespace SyreVo.Service.EvriZa.Activation
 {
@@ -29,6 +31,11 @@ namespace SyreVo.Service.EvriZa.Activation
             services.AddSingleton<ITmmsIntegrationApiService, TmmsIntegrationApiService>();
 
             SyreVo.Worker.EvriZa.Services.ActivationTmmsIntegration.InitializeInternal(services);
+        }
+
+        protected override void ActivateInternal(IDependencyInjection dependencyContainer)
+        {
+            RegisterService("tmms-integration", ServiceName.LicenseManager, OperationType.PostAlerts, OperationType.PostCounters, OperationType.PostConsumables, OperationType.TMMS_DEVICE_SETTINGS_UPDATE);
         }
 
         protected override void ShutdownInternal()

@@ -127,8 +127,8 @@ namespace SyreVo.Utility.DomainModel.Device {
                         : SnmpV3Authentication == AuthProtocol.MD5 ? 0 : 1);
                     tmmsModel.SNMPPrivacy = (TMMSOnOffType?) (Encryption == null ? 0 : 1);
                     tmmsModel.SNMPPrivacyType = (TMMSSNMPPrivacyType?) (Encryption == null
-                        ? 1
-                        : Encryption == PrivProtocol.DES ? 0 : 1);
+                        ? 0
+                        : Encryption == PrivProtocol.DES ? 1 : 0);
                     break;
             }
 

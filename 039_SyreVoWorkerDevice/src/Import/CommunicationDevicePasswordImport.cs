@@ -27,8 +27,8 @@ namespace SyreVo.Worker.Device.Import
                 Examples = GetExamples(fileData),
                 Map = new Dictionary<int, DeviceAdminAuthCsvColumnType>
                 {
-                    {0, DeviceAdminAuthCsvColumnType.DeviceIp },                    
-                    {1, DeviceAdminAuthCsvColumnType.ProxyType}
+                    {0, DeviceAdminAuthCsvColumnType.SerialNumber },                    
+                    {1, DeviceAdminAuthCsvColumnType.Password}
                 }
             };
         }

@@ -8,11 +8,9 @@ using System.Threading.Tasks;
 using KDM.AccessDevice.DeviceController;
 using KDM.Service.Device.Filters.ExtenstionService;
 using KDM.Worker.Device.Helpers;
-using KDM.Worker.Device.Interface;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
 using OBROVIK.DataAccess.Data.Abstract;
-using OBROVIK.Utility.Common.Extensions;
 using OBROVIK.Utility.Common.Security;
 using OBROVIK.Utility.Common.Security.Logger;
 using OBROVIK.Utility.Communication.Clients.Abstract;
@@ -24,13 +22,10 @@ using OBROVIK.Utility.DomainModel.Device;
 using OBROVIK.Utility.DomainModel.Device.Alerts;
 using OBROVIK.Utility.DomainModel.Device.Alerts.Enum;
 using OBROVIK.Utility.DomainModel.Device.Enums;
-using OBROVIK.Utility.DomainModel.DeviceSettings.Constants;
-using OBROVIK.Utility.DomainModel.Enum;
 using OBROVIK.Utility.DomainModel.Service;
 using OBROVIK.Utility.DomainModel.TaskManager;
 using OBROVIK.Utility.DomainModel.TaskManager.Enum;
 using OBROVIK.Utility.Ioc;
-using OBROVIK.Worker.Base.Interface.Enum;
 using SyreVo.DataAccess.Data.Abstract;
 using SyreVo.Service.Gateway.Helpers;
 using SyreVo.Service.Gateway.Service.Abstract;
@@ -59,7 +54,7 @@ namespace SyreVo.Worker.Device.Service
         #region Variables
 
         private const string JALROVIK_BRANDNAME = "JALROVIK";
-        private readonly IDeviceDataAccess _dataAccess;
+        private readonly OBROVIK.DataAccess.Data.Abstract.IDeviceDataAccess _dataAccess;
         private readonly SyreVo.DataAccess.Data.Abstract.IDeviceDataAccess _gwDataAccess;
         private readonly IGatewayService _service;
         private readonly IDordalixClientAdapter _dordalixClientAdapter;
@@ -78,7 +73,7 @@ namespace SyreVo.Worker.Device.Service
 
         #region Constructor
 
-        public DeviceWorkerService(IGatewayService service, IDeviceDataAccess dataAccess, IDeviceRegistrationDataAccess registrationDataAccess, IDordalixClientAdapter adapter, SyreVo.DataAccess.Data.Abstract.IDeviceDataAccess gwDataAccess)
+        public DeviceWorkerService(IGatewayService service, OBROVIK.DataAccess.Data.Abstract.IDeviceDataAccess dataAccess, IDeviceRegistrationDataAccess registrationDataAccess, IDordalixClientAdapter adapter, SyreVo.DataAccess.Data.Abstract.IDeviceDataAccess gwDataAccess)
         {
             _service = service;
             _dataAccess = dataAccess;
@@ -313,6 +308,8 @@ namespace SyreVo.Worker.Device.Service
             }
 
             var newSettings = settings.ToObrovikModel();
+            newSettings.LoginPassword = string.IsNullOrEmpty(newSettings.LoginPassword) ? newSettings.LoginPassword : EncryptWithRijndaelAlgorithm.Instance.Decrypt(newSettings.LoginPassword);
+            newSettings.SnmpV3Password = EncryptWithRijndaelAlgorithm.Instance.Decrypt(newSettings.SnmpV3Password);
             _dataAccess.UpdateDeviceConnectionParameters(deviceIds, newSettings);
             return this.GetResults(deviceIds, OperationStatusInfo.Ok);
         }
@@ -409,7 +406,7 @@ namespace SyreVo.Worker.Device.Service
             if (settings.Password == null)
             {
                 original = _dataAccess.GetDeviceConnectionParams(deviceId);
-                settings.Password = original.LoginPassword;
+                settings.Password = EncryptWithRijndaelAlgorithm.Instance.Encrypt(original.LoginPassword);
             }
 
             if ((settings.SnmpV3Password == null) && (settings.SnmpType == SnmpType.SNMPv3))
@@ -419,11 +416,11 @@ namespace SyreVo.Worker.Device.Service
                     original = _dataAccess.GetDeviceConnectionParams(deviceId);
                 }
 
-                settings.SnmpV3Password = original.SnmpV3Password;
+                settings.SnmpV3Password = EncryptWithRijndaelAlgorithm.Instance.Encrypt(original.SnmpV3Password);
             }
         }
 
-        private void DecryptPasswords(CommunicationSetting settings)
+        private void DecryptPasswords(SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.CommunicationSetting settings)
         {
             var encryption = EncryptWithRijndaelAlgorithm.Instance;
             settings.WSPassword = encryption.Decrypt(settings.WSPassword);
@@ -457,7 +454,7 @@ namespace SyreVo.Worker.Device.Service
         {
             var update = new SubOperationDetailedJSONResult
             {
-                Type = SubOperationType.FirmwareUpdateSuboperation,
+                Type = SubOperationType.RetriveAndWriteDeviceListData,
                 Name = deviceId,
                 Reason = status,
                 Result = status == OperationStatusInfo.Ok ? OperationStatus.Successfull : OperationStatus.Failed,

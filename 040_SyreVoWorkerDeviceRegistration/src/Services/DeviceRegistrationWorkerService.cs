@@ -158,6 +158,9 @@ public class DeviceRegistrationWorkerService : IDeviceRegistrationWorkerService
             {
                 case DiscoveryType.OnDemand:
                 case DiscoveryType.Active:
+                case DiscoveryType.DiscoveryWizard:
+                case DiscoveryType.TaskRulesTask:
+                case DiscoveryType.SingleDeviceReplacement:
                 {
                     if (!registrationStatus.IsRegistered)
                     {
@@ -182,6 +185,8 @@ public class DeviceRegistrationWorkerService : IDeviceRegistrationWorkerService
                 }
 
                 case DiscoveryType.Periodic:
+                case DiscoveryType.DORDALIXSync:
+                case DiscoveryType.PeriodicIpv4MapDiscovery:
                 {
                     if (registrationStatus.IsRegistered)
                     {

@@ -1,5 +1,4 @@
 using KDM.AccessDevice.DeviceController;
-using KDM.AccessDevice.DeviceController.Core.Services.Soap.DeviceSettingManagement;
 using KDM.AccessDevice.DeviceController.Extensions;
 using Microsoft.Extensions.Logging;
 using OBROVIK.Utility.Common.Security.Logger;

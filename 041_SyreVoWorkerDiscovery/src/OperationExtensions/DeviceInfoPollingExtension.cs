@@ -5,7 +5,6 @@ using OBROVIK.Utility.Common.Security;
 using OBROVIK.Utility.DomainModel.Service;
 using OBROVIK.Utility.DomainModel.TaskManager;
 using OBROVIK.Utility.DomainModel.TaskManager.Enum;
-using OBROVIK.Utility.DomainModel.TaskManager.Interfaces;
 using OBROVIK.Utility.Ioc;
 using OBROVIK.Worker.Base.Abstract;
 using OBROVIK.Worker.Base.Models;

@@ -231,7 +231,7 @@ namespace SyreVo.Worker.Discovery.Service
                     logger.SecureLogDebug($"DiscoverByAddress(): Discovering is finished for IP [{ipAddress:secure}] at {DateTime.Now.ToString("HH:mm:ss")}. Duration = {(int)(DateTime.Now - startDiscoveryTime).TotalMilliseconds} ms. Used discovery engine = {discoveryEngine.GetType().Name}");
                     engineResult[discoveryEngine.GetType().Name] = $"Success";
 
-                    return (0, new DiscoveryJobResult()
+                    return (OperationStatusInfo._COMPLETED, new DiscoveryJobResult()
                     {
                         DeviceIp = ipAddress.ToString(),
                         DeviceId = devices[0].Device.DeviceId,

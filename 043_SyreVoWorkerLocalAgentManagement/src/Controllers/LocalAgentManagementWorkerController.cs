@@ -7,7 +7,6 @@ using OBROVIK.Utility.DomainModel.Service;
 using OBROVIK.Utility.DomainModel.TaskManager;
 using OBROVIK.Utility.DomainModel.TaskManager.Enum;
 using OBROVIK.Worker.Base.Controllers;
-using OBROVIK.Worker.Base.Exceptions;
 using OBROVIK.Worker.Base.Models;
 using OBROVIK.Worker.Base.RequestProcessing.Abstract;
 using SyreVo.Worker.LocalAgentManagement.Service.Abstract;

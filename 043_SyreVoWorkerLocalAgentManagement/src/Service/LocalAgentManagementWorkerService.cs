@@ -433,7 +433,7 @@ namespace SyreVo.Worker.LocalAgentManagement.Service
             {
                 try
                 {
-                    drive?.UnmapDrive(deleteInWindowsProfile: true);
+                    drive?.UnmapDrive(force: true);
                 }
                 catch { }
             }

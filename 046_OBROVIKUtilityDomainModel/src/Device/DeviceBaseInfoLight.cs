@@ -13,5 +13,7 @@ namespace OBROVIK.Utility.DomainModel.Device
         public string SerialNumber { get; set; }
 
         public string Description { get; set; }
+
+        public bool IsLocalDeviceAgent { get; set; }
     }
 }

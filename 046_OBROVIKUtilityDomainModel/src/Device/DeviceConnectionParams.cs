@@ -69,5 +69,19 @@ namespace OBROVIK.Utility.DomainModel.Device
 
         [DataMember(Name = "systemFirmwareVersion")]
         public string SystemFirmwareVersion { get; set; }
+
+        public DeviceConnectionParams Clone()
+        {
+            return (DeviceConnectionParams)MemberwiseClone();
+        }
+
+        /// <summary>The values a device needs are there: a positive SNMP timeout, retries not below zero, a read
+        /// community for SNMP v1/v2c and a user name for SNMP v3.</summary>
+        public bool IsValidData()
+        {
+            return SnmpTimeout > 0 && SnmpRetries >= 0
+                && (!IsUseSnmpv1v2 || !string.IsNullOrEmpty(ReadCommunity))
+                && (!IsUseSnmpv3 || !string.IsNullOrEmpty(SnmpV3UserName));
+        }
     }
 }

@@ -6,6 +6,6 @@ namespace OBROVIK.Utility.DomainModel.Device
 
         public string AbsoluteName { get; set; }
 
-        public int MaxCapacity { get; set; }
+        public int? MaxCapacity { get; set; }
     }
 }

@@ -23,6 +23,14 @@ namespace OBROVIK.Utility.DomainModel.Device
 
         public bool? IsColor { get; set; }
 
+        public bool? IsTonerUnknownBlack { get; set; }
+
+        public bool? IsTonerUnknownCyan { get; set; }
+
+        public bool? IsTonerUnknownMagenta { get; set; }
+
+        public bool? IsTonerUnknownYellow { get; set; }
+
         public string BlackTonerName { get; set; }
 
         public string CyanTonerName { get; set; }

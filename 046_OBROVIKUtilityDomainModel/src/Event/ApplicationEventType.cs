@@ -8,7 +8,7 @@ namespace OBROVIK.Utility.DomainModel.Event
         GWMaintenanceRestart,
         GWPollingCompleted,
         TaskFinished,
-        PersistTaskFinished,
+        PersistTaskFinished = TaskFinished,
         DiscoveryDeleted,
         DevicesDiscovered,
         DevicesForRegistration

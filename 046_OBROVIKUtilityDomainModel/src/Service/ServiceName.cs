@@ -27,6 +27,7 @@ namespace OBROVIK.Utility.DomainModel.Service
         Dispatcher = GW_DiscoveryService,
         TaskManager = 12,
         Polling = 13,
-        LocalAgentManagementService = 14
+        LocalAgentManagementService = 14,
+        DeviceService = 15
     }
 }

@@ -12,5 +12,11 @@ namespace OBROVIK.Utility.Common.DistinguishableLogging
         {
             logger?.LogInformation(string.IsNullOrEmpty(details) ? "[DORDALIX] {Message}" : "[DORDALIX] {Message} {Details}", message, details);
         }
+
+        /// <summary>Logs a device counter that looks wrong: the stored and the new value and why.</summary>
+        public static void DistinguishableCounterLogging(this ILogger logger, string deviceId, string name, long? dbValue = null, long? newValue = null, string reason = null, string output = null)
+        {
+            logger?.LogWarning("[COUNTER] {DeviceId} {Name}: db {DbValue}, new {NewValue}, {Reason} {Output}", deviceId, name, dbValue, newValue, reason, output);
+        }
     }
 }

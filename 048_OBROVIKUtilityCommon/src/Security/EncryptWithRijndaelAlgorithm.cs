@@ -37,9 +37,9 @@ namespace OBROVIK.Utility.Common.Security
 
         public string Decrypt(string value)
         {
-            if (value == null)
+            if (string.IsNullOrEmpty(value))
             {
-                return null;
+                return value;
             }
 
             byte[] data = Convert.FromBase64String(value);

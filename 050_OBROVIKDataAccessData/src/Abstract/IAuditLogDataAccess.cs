@@ -1,9 +1,10 @@
 namespace OBROVIK.DataAccess.Data.Abstract
 {
     /// <summary>
-    /// AuditLog data access (registered by its module's activator).
+    /// The audit log, table "AuditLog".
     /// </summary>
     public interface IAuditLogDataAccess
     {
+        void AddAuditLogEntry(int eventType, int outcome, string userName, string description);
     }
 }

@@ -12,6 +12,9 @@ namespace OBROVIK.DataAccess.Data.Abstract
 
         List<InstanceInfo> GetInstanceList();
 
+        /// <summary>Records an instance (the one starting) or updates its address and ports.</summary>
+        void AddOrUpdateInstance(InstanceInfo instance);
+
         /// <summary>
         /// Takes the halted instances out of the cluster: removes them unless they stay registered (keepInstances).
         /// </summary>

@@ -11,5 +11,10 @@ namespace OBROVIK.DataAccess.Data.Abstract
         SystemInformation GetSystemInformation();
 
         ExternalProxySettings GetProxySettings();
+
+        /// <summary>
+        /// Stores the id of this instance in the system information row.
+        /// </summary>
+        void SetInstanceId(string instanceId);
     }
 }

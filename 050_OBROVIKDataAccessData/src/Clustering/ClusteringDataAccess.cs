@@ -1,3 +1,4 @@
+using OBROVIK.Utility.Ioc;
 using OBROVIK.DataAccess.Data.Abstract;
 using OBROVIK.DataAccess.Data.Helpers;
 using OBROVIK.DataAccess.DbController;
@@ -14,6 +15,8 @@ namespace OBROVIK.DataAccess.Data.Clustering
     /// <summary>
     /// Reads and removes the instances of the cluster in the "ClusterInstance" table.
     /// </summary>
+    [CountableLifestyle(ManagementLifestyle.Singleton)]
+    [ImplementationOf(typeof(IClusteringDataAccess))]
     public class ClusteringDataAccess : BaseDataAccess, IClusteringDataAccess
     {
         private const string SelectInstances = "SELECT \"instance_id\",\"protocol\",\"ip_address\",\"master_port\",\"replica_port\" FROM \"ClusterInstance\"";
@@ -38,6 +41,16 @@ namespace OBROVIK.DataAccess.Data.Clustering
             using (IDbController db = DatabaseFactory.CreateController(Settings, ConnectionString))
             {
                 return db.SelectMultiple(SelectInstances, new IDbDataParameter[0], ReadInstance);
+            }
+        }
+
+        public void AddOrUpdateInstance(InstanceInfo instance)
+        {
+            using (IDbController db = DatabaseFactory.CreateController(Settings, ConnectionString))
+            {
+                db.ExecuteNonQuery("UPDATE OR INSERT INTO \"ClusterInstance\" (\"instance_id\",\"protocol\",\"ip_address\",\"master_port\",\"replica_port\") VALUES (@instanceId,@protocol,@ipAddress,@masterPort,@replicaPort) MATCHING (\"instance_id\")",
+                    db.CreateParameter("instanceId", instance.InstanceId), db.CreateParameter("protocol", instance.Protocol), db.CreateParameter("ipAddress", instance.IpAddress),
+                    db.CreateParameter("masterPort", instance.MasterPort), db.CreateParameter("replicaPort", instance.ReplicaPort));
             }
         }
 

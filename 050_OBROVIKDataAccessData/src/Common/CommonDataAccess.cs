@@ -1,3 +1,4 @@
+using OBROVIK.Utility.Ioc;
 using OBROVIK.DataAccess.Data.Abstract;
 using OBROVIK.DataAccess.Data.Common.Model;
 using OBROVIK.DataAccess.DbController;
@@ -12,6 +13,8 @@ namespace OBROVIK.DataAccess.Data.Common
     /// <summary>
     /// Stores the system level Quartz jobs in the "SystemLevelQuartzJobEntry" table.
     /// </summary>
+    [CountableLifestyle(ManagementLifestyle.Singleton)]
+    [ImplementationOf(typeof(ICommonDataAccess))]
     public class CommonDataAccess : BaseDataAccess, ICommonDataAccess
     {
         private const string SelectColumns = "SELECT \"quartz_job_type\",\"quartz_job_id\",\"timestamp\" FROM \"SystemLevelQuartzJobEntry\" ";

@@ -1,3 +1,4 @@
+using OBROVIK.Utility.Ioc;
 using OBROVIK.DataAccess.Data.Abstract;
 using OBROVIK.DataAccess.DbController;
 using OBROVIK.DataAccess.DbController.Common;
@@ -10,6 +11,8 @@ namespace OBROVIK.DataAccess.Data.DataCleaner
     /// <summary>
     /// Deletes the data that is older than the storage period or no longer needed.
     /// </summary>
+    [CountableLifestyle(ManagementLifestyle.Singleton)]
+    [ImplementationOf(typeof(IDataCleanerDataAccess))]
     public class DataCleanerDataAccess : BaseDataAccess, IDataCleanerDataAccess
     {
         /// <summary>

@@ -1,3 +1,4 @@
+using OBROVIK.Utility.Ioc;
 using Newtonsoft.Json;
 using OBROVIK.DataAccess.Data.Abstract;
 using OBROVIK.DataAccess.DbController;
@@ -11,6 +12,8 @@ namespace OBROVIK.DataAccess.Data.Notifications
     /// <summary>
     /// Stores system notifications in the "Notification" table.
     /// </summary>
+    [CountableLifestyle(ManagementLifestyle.Singleton)]
+    [ImplementationOf(typeof(INotificationDataAccess))]
     public class NotificationDataAccess : BaseDataAccess, INotificationDataAccess
     {
         public void AddNotification(SystemNotification notification)

@@ -1,3 +1,4 @@
+using OBROVIK.Utility.Ioc;
 using OBROVIK.DataAccess.Data.Abstract;
 using OBROVIK.DataAccess.DbController;
 using OBROVIK.DataAccess.DbController.Common;
@@ -5,6 +6,8 @@ using OBROVIK.DataAccess.DbController.Controller;
 
 namespace OBROVIK.DataAccess.Data.Polling
 {
+    [CountableLifestyle(ManagementLifestyle.Singleton)]
+    [ImplementationOf(typeof(IPollingDataAccess))]
     public class PollingDataAccess : BaseDataAccess, IPollingDataAccess
     {
         public void IncrementPollingCounters(string deviceId)

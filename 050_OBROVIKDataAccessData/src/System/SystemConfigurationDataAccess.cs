@@ -1,3 +1,4 @@
+using OBROVIK.Utility.Ioc;
 using Newtonsoft.Json;
 using OBROVIK.DataAccess.Data.Abstract;
 using OBROVIK.DataAccess.DbController;
@@ -9,6 +10,8 @@ namespace OBROVIK.DataAccess.Data.System
     /// <summary>
     /// Key/value store of system configuration values, kept as JSON in the "SystemConfiguration" table.
     /// </summary>
+    [CountableLifestyle(ManagementLifestyle.Singleton)]
+    [ImplementationOf(typeof(ISystemConfigurationDataAccess))]
     public class SystemConfigurationDataAccess : BaseDataAccess, ISystemConfigurationDataAccess
     {
         public T GetValue<T>(string key)

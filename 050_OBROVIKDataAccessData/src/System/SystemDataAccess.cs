@@ -1,3 +1,4 @@
+using OBROVIK.Utility.Ioc;
 using OBROVIK.DataAccess.Data.Abstract;
 using OBROVIK.DataAccess.DbController;
 using OBROVIK.DataAccess.DbController.Common;
@@ -12,6 +13,8 @@ namespace OBROVIK.DataAccess.Data.System
     /// <summary>
     /// Reads the system information row and the external proxy of this instance.
     /// </summary>
+    [CountableLifestyle(ManagementLifestyle.Singleton)]
+    [ImplementationOf(typeof(ISystemDataAccess))]
     public class SystemDataAccess : BaseDataAccess, ISystemDataAccess
     {
         public SystemInformation GetSystemInformation()
@@ -21,6 +24,14 @@ namespace OBROVIK.DataAccess.Data.System
                 return db.Select("SELECT FIRST 1 \"instance_id\",\"ga_tracking_id\" FROM \"SystemInformation\"", reader => reader.Read()
                     ? new SystemInformation { InstanceId = reader["instance_id"] as string, GATrackingId = reader["ga_tracking_id"] as string }
                     : null);
+            }
+        }
+
+        public void SetInstanceId(string instanceId)
+        {
+            using (IDbController db = DatabaseFactory.CreateController(Settings, ConnectionString))
+            {
+                db.ExecuteNonQuery("UPDATE \"SystemInformation\" SET \"instance_id\"=@instanceId", db.CreateParameter("instanceId", instanceId));
             }
         }
 

@@ -1,3 +1,4 @@
+using OBROVIK.Utility.Ioc;
 using OBROVIK.DataAccess.Data.Abstract;
 using OBROVIK.DataAccess.DbController;
 using OBROVIK.DataAccess.DbController.Common;
@@ -13,6 +14,8 @@ using System.Data;
 
 namespace OBROVIK.DataAccess.Data.Tasks
 {
+    [CountableLifestyle(ManagementLifestyle.Singleton)]
+    [ImplementationOf(typeof(ITaskDataAccess))]
     public class TaskDataAccess : BaseDataAccess, ITaskDataAccess
     {
         private const string OperationColumns = "\"operation_type\",\"operation_status_id\",\"operation_status_info\",\"jsonResult\"";

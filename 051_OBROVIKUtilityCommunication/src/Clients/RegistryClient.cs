@@ -37,6 +37,11 @@ namespace OBROVIK.Utility.Communication.Clients
             return service;
         }
 
+        public async Task<ServiceInfo> GetService(OperationType operationType)
+        {
+            return await PostHelper.GetRequest<ServiceInfo>(ServiceRegistryRoutes.GetOperationServiceUrl(_registryHostUrl, operationType));
+        }
+
         public async Task<IEnumerable<ServiceInfo>> GetServices(ApplicationEventType eventType)
         {
             return await PostHelper.GetRequest<List<ServiceInfo>>(ServiceRegistryRoutes.GetEventListenersUrl(_registryHostUrl, eventType));
@@ -51,6 +56,12 @@ namespace OBROVIK.Utility.Communication.Clients
                 Operations = (operations ?? Enumerable.Empty<OperationType>()).ToList(),
                 Events = (events ?? Enumerable.Empty<ApplicationEventType>()).ToList()
             };
+            if (_registryHostUrl == _serviceBaseUrl)
+            {
+                // the registry's own process (the Master) registers its services before it listens
+                ServiceRegistry.ServiceRegistryController.Add(info);
+                return;
+            }
             var response = await PostHelper.PostRequest(ServiceRegistryRoutes.GetRegisterUrl(_registryHostUrl), info);
             response.EnsureSuccessStatusCode();
         }

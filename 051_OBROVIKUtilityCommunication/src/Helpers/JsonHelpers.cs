@@ -4,7 +4,7 @@ namespace OBROVIK.Utility.Communication.Helpers
 {
     public static class JsonHelpers
     {
-        public static string Serialize<T>(T value)
+        public static string Serialize<T>(this T value)
         {
             return JsonConvert.SerializeObject(value);
         }

@@ -11,6 +11,8 @@ namespace OBROVIK.Utility.Communication.Routes
 
         public static string GetServiceUrl(string hostUrl, ServiceName name) => $"{hostUrl}/{MainRoute}/services/{(int)name}";
 
+        public static string GetOperationServiceUrl(string hostUrl, OperationType operationType) => $"{hostUrl}/{MainRoute}/operations/{(int)operationType}";
+
         public static string GetEventListenersUrl(string hostUrl, ApplicationEventType eventType) => $"{hostUrl}/{MainRoute}/events/{(int)eventType}";
     }
 }

@@ -23,14 +23,26 @@ namespace OBROVIK.Utility.Communication.ServiceRegistry
             {
                 return BadRequest();
             }
-            Services[(int)service.Name] = service;
+            Add(service);
             return Ok();
+        }
+
+        internal static void Add(ServiceInfo service)
+        {
+            Services[(int)service.Name] = service;
         }
 
         [HttpGet("services/{name}")]
         public IActionResult GetService(int name)
         {
             return Services.TryGetValue(name, out var service) ? (IActionResult)Json(service) : NotFound();
+        }
+
+        [HttpGet("operations/{operationType}")]
+        public IActionResult GetOperationService(int operationType)
+        {
+            var service = Services.Values.FirstOrDefault(x => x.Operations.Any(o => (int)o == operationType));
+            return service != null ? (IActionResult)Json(service) : NotFound();
         }
 
         [HttpGet("events/{eventType}")]

@@ -16,6 +16,6 @@ namespace OBROVIK.Worker.Base.Models
         public Dictionary<string, string> AdditionalParams { get; set; }
 
         /// <summary>Result detail stored with the operation (serialized as the operation's result JSON).</summary>
-        public object OperationOutputResult { get; set; }
+        public OBROVIK.Utility.DomainModel.TaskManager.OperationDetailedJSONResult OperationOutputResult { get; set; }
     }
 }

@@ -5,7 +5,9 @@ using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.DependencyInjection.Extensions;
 using Microsoft.Extensions.Logging;
+using OBROVIK.DataAccess.Data.Abstract;
 using OBROVIK.DataAccess.DbManager.Abstract;
 using OBROVIK.Main.ProcessController;
 using OBROVIK.Utility.Communication.Clients;
@@ -18,7 +20,11 @@ using OBROVIK.Utility.DomainModel.Connection;
 using OBROVIK.Utility.DomainModel.FeatureSupport;
 using OBROVIK.Utility.DomainModel.SystemConfiguration;
 using OBROVIK.Utility.DomainModel.SystemConfiguration.Enums;
+using OBROVIK.Utility.Clustering;
+using OBROVIK.Utility.DomainModel.Clustering;
 using OBROVIK.Utility.Ioc;
+using OBROVIK.Worker.Base.RequestProcessing.Abstract;
+using OBROVIK.Worker.Manager;
 
 namespace OBROVIK.Main.Bootstrapper
 {
@@ -36,6 +42,8 @@ namespace OBROVIK.Main.Bootstrapper
         private readonly CancellationTokenSource polling = new CancellationTokenSource();
         private IDatabaseManager databaseManager;
         private IClusteredScheduler scheduler;
+        private string processTypeDeclaration;
+        private List<Assembly> modules = new List<Assembly>();
 
         public Bootstrapper(IDatabaseManagerFactory databaseManagerFactory)
         {
@@ -125,7 +133,32 @@ namespace OBROVIK.Main.Bootstrapper
             services.AddSingleton<IProcessController, ProcessController.ProcessController>();
             services.AddSingleton<IClusteredScheduler, ClusteredScheduler>();
             services.AddSingleton<IRegistryClient>(new RegistryClient(GetProcessUrl("master"), GetProcessUrl(processTypeDeclaration)));
+            services.AddSingleton<IRuleManagerClient, RuleManagerClient>();
+            services.AddSingleton<ITaskManagerClient, TaskManagerClient>();
+            services.AddSingleton<IRequestContainer>(ServiceRequestWorkerManager.Instance);
+            if (processTypeDeclaration == "master")
+                services.AddSingleton<IWatchdog, Watchdog>();
+            RegisterImplementations(services, assemblies);
+            this.processTypeDeclaration = processTypeDeclaration;
+            modules = assemblies;
             return assemblies;
+        }
+
+        /// <summary>
+        /// Registers each class marked [ImplementationOf] (in the modules, the assemblies they reference and those already
+        /// loaded) as its service, unless a module registered that service itself.
+        /// </summary>
+        private static void RegisterImplementations(IServiceCollection services, IEnumerable<Assembly> assemblies)
+        {
+            foreach (AssemblyName reference in assemblies.SelectMany(a => a.GetReferencedAssemblies()).ToList())
+                Assembly.Load(reference);
+            string ioc = typeof(ImplementationOfAttribute).Assembly.GetName().Name;
+            foreach (Type type in AppDomain.CurrentDomain.GetAssemblies().Where(a => a.GetReferencedAssemblies().Any(r => r.Name == ioc)).SelectMany(a => a.GetTypes()))
+            {
+                ImplementationOfAttribute implementationOf = type.GetCustomAttribute<ImplementationOfAttribute>();
+                if (implementationOf != null && !type.IsAbstract)
+                    services.TryAddSingleton(implementationOf.ServiceType, type);
+            }
         }
 
         public void ActivateServices(IDependencyInjection dependencyInjection)
@@ -140,6 +173,14 @@ namespace OBROVIK.Main.Bootstrapper
                 {
                     logger.LogError(e, $"{activator.GetType().Name} could not be activated");
                 }
+            }
+            try
+            {
+                ServiceActivator.RegisterDescriptors(modules);
+            }
+            catch (Exception e)
+            {
+                logger.LogError(e, "The service descriptors could not be registered");
             }
         }
 
@@ -186,11 +227,26 @@ namespace OBROVIK.Main.Bootstrapper
         public void OnStarted(bool databaseConnectionOk, string scheme, string ip, string masterPort, string replicaPort)
         {
             logger.LogInformation($"Process started: database {(databaseConnectionOk ? "connected" : "not connected")}, {scheme}://{ip}, master port {masterPort}, replica port {replicaPort}");
+            if (databaseConnectionOk)
+            {
+                try
+                {
+                    IoC.Instance().Get<IClusteringDataAccess>().AddOrUpdateInstance(new InstanceInfo { InstanceId = IoC.Instance().Get<IInstanceManager>()?.InstanceID ?? Environment.MachineName, Protocol = scheme, IpAddress = ip, MasterPort = int.Parse(masterPort), ReplicaPort = int.Parse(replicaPort) });
+                }
+                catch (Exception e)
+                {
+                    logger.LogError(e, "This instance could not be recorded in the cluster");
+                }
+            }
+            if (processTypeDeclaration == "master" && configuration.GetPort("replica") != 0)
+                IoC.Instance().Get<IWatchdog>().StartReplica();
         }
 
         public void Shutdown()
         {
             polling.Cancel();
+            if (processTypeDeclaration == "master")
+                IoC.Instance()?.Get<IWatchdog>()?.StopReplica();
             scheduler?.Shutdown().Wait();
             foreach (ServiceActivator activator in activators)
             {

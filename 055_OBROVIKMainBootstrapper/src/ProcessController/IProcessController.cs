@@ -1,7 +1,9 @@
+using System.Diagnostics;
+
 namespace OBROVIK.Main.ProcessController
 {
     public interface IProcessController
     {
-        void Execute(string processId, string arguments, string workingDirectory, string[] environment);
+        Process Execute(string processId, string arguments, string workingDirectory, string[] environment);
     }
 }

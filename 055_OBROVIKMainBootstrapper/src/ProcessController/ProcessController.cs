@@ -10,7 +10,7 @@ namespace OBROVIK.Main.ProcessController
     /// </summary>
     public class ProcessController : IProcessController
     {
-        public void Execute(string processId, string arguments, string workingDirectory, string[] environment)
+        public Process Execute(string processId, string arguments, string workingDirectory, string[] environment)
         {
             string name = "SyreVo.Main." + char.ToUpperInvariant(processId[0]) + processId.Substring(1);
             string program = Path.Combine(AppContext.BaseDirectory, name + ".dll");
@@ -30,7 +30,7 @@ namespace OBROVIK.Main.ProcessController
                 string[] pair = variable.Split('=', 2);
                 startInfo.Environment[pair[0]] = pair.Length > 1 ? pair[1] : string.Empty;
             }
-            Process.Start(startInfo);
+            return Process.Start(startInfo);
         }
     }
 }

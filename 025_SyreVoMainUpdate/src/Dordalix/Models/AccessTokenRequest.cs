@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using SyreVo.Utility.DomainModel.AccessToken.Enum;
 
 namespace SyreVo.Main.Update.Dordalix.Models
 {

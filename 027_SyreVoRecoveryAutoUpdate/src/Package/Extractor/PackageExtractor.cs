@@ -14,7 +14,7 @@ namespace SyreVo.Recovery.AutoUpdate.Package.Extractor
     /// </summary>
     public class PackageExtractor : IPackageExtractor
     {
-        public const string SevenZip = @"..\util\7za.exe";
+        public const string SevenZip = "../util/7za.exe";
 
         private readonly ILogger<PackageExtractor> _log;
 
@@ -40,7 +40,8 @@ namespace SyreVo.Recovery.AutoUpdate.Package.Extractor
                 }
 
                 string q = "\"";
-                string path7zip = q + Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), SevenZip) + q;
+                string path7zip = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), SevenZip);
+                if (!File.Exists(path7zip)) path7zip = "7za"; // Debian p7zip-full (scripts/p7zip.sh)
                 string args = string.Format("x \"{0}\" -o\"{1}\" -aoa", zipPackage, destinationFolder);
 
                 _log.LogDebug("7za path: [{0}]", path7zip);

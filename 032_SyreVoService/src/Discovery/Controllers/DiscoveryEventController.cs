@@ -3,6 +3,7 @@ using Newtonsoft.Json;
 using OBROVIK.Utility.Communication.Clients.Abstract;
 using OBROVIK.Utility.DomainModel;
 using OBROVIK.Utility.DomainModel.AspNetCore.Mvc;
+using OBROVIK.Utility.Common.Filters;
 using OBROVIK.Utility.DomainModel.Event;
 using OBROVIK.Utility.DomainModel.Event.EventArgsModel;
 using OBROVIK.Utility.DomainModel.Service;

@@ -8,7 +8,6 @@ using OBROVIK.Utility.Scheduler.Environment.Abstract;
 using SyreVo.DataAccess.Data.Abstract;
 using SyreVo.Service.Gateway.Service.Abstract;
 using SyreVo.Utility.Communication.Proxy;
-using SyreVo.Utility.DomainModel.Gateway.Command;
 using SyreVo.Utility.DomainModel.GWSetup;
 using Quartz;
 using System;

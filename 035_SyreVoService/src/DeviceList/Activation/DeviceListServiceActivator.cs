@@ -10,7 +10,7 @@ using SyreVo.DataAccess.Data.Settings;
 using SyreVo.Service.Settings.Services;
 using SyreVo.Service.Settings.Services.Abstract;
 
-namespace SyreVo.Service.DeviceList.Activation
+namespace SyreVo.Service.Settings.Activation
 {
     /// <summary>
     /// Activator for settings service

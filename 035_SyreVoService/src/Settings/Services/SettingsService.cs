@@ -8,6 +8,7 @@ using System;
 using System.Net.NetworkInformation;
 using System.Threading.Tasks;
 using OBROVIK.Utility.Ioc;
+using IDeviceDataAccess = SyreVo.DataAccess.Data.Abstract.IDeviceDataAccess;
 
 namespace SyreVo.Service.Settings.Services
 {

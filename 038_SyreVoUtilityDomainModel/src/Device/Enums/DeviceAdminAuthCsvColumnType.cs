@@ -4,7 +4,6 @@ namespace SyreVo.Utility.DomainModel.Device.Enums
     {
         SerialNumber,
         Password,
-        DeviceIp = SerialNumber,
-        ProxyType = Password,
+        Undefined = -1
     }
 }

@@ -4,6 +4,9 @@ namespace SyreVo.Utility.DomainModel.DeviceList.Enums
     {
         Disabled = 0,
         Available = 1,
-        Unavailable = 2
+        Unavailable = 2,
+        None = Disabled,
+        GreenPoint = Available,
+        GreyPoint = Unavailable
     }
 }

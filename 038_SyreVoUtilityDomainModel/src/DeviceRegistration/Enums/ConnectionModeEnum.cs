@@ -10,6 +10,7 @@ namespace SyreVo.Utility.DomainModel.DeviceRegistration.Enums
         [EnumMember] 
         Monitor,
         Managed = Manage,
+        Normal = Manage,
         NetworkManagement = Manage,
         Manager = Manage,
         Monitored = Monitor,

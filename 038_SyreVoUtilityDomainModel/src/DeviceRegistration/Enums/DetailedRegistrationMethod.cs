@@ -7,5 +7,6 @@ namespace SyreVo.Utility.DomainModel.DeviceRegistration.Enums
         AutoAfterPeriodicDiscovery = 3,
         ManualRegistration = 4,
         RegisterDevice = ManualRegistration,
+        ByModel = ManualRegistration,
     }
 }

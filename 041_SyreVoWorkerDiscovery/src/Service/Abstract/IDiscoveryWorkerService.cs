@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Threading.Tasks;
-using OBROVIK.Utility.DomainModel.Descriptor;
 using OBROVIK.Utility.DomainModel.Discovery;
 using OBROVIK.Utility.DomainModel.TaskManager.Enum;
 using SyreVo.Utility.DomainModel.Device;
@@ -13,7 +12,7 @@ namespace SyreVo.Worker.Discovery.Service.Abstract
 {
     public interface IDiscoveryWorkerService
     {
-        Task<(OperationStatusInfo, DiscoveryJobResult, List<string>)> DiscoverByAddressAsync(IPAddress ipAddress, DiscoveryDetails discoveryDetails, Func<OperationProgressDetails, Task> operationProgressUpdateCallback = null);
+        Task<(OperationStatusInfo statusInfo, DiscoveryJobResult result, List<string> DeviceIds)> DiscoverByAddressAsync(IPAddress ipAddress, DiscoveryDetails discoveryDetails, Func<OperationProgressDetails, Task> operationProgressUpdateCallback = null);
         Task<IPAddress> EnsureIPAddressAsync(string address);
     }
 }

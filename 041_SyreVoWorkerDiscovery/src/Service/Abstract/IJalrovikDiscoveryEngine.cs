@@ -8,7 +8,7 @@ namespace SyreVo.Worker.Discovery.Service.Abstract
 {
     public interface IJalrovikDiscoveryEngine
     {
-        Task<(List<DiscoveredDeviceInfo>, DiscoveryTarget, string)> GetInitialDeviceDataAsync(IPAddress ipAddress, DeviceConnectionParams connectionParams, IReadOnlyCollection<string> deletedDeviceIds);
+        Task<(List<DiscoveredDeviceInfo> Devices, DiscoveryTarget DiscoveryTarget, string DiscoveryEngine)> GetInitialDeviceDataAsync(IPAddress ipAddress, DeviceConnectionParams connectionParams, IReadOnlyCollection<string> deletedDeviceIds);
         Task<bool> CheckSnmpResponceAsync(IPAddress ipAddress, DeviceConnectionParams connectionParams);
     }
 }

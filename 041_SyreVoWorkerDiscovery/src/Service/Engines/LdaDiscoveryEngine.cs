@@ -1,30 +1,12 @@
 using KDM.AccessDevice.DeviceController;
-using KDM.AccessDevice.FunctionalityController;
-using KDM.AccessDevice.FunctionalityController.SnmpFunctionalityController;
-using KDM.AccessDevice.FunctionalityController.WsdFunctionalityController;
-using KDM.AccessDevice.SnmpWsdDevice;
-using KDM.AccessDevice.SnmpWsdDevice.Contracts;
 using KDM.AccessDevice.UsbDevice;
-using KDM.AccessDevice.UsbDevice.Models;
-using KDM.AccessDevice.UsbDevice.Protocols.Ldap.Properties;
-using KDM.Service.Device.Filters;
-using KDM.Service.Device.Filters.SupportedDevices;
-using KDM.Service.Device.Filters.UsbDevices;
-using KDM.Service.Device.Filters.WsdDevices;
-using KDM.Service.DeviceSettingsCore;
 using Microsoft.Extensions.Logging;
-using OBROVIK.Utility.Common.Constants;
-using OBROVIK.Utility.Common.Logging;
 using OBROVIK.Utility.Common.Security;
 using OBROVIK.Utility.DomainModel.Device;
 using OBROVIK.Utility.DomainModel.Device.Enums;
-using OBROVIK.Utility.DomainModel.Options;
 using SyreVo.Utility.DomainModel.Device.Enums;
-using SyreVo.Utility.DomainModel.Device.Sops.WSD;
-using SyreVo.Worker.Device.Service.Comparers;
 using SyreVo.Worker.Discovery.Service.Abstract;
 using SyreVo.Worker.Discovery.Service.Exceptions;
-using SyreVo.Worker.Discovery.Service.Extentions;
 using SyreVo.Worker.Discovery.Service.Models;
 using System;
 using System.Collections.Generic;
@@ -76,8 +58,8 @@ namespace SyreVo.Worker.Discovery.Service.Engines
                     DiscoveryHelper.GenerateDeviceId(
                         isJalrovik,
                         isOem,
-                        isFacsimile: false,
-                        isGen2: false,
+                        hpCompatibilityMode: false,
+                        isDaDevice: false,
                         serialNumber,
                         device.MACAddress,
                         device.IsConnectedViaLocalDeviceAgent);
@@ -111,7 +93,7 @@ namespace SyreVo.Worker.Discovery.Service.Engines
                 {
                     Device = device,
                     RegistrationType = RegistrationType.Inapplicable,
-                    ConnectionType = ConnectionType.Ldap,
+                    ConnectionType = ConnectionType.USB,
                     IsWsdlSupported = false,
                     WsdConnection = WsdConnection.Inapplicable,
                 };

@@ -16,9 +16,9 @@ namespace OBROVIK.Utility.DomainModel.Device.Enums
         Version1_4UpOrLater = 10,
         Version2 = 11,
         Version3 = 12,
-        Version_3_8_and_earlier = 13,
-        LowerThan14 = 14,
-        HigherThan14 = 15,
+        Version_3_8_and_earlier = Version1_0,
+        LowerThan14 = Version1_2or1_3,
+        HigherThan14 = Version1_4UpOrLater,
         SupportedFull = 16,
         SupportedProxy = 17
     }

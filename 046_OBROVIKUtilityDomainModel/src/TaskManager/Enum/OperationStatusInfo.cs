@@ -127,7 +127,7 @@ namespace OBROVIK.Utility.DomainModel.TaskManager.Enum
         PostAlertsDeviceNotRegisteredInfo = 113,
         PostAlertsError = 114,
         PostAlertsNotFoundInfo = 115,
-        PostAlertsOKInfo = 116,
+        PostAlertsOKInfo = Ok,
         PostAlertsSkipped = 117,
         PostConsumablesSkipped = 118,
         PostCountersSkipped = 119,

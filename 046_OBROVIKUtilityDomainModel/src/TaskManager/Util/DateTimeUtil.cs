@@ -10,5 +10,15 @@ namespace OBROVIK.Utility.DomainModel.TaskManager.Util
         {
             return (long)(dateTime.ToUniversalTime() - Epoch).TotalMilliseconds;
         }
+
+        public static DateTime MilliSecToDateTime(long milliSeconds)
+        {
+            return Epoch.AddMilliseconds(milliSeconds);
+        }
+
+        public static long ToUnixTimeInSeconds(DateTime dateTime)
+        {
+            return (long)(dateTime.ToUniversalTime() - Epoch).TotalSeconds;
+        }
     }
 }

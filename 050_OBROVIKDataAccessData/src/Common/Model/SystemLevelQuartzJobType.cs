@@ -8,7 +8,7 @@ namespace OBROVIK.DataAccess.Data.Common.Model
         Cleanup_job = 0,
         AutoUpdateJob = 1,
         AutoUpdateKFSsync = 2,
-        AutoUpdatePackageCheckForUpgradeJob = 3,
+        AutoUpdatePackageCheckForUpgradeJob = AutoUpdateJob,
         StoneCheck = 4,
         SinglePointCommunicationMonitorJob = StoneCheck,
         GatewayReservedTaskSyncJob = 6,

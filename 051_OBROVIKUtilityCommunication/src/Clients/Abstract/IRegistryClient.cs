@@ -12,6 +12,9 @@ namespace OBROVIK.Utility.Communication.Clients.Abstract
     {
         Task<ServiceInfo> GetService(ServiceName serviceName);
 
+        /// <summary>The service that executes the operation type (the worker the task manager hands it to).</summary>
+        Task<ServiceInfo> GetService(OperationType operationType);
+
         Task<IEnumerable<ServiceInfo>> GetServices(ApplicationEventType eventType);
 
         Task RegisterService(string uriName, ServiceName serviceName, IEnumerable<OperationType> operations, IEnumerable<ApplicationEventType> events);

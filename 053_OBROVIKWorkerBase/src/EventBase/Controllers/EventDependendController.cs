@@ -12,6 +12,9 @@ namespace OBROVIK.Utility.EventBase.Controllers
     {
         protected readonly ILogger<T> logger;
 
+        /// <summary>The same logger under the name 026's controller uses.</summary>
+        protected ILogger<T> _logger => logger;
+
         protected EventDependendController(ILogger<T> logger)
         {
             this.logger = logger;

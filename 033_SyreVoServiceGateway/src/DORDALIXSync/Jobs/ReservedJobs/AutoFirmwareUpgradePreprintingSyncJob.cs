@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel.Design;
 using System.Threading.Tasks;
 using OBROVIK.Utility.Common.Security.Logger;
-using OBROVIK.Utility.DomainModel.Core.Helpers;
 using OBROVIK.Utility.Ioc;
 using SyreVo.Service.Gateway.DORDALIXSync.Jobs.ReservedJobs.Extensions;
 using SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface;

@@ -2,12 +2,12 @@ using System;
 using System.Threading.Tasks;
 using KDM.Service.Restart.Service.Abstract;
 using OBROVIK.Utility.DomainModel.Restart.Enums;
+using OBROVIKRestartType = OBROVIK.Utility.DomainModel.Restart.Enums.RestartType;
 using OBROVIK.Utility.Ioc;
 using SyreVo.Service.Gateway.DORDALIXSync.Jobs.ReservedJobs.Internal;
 using SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface;
 using SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface.Enum;
 using SyreVo.Utility.DomainModel.ReservedTasks;
-using OBROVIKRestartType = OBROVIK.Utility.DomainModel.Restart.Enums.RestartType;
 
 namespace SyreVo.Service.Gateway.DORDALIXSync.Jobs.ReservedJobs
 {

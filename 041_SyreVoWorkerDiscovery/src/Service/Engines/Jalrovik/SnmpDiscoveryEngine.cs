@@ -10,9 +10,6 @@ using KDM.AccessDevice.DeviceController;
 using KDM.AccessDevice.DeviceController.Core.Adaptors;
 using KDM.AccessDevice.DeviceController.Core.Adaptors.Snmp;
 using KDM.AccessDevice.DeviceController.Extensions;
-using KDM.Service.Device.Filters;
-using KDM.Service.Device.Filters.Abstract;
-using KDM.Worker.Device.Helper;
 using Microsoft.Extensions.Logging;
 using OBROVIK.DataAccess.Data.Abstract;
 using OBROVIK.Utility.Common.Common;
@@ -49,7 +46,7 @@ namespace SyreVo.Worker.Discovery.Service.Engines.Jalrovik
             this.dataAccess = deviceDataAccess;
         }
 
-        public async Task<(List<DiscoveredDeviceInfo> discoveredDevice, DiscoveryTarget discoveryTarget, string DiscoveryEngine)> GetInitialDeviceDataAsync(IPAddress ipAddress, DeviceConnectionParams connectionParams, IReadOnlyCollection<string> deletedDeviceIds)
+        public async Task<(List<DiscoveredDeviceInfo> Devices, DiscoveryTarget DiscoveryTarget, string DiscoveryEngine)> GetInitialDeviceDataAsync(IPAddress ipAddress, DeviceConnectionParams connectionParams, IReadOnlyCollection<string> deletedDeviceIds)
         {
             this.logger.SecureLogDebug($"GetInitialDeviceData(): IP: {ipAddress:secure} Device data collection started");
 

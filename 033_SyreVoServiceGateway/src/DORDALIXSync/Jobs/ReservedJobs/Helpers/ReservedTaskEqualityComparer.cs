@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using OBROVIK.Utility.Common.Exceptions;
 using OBROVIK.Utility.DomainModel.TaskManager.Util;
-using SyreVo.Utility.DomainModel.Common.Enum;
-using SyreVo.Utility.DomainModel.DeviceSetting.TMMSHttpInterface;
 using SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface;
 using SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface.Enum;
 using SyreVo.Utility.DomainModel.Package.TMMSHttpInterface;

@@ -1,6 +1,5 @@
 using Microsoft.Extensions.Logging;
 
-using OBROVIK.Utility.Common.Resources.Abstract;
 using OBROVIK.Utility.Communication.Clients.Abstract;
 using OBROVIK.Utility.DomainModel.Service;
 using OBROVIK.Utility.DomainModel.TaskManager;
@@ -10,7 +9,6 @@ using OBROVIK.Worker.Base.Controllers;
 using OBROVIK.Worker.Base.Models;
 using OBROVIK.Worker.Base.RequestProcessing.Abstract;
 
-using SyreVo.Utility.Communication.Clients.Abstract;
 using SyreVo.Worker.GatewayLogs.Services.Abstract;
 
 using SyreVo.Utility.DomainModel.Gateway.Enum;
@@ -18,8 +16,6 @@ using SyreVo.Utility.DomainModel.Gateway.Enum;
 using System;
 using System.Threading.Tasks;
 using OBROVIK.Utility.Communication.Helpers;
-using OBROVIK.Worker.Base.Models.Operation.Notiications;
-using SyreVo.Utility.DomainModel.Agent;
 
 namespace SyreVo.Worker.GatewayLogs.Controller
 {

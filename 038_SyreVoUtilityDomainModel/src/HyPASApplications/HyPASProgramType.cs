@@ -1,0 +1,9 @@
+namespace OBROVIK.Utility.DomainModel.HyPASApplications
+{
+    public enum HyPASProgramType
+    {
+        Unknown,
+        Local,
+        Global
+    }
+}

@@ -1,0 +1,8 @@
+namespace OBROVIK.Utility.DomainModel.HyPASApplications
+{
+    public enum HyPASStatus
+    {
+        Inactive,
+        Active
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace OBROVIK.Utility.DomainModel.Clustering
+{
+    public class HaltInstanceRequest
+    {
+        public IEnumerable<string> InstanceIds { get; set; }
+    }
+}

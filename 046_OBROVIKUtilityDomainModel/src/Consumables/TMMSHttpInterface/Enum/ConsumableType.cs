@@ -1,0 +1,36 @@
+namespace OBROVIK.Utility.DomainModel.Consumables.TMMSHttpInterface.Enum
+{
+    public enum ConsumableType
+    {
+        TrayMarkingLift,
+        TrayMarkingFeed,
+        Glue,
+        WasteConveyanceUnit,
+        WasteFusing,
+        Maintenance,
+        Staple,
+        Stamp,
+        PrintHeadMaintenanceCartridge,
+        StapleHoles,
+        Toner,
+        FaxPrintCartridge,
+        Corona,
+        BuildingUnit,
+        SewingNeedle,
+        PrintCartridge,
+        PrintHead,
+        Binder,
+        TrayMarking,
+        TransferRoller,
+        WindingOfStaples,
+        Ribbon,
+        PunchRemnant,
+        BindingMaterial,
+        MaintenanceKit,
+        InkCartridge,
+        TonerCollectingBottle,
+        PhotoCoductorUnit,
+        LaminatorPad,
+        Unknown
+    }
+}

@@ -1,0 +1,10 @@
+namespace OBROVIK.Utility.DomainModel.Consumables.TMMSHttpInterface.Enum
+{
+    public enum TonerColorant
+    {
+        Cyan,
+        Magenta,
+        Yellow,
+        Black
+    }
+}

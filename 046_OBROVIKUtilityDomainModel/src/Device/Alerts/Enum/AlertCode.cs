@@ -1,0 +1,10 @@
+namespace OBROVIK.Utility.DomainModel.Device.Alerts.Enum
+{
+    public enum AlertCode
+    {
+        MaintenanceKitFull,
+        MaintenanceKitNearfull,
+        WasteTonerFull,
+        WasteTonerMistake
+    }
+}

@@ -1,0 +1,8 @@
+namespace OBROVIK.Utility.DomainModel.Device.OptionalsFunctions
+{
+    public enum StatusType
+    {
+        NotUsed,
+        Used
+    }
+}

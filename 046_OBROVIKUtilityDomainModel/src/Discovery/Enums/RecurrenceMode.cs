@@ -1,0 +1,9 @@
+namespace OBROVIK.Utility.DomainModel.Discovery.Enums
+{
+    public enum RecurrenceMode
+    {
+        NoRepeat,
+        Daily,
+        Weekly
+    }
+}

@@ -1,0 +1,13 @@
+namespace OBROVIK.Utility.DomainModel.Discovery.Enums
+{
+    public enum Weekdays
+    {
+        Sunday,
+        Monday,
+        Tuesday,
+        Wednesday,
+        Thursday,
+        Friday,
+        Saturday
+    }
+}

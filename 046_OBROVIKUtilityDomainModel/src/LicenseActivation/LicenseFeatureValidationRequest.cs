@@ -1,0 +1,15 @@
+namespace OBROVIK.Utility.DomainModel.LicenseActivation
+{
+    public class LicenseFeatureValidationRequest
+    {
+        public string CompanyName { get; set; }
+
+        public string PIN { get; set; }
+
+        public string ActivationKey { get; set; }
+
+        public string EmailAddress { get; set; }
+
+        public string ProductName { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace OBROVIK.Utility.DomainModel.Polling.Enum
+{
+    public enum PollingCategory
+    {
+        Counters,
+        Consumables,
+        Alerts,
+        Usbs
+    }
+}

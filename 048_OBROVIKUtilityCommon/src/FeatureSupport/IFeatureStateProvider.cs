@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace OBROVIK.Utility.FeatureSupport
+{
+    public interface IFeatureStateProvider
+    {
+        IEnumerable<Feature> GetAllLicenseFeatures();
+    }
+}

@@ -1,0 +1,7 @@
+namespace OBROVIK.Utility.FileStorage.Models
+{
+    public enum FileType
+    {
+        PasswordCSV
+    }
+}

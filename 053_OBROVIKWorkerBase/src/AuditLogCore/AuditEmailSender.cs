@@ -1,0 +1,8 @@
+using OBROVIK.Utility.AuditLogCore.Abstract;
+
+namespace OBROVIK.Utility.AuditLogCore
+{
+    public class AuditEmailSender : IAuditEmailSender
+    {
+    }
+}

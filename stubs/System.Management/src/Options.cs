@@ -1,0 +1,35 @@
+// STAND-IN for WMI (see StandInHost.cs): option holders of the calls 043 makes.
+namespace System.Management
+{
+    public class ConnectionOptions
+    {
+        public string Username { get; set; }
+
+        public string Password { get; set; }
+    }
+
+    public class ObjectGetOptions
+    {
+    }
+
+    public class InvokeMethodOptions
+    {
+    }
+
+    public class ObjectQuery
+    {
+        public ObjectQuery(string queryString)
+        {
+            QueryString = queryString;
+        }
+
+        public string QueryString { get; }
+    }
+
+    public class ManagementException : SystemException
+    {
+        public ManagementException(string message) : base(message)
+        {
+        }
+    }
+}

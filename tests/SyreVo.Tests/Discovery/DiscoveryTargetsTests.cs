@@ -1,0 +1,29 @@
+using System.Linq;
+using System.Net;
+using System.Threading.Tasks;
+using KDM.AccessDevice.DeviceController.Discoverer;
+using OBROVIK.Utility.Common.Common;
+using Xunit;
+
+namespace SyreVo.Tests.Discovery
+{
+    public class DiscoveryTargetsTests
+    {
+        [Fact]
+        public void RangeGivesEveryAddressAndNoneWhenStartIsPastEnd()
+        {
+            Assert.Equal(new[] { "127.0.0.10", "127.0.0.11", "127.0.0.12", "127.0.0.13" }, IpHelper.GetIPRange("127.0.0.10", "127.0.0.13"));
+            Assert.Equal(new[] { "127.0.0.255", "127.0.1.0" }, IpHelper.GetIPRange("127.0.0.255", "127.0.1.0"));
+            Assert.Empty(IpHelper.GetIPRange("127.0.0.13", "127.0.0.10"));
+        }
+
+        [Fact]
+        public async Task PrinterProbeFindsOnlyTheAddressThatAnswers()
+        {
+            var found = await PrinterDiscoverer.DiscoverAllAsync(IPAddress.Parse("127.0.0.11"), 161, "public", 2000);
+            Assert.Equal(new[] { IPAddress.Parse("127.0.0.11") }, found.ToArray());
+
+            Assert.Empty(await PrinterDiscoverer.DiscoverAllAsync(IPAddress.Parse("127.0.0.13"), 161, "public", 500));
+        }
+    }
+}
