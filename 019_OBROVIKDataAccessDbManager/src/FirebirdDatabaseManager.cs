@@ -495,7 +495,7 @@ namespace OBROVIK.DataAccess.DbManager
             {
                 connectionString.ServerType = FbServerType.Default;
 
-                if (string.IsNullOrEmpty(DbSettings.Server))
+                if (string.IsNullOrEmpty(DbSettings.Server) || DbSettings.Server == "(local)")
                 {
                     connectionString.DataSource = fbDataSource;
                 }

@@ -8,7 +8,7 @@ namespace SyreVo.Service.LocalAgentManagement
     {
         public override ServiceName Name => ServiceName.LocalAgentManagementService;
 
-        public override IEnumerable<OperationType> Operations => new List<OperationType>();
+        public override IEnumerable<OperationType> Operations => new List<OperationType> { OperationType.DiscoverHosts, OperationType.InstallLocalAgent, OperationType.UninstallLocalAgent };
 
         public override string UriName => "device-agent-management";
     }

@@ -26,6 +26,7 @@ using TMMSHttpInterface = SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface;
 using InputInformation = SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.InputInformation;
 using VersionInformation = SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.VersionInformation;
 using CommunicationSetting = SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.CommunicationSetting;
+using DeviceCapability = SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.DeviceCapability;
 
 
 namespace SyreVo.Worker.EvriZa.Services

@@ -2,7 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
+using Microsoft.Extensions.Options;
+using OBROVIK.Utility.Clustering;
+using OBROVIK.Utility.DomainModel.Application;
 using OBROVIK.Utility.Scheduler.Environment.Abstract;
 using OBROVIK.Utility.Scheduler.Environment.Models;
 using Quartz;
@@ -14,18 +18,37 @@ namespace OBROVIK.Utility.Scheduler.Environment
     /// <summary>
     /// Quartz scheduler of the process; each job runs in the group of its ClusteredSchedulerType.
     /// Jobs can be scheduled before Start; they fire once it is started.
+    /// With a database, the job store of the QuartzSettings (conf/appsettings.json "Quartz") keeps the jobs in it.
     /// </summary>
     public class ClusteredScheduler : IClusteredScheduler
     {
         private readonly IScheduler _scheduler;
 
-        public ClusteredScheduler()
+        public ClusteredScheduler(IOptions<AppSettings> appSettings = null, IInstanceManager instanceManager = null)
         {
-            var properties = new NameValueCollection
+            AppSettings settings = appSettings?.Value;
+            bool database = !string.IsNullOrEmpty(settings?.ConnectionString);
+            var properties = new NameValueCollection();
+            foreach (var setting in settings?.QuartzSettings ?? new Dictionary<string, string>())
             {
-                ["quartz.scheduler.instanceName"] = "ClusteredScheduler-" + Guid.NewGuid().ToString("N"),
-                ["quartz.scheduler.instanceId"] = "AUTO"
-            };
+                // without a database the jobs stay in memory
+                if (database || !(setting.Key.StartsWith("quartz.jobStore.") || setting.Key.StartsWith("quartz.dataSource.")))
+                {
+                    properties[setting.Key] = setting.Value;
+                }
+            }
+            if (properties["quartz.jobStore.dataSource"] != null)
+            {
+                // one scheduler per program (the types of its jobs load there), clustered by the instance id
+                properties["quartz.dataSource." + properties["quartz.jobStore.dataSource"] + ".connectionString"] = settings.ConnectionString;
+                properties["quartz.scheduler.instanceName"] = Assembly.GetEntryAssembly()?.GetName().Name ?? "ClusteredScheduler";
+                properties["quartz.scheduler.instanceId"] = instanceManager?.InstanceID ?? "AUTO";
+            }
+            else
+            {
+                properties["quartz.scheduler.instanceName"] = "ClusteredScheduler-" + Guid.NewGuid().ToString("N");
+                properties["quartz.scheduler.instanceId"] = "AUTO";
+            }
             _scheduler = new StdSchedulerFactory(properties).GetScheduler().GetAwaiter().GetResult();
         }
 

@@ -1,4 +1,4 @@
-using Microsoft.AspNetCore.Authentication.Cookies;
+using Microsoft.AspNetCore.Authentication;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace OBROVIK.UI.ApiGate
@@ -6,23 +6,12 @@ namespace OBROVIK.UI.ApiGate
     public static class AuthenticationMiddleware
     {
         /// <summary>
-        /// Cookie authentication and authorization for the controllers' [Authorize]; an API call without a signed-in user gets 401.
+        /// Authentication (HTTP Basic against the users table) and authorization for the controllers' [Authorize]; an API call
+        /// without valid credentials gets 401, a user without the role 403.
         /// </summary>
         public static void ConfigureAuthentication(IServiceCollection services)
         {
-            services.AddAuthentication(CookieAuthenticationDefaults.AuthenticationScheme).AddCookie(options =>
-            {
-                options.Events.OnRedirectToLogin = context =>
-                {
-                    context.Response.StatusCode = 401;
-                    return System.Threading.Tasks.Task.CompletedTask;
-                };
-                options.Events.OnRedirectToAccessDenied = context =>
-                {
-                    context.Response.StatusCode = 403;
-                    return System.Threading.Tasks.Task.CompletedTask;
-                };
-            });
+            services.AddAuthentication(BasicAuthenticationHandler.SchemeName).AddScheme<AuthenticationSchemeOptions, BasicAuthenticationHandler>(BasicAuthenticationHandler.SchemeName, null);
             services.AddAuthorization();
         }
     }

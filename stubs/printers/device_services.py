@@ -84,7 +84,7 @@ class WebHandler(http.server.BaseHTTPRequestHandler):
 
     def login(self, form, ok_file, fail_file):
         user, password, login_type = form.get("arg01_UserName", ""), form.get("arg02_Password", ""), form.get("arg03_LoginType", "")
-        if login_type in ("1", "_mode_off"):  # user login off: the device password alone
+        if login_type == ("_mode_off" if ARGS.web == "ccrx" else "1"):  # user login off: the device password alone
             good = password == ARGS.cc_password
         else:
             good = user == ARGS.user and password == ARGS.password

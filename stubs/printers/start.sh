@@ -25,4 +25,8 @@ for n in 1 2; do
   snmpget -v2c -c public -r 2 -t 2 -Oqv "127.0.0.1$n" .1.3.6.1.2.1.43.5.1.1.17.1 >/dev/null \
     || { echo "printer$n stand-in does not answer, see $RUN/printer$n.log" >&2; exit 1; }
 done
+# registration side of the same printers (web login + SOAP services, device_services.py): restarted with fresh state
+if [ -f "$RUN/device_services.pid" ]; then kill "$(cat "$RUN/device_services.pid")" 2>/dev/null || true; sleep 0.5; fi
+python3 "$DIR/device_services.py" > "$RUN/device_services.log" 2>&1 & echo $! > "$RUN/device_services.pid"
+sleep 1
 echo "printer stand-ins up on udp:127.0.0.11:161 and udp:127.0.0.12:161 (values in $RUN)"

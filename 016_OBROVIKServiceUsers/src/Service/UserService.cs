@@ -4,6 +4,8 @@ using Microsoft.AspNetCore.Identity;
 using Microsoft.Extensions.Caching.Memory;
 using OBROVIK.DataAccess.Data.Abstract;
 using OBROVIK.DataAccess.Data.Users.Models;
+using OBROVIK.Utility.Common.Authentication;
+using OBROVIK.Utility.Ioc;
 using OBROVIK.Utility.DomainModel.Users;
 
 namespace OBROVIK.Service.Users.Service
@@ -11,7 +13,8 @@ namespace OBROVIK.Service.Users.Service
     /// <summary>
     /// The users of the API: their logins, roles and password hashes (PBKDF2, ASP.NET Core's PasswordHasher format).
     /// </summary>
-    public class UserService : IUserService
+    [ImplementationOf(typeof(IUserAuthenticator))]
+    public class UserService : IUserService, IUserAuthenticator
     {
         /// <summary>
         /// The most users the gateway keeps (the built-in admin included).
@@ -47,6 +50,15 @@ namespace OBROVIK.Service.Users.Service
         public static bool VerifyPassword(string passwordHash, string password)
         {
             return !string.IsNullOrEmpty(passwordHash) && Hasher.VerifyHashedPassword(null, passwordHash, password) != PasswordVerificationResult.Failed;
+        }
+
+        /// <summary>
+        /// The user signing in to the API (054's authentication): known login, its password, not locked.
+        /// </summary>
+        public User Authenticate(string login, string password)
+        {
+            User user = _dataAccess.GetUserByLogin(login, out string passwordHash);
+            return user != null && !user.IsLocked && VerifyPassword(passwordHash, password) ? user : null;
         }
 
         public IEnumerable<User> GetUsers()

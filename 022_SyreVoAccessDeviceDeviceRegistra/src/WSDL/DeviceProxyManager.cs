@@ -118,7 +118,7 @@ namespace SyreVo.AccessDevice.DeviceRegistration.WSDL
                 return deviceProxy.proxy_mode == PROXY_MODE_TYPE.PROXY_MODE_TYPE_OFF;
             }
 
-            var deviceAccount = deviceProxy.proxy_account.FirstOrDefault(acc => acc.service_type == SERVICE_TYPE.SERVICE_TYPE_HTTP);
+            var deviceAccount = deviceProxy.proxy_account?.FirstOrDefault(acc => acc.service_type == SERVICE_TYPE.SERVICE_TYPE_HTTP);
 
             if (deviceAccount == null)
             {
@@ -155,7 +155,7 @@ namespace SyreVo.AccessDevice.DeviceRegistration.WSDL
         {
             _logger.LogDebug("SetProxyAccount(): Device:" + LogProtector.Hash(_deviceId));
 
-            var deviceAccount = deviceProxy.proxy_account.FirstOrDefault(a => a.service_type == SERVICE_TYPE.SERVICE_TYPE_HTTP);
+            var deviceAccount = deviceProxy.proxy_account?.FirstOrDefault(a => a.service_type == SERVICE_TYPE.SERVICE_TYPE_HTTP);
 
             if (deviceAccount != null)
             {
@@ -167,7 +167,7 @@ namespace SyreVo.AccessDevice.DeviceRegistration.WSDL
             else
             {
                 _logger.LogDebug("SetProxyAccount(): Device:" + LogProtector.Hash(_deviceId) + ", Add RM account");
-                List<PROXY_ACCOUNT_ENTRY> proxyList = deviceProxy.proxy_account.ToList();
+                List<PROXY_ACCOUNT_ENTRY> proxyList = deviceProxy.proxy_account?.ToList() ?? new List<PROXY_ACCOUNT_ENTRY>();
                 proxyList.Add(new PROXY_ACCOUNT_ENTRY
                                   {
                                       service_type = SERVICE_TYPE.SERVICE_TYPE_HTTP,

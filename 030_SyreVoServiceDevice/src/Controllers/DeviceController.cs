@@ -107,7 +107,7 @@ namespace SyreVo.Service.Device.Controllers
         [HttpPost]
         [Route("devices/parse")]
         [Produces(typeof(UploadFileResponse<DeviceAdminAuthCsvColumnType>))]
-        public async Task<IActionResult> ParseDevicePasswordsCsv([FromForm(Name = "file"), Required] IFormFile file)
+        public async Task<IActionResult> ParseDevicePasswordsCsv([Required] IFormFile file)
         {
             if (file == null || file.Length == 0)
                 return new BadRequestObjectResult("File is empty");

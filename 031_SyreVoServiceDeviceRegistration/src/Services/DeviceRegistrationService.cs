@@ -3,8 +3,6 @@ namespace SyreVo.Service.DeviceRegistration.Services {
     using System.Collections.Generic;
     using System.Linq;
     using System.Threading.Tasks;
-    using OBROVIK.Utility.Common.Enums;
-    using OBROVIK.Utility.Common.Extensions;
     using OBROVIK.Utility.Common.Security;
     using OBROVIK.Utility.Common.Security.Abstract;
     using OBROVIK.Utility.Common.Security.Logger;

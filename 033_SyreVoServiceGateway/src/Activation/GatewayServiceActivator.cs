@@ -24,6 +24,7 @@ using OBROVIK.Utility.Ioc;
 using OBROVIK.Utility.Scheduler.Environment;
 using OBROVIK.Utility.Scheduler.Environment.Abstract;
 using SyreVo.DataAccess.Data.Abstract;
+using IDeviceDataAccess = SyreVo.DataAccess.Data.Abstract.IDeviceDataAccess;
 using SyreVo.DataAccess.Data.Device;
 using SyreVo.DataAccess.Data.DeviceList;
 using SyreVo.DataAccess.Data.Gateway;
@@ -101,6 +102,14 @@ namespace SyreVo.Service.Gateway.Activation
             services.AddSingleton<IReservedTaskService, ReservedTaskService>();
             services.AddSingleton<IGatewayInfoAnonymizationService, GatewayInfoAnonymizationService>();
             services.AddSingleton<IGatewayInfoAnonymizationConfigurationDataAccess, GatewayInfoAnonymizationConfigurationDataAccess>();
+        }
+
+        protected override void ActivateInternal(IDependencyInjection dependencyContainer)
+        {
+            AutoRegisterGWDiscoverDevices();
+            CreateEnhanceLogJob();
+            EnsureExistenceStoneCheckJob();
+            TryScheduleReservedSyncJob();
         }
 
         protected override void ShutdownInternal()

@@ -70,9 +70,9 @@ namespace SyreVo.Service.Gateway.Controllers
 
             SetupResponse response = _setupManager.GoNext(model, Utility.DomainModel.GWSetup.Enum.Steps.EulaAccepted);
 
-            if (File.Exists(GetProxyJsonFile()))
+            if (System.IO.File.Exists(GetProxyJsonFile()))
             {
-                BrowserProxySettings proxySettings = Newtonsoft.Json.JsonConvert.DeserializeObject<BrowserProxySettings>(File.ReadAllText(GetProxyJsonFile()));
+                BrowserProxySettings proxySettings = Newtonsoft.Json.JsonConvert.DeserializeObject<BrowserProxySettings>(System.IO.File.ReadAllText(GetProxyJsonFile()));
 
                 if (proxySettings.ProxyServer != null)
                 {

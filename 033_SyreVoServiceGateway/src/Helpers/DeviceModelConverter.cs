@@ -14,6 +14,7 @@ namespace SyreVo.Service.Gateway.Helpers
     using SyreVo.Utility.DomainModel.Device.TMMSHttpInterface;
     using SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.Enum;
     using Device = OBROVIK.Utility.DomainModel.Device.DeviceModel;
+    using DefaultUnit = SyreVo.Utility.DomainModel.DeviceRegistration.DefaultUnit;
 
     internal static class DeviceModelConverter
     {
@@ -132,7 +133,7 @@ namespace SyreVo.Service.Gateway.Helpers
             if (netInfo != null)
             {
                 result.NetworkInfo = new NetworkInfo();
-                if (netInfo.EtherMode != null) result.NetworkInfo.EthernetMode = netInfo.EtherMode;
+                if (netInfo.EtherMode != null) result.NetworkInfo.EthernetMode = (EthernetModeType?)netInfo.EtherMode;
                 result.NetworkInfo.HostName = netInfo.HostName;
                 if (netInfo.NetworkInterfaceType != null) result.NetworkInfo.NetworkInterfaceType = (int)netInfo.NetworkInterfaceType;
 
@@ -243,10 +244,10 @@ namespace SyreVo.Service.Gateway.Helpers
                                 Version = appInfo.Version,
                             };
 
-                            if (appInfo.ProgramType.HasValue) app.Type = appInfo.ProgramType.Value;
+                            if (appInfo.ProgramType.HasValue) app.Type = (HyPASProgramType)appInfo.ProgramType.Value;
                             if (appInfo.ApplicationState.HasValue) app.StateType = appInfo.ApplicationState.Value;
                             if (appInfo.LicenseType.HasValue) app.LicenseType = appInfo.LicenseType.Value;
-                            app.Status = appInfo.Status;
+                            app.Status = (HyPASStatus)appInfo.Status;
                             app.Id = appInfo.ApplicationNumber;
 
                             if (appInfo.ActivationKeyRequired.HasValue) app.IsActivationKeyRequired = appInfo.ActivationKeyRequired == ActivationKeyRequiredType.IsRequired;

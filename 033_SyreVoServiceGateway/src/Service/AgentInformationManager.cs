@@ -271,8 +271,8 @@ namespace SyreVo.Service.Gateway.Service
             return new IPV4
             {
                 Protocol = EnumType.OnOffType.On,
-                DHCP = adapter.GetIPProperties().GetIPv4Properties().IsDhcpEnabled ? EnumType.OnOffType.On : EnumType.OnOffType.Off,
-                AutoIp = adapter.GetIPProperties().GetIPv4Properties().IsAutomaticPrivateAddressingEnabled ? EnumType.OnOffType.On : EnumType.OnOffType.Off,
+                DHCP = OperatingSystem.IsWindows() && adapter.GetIPProperties().GetIPv4Properties().IsDhcpEnabled ? EnumType.OnOffType.On : EnumType.OnOffType.Off,
+                AutoIp = OperatingSystem.IsWindows() && adapter.GetIPProperties().GetIPv4Properties().IsAutomaticPrivateAddressingEnabled ? EnumType.OnOffType.On : EnumType.OnOffType.Off,
                 IPAddress = ip.Address.ToString(),
                 SubNetMask = ip.IPv4Mask.ToString(),
                 DefaultGateway = defautGateway?.Address.ToString(),
@@ -341,7 +341,7 @@ namespace SyreVo.Service.Gateway.Service
                 Path.GetFullPath(
                     Path.Combine(
                         Path.GetFullPath(
-                            Path.Combine(AssemblyDirectory.ToString(), @"..\")), @"conf")) + "//PackageManifest.json");
+                            Path.Combine(AssemblyDirectory.ToString(), "..")), @"conf")) + "//PackageManifest.json");
             var result = JsonConvert.DeserializeObject<GatewayPackageVersions>(versionJson);
 
             return result.ManifestVersion;

@@ -37,7 +37,7 @@ namespace SyreVo.Service.Gateway.Service
         const string DiscoverySettingsLogName = "SavedDiscovery.csv";
         const string RegisterFailureLogName = "deviceRegistrationFailure.csv";
         const string DeviceLogName = "devicelog.csv";
-        const string LogPath = @"..\log\EnhanceLogs";
+        const string LogPath = "../log/EnhanceLogs";
 
         private readonly IDeviceListDataAccess _deviceListDataAccess;
         private readonly SyreVo.DataAccess.Data.Abstract.IDeviceDataAccess _deviceDataAccess;

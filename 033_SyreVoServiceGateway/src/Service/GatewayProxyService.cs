@@ -27,7 +27,7 @@ namespace SyreVo.Service.Gateway.Service
         {
             if (connection.Type == DORDALIXConnectionType.Internet)
             {
-                WebProxy defaultWebProxy = WebProxy.GetDefaultProxy();
+                WebProxy defaultWebProxy = SyreVo.Service.Gateway.Helpers.DefaultProxyHelper.GetDefaultProxy();
                 if (defaultWebProxy.Address != null)
                 {
                     if (connection.Proxy != null)

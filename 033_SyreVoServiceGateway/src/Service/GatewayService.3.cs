@@ -368,7 +368,7 @@ namespace SyreVo.Service.Gateway.Service
         }
         private GatewayPackageVersions GatewayComponetVersions()
         {
-            return JsonConvert.DeserializeObject<GatewayPackageVersions>(File.ReadAllText(Path.GetFullPath(Path.Combine(Path.GetFullPath(Path.Combine(AgentInformationManager.AssemblyDirectory.ToString(), "..\\")), "conf")) + "//PackageManifest.json"));
+            return JsonConvert.DeserializeObject<GatewayPackageVersions>(File.ReadAllText(Path.GetFullPath(Path.Combine(Path.GetFullPath(Path.Combine(AgentInformationManager.AssemblyDirectory.ToString(), "..")), "conf")) + "//PackageManifest.json"));
         }
 
         public void RestartGatewayOnError(bool uninstallSyreVo = false, Reasons? reason = null)
@@ -377,7 +377,7 @@ namespace SyreVo.Service.Gateway.Service
             System.Threading.Thread.Sleep(7 * 1000);
             FbConnection.ClearAllPools();
             string configFilePath = AssemblyDirectory.ToString();
-            configFilePath = Path.GetFullPath(Path.Combine(configFilePath, "..\\"));
+            configFilePath = Path.GetFullPath(Path.Combine(configFilePath, ".."));
             configFilePath = System.IO.Path.GetFullPath(System.IO.Path.Combine(configFilePath, "conf"));
             OBROVIK.Utility.DomainModel.SystemConfiguration.DatabaseSettings dbSettings = new OBROVIK.Utility.DomainModel.SystemConfiguration.DatabaseSettings()
             {
@@ -388,14 +388,14 @@ namespace SyreVo.Service.Gateway.Service
                 Password = null,
                 DatabaseName = OBROVIK.Utility.DomainModel.SystemConfiguration.Enums.DatabaseName.DOTNETDATAGW
             };
-            File.WriteAllText(configFilePath + "\\DatabaseConfiguration.json", JsonConvert.SerializeObject(dbSettings, Formatting.Indented), Encoding.UTF8);
+            File.WriteAllText(Path.Combine(configFilePath, "DatabaseConfiguration.json"), JsonConvert.SerializeObject(dbSettings, Formatting.Indented), Encoding.UTF8);
             GWResetEventModel resetObj = new GWResetEventModel();
             ((ApplicationEventModel)resetObj).EventType = ApplicationEventType.GWResetDBSettings;
             resetObj.ResetDb = true;
-            File.WriteAllText(configFilePath + "\\TerminateGW.json", JsonConvert.SerializeObject(resetObj, Formatting.Indented), Encoding.UTF8);
+            File.WriteAllText(Path.Combine(configFilePath, "TerminateGW.json"), JsonConvert.SerializeObject(resetObj, Formatting.Indented), Encoding.UTF8);
             if (uninstallSyreVo)
             {
-                File.WriteAllText(configFilePath + "\\UninstallSyreVo.json", JsonConvert.SerializeObject(resetObj, Formatting.Indented), Encoding.UTF8);
+                File.WriteAllText(Path.Combine(configFilePath, "UninstallSyreVo.json"), JsonConvert.SerializeObject(resetObj, Formatting.Indented), Encoding.UTF8);
             }
             IoC.Instance().Get<OBROVIK.Service.SystemConfiguration.Services.Abstract.IRestartService>().RestartHosts();
 

@@ -39,6 +39,11 @@ using DeviceConnectionParams = OBROVIK.Utility.DomainModel.Device.DeviceConnecti
 using DeviceModel = OBROVIK.Utility.DomainModel.Device.DeviceModel;
 using NetworkInformation = SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface.NetworkInformation;
 using IPV4 = SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface.IPV4;
+using OnOffType = SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.Enum.OnOffType;
+using SNMPProtocolModeType = SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.Enum.SNMPProtocolModeType;
+using SNMPAuthenticationType = SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.Enum.SNMPAuthenticationType;
+using SNMPPrivacyType = SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.Enum.SNMPPrivacyType;
+using IDeviceWorkerDataAccess = KDM.Worker.Device.Services.IDeviceWorkerService;
 
 namespace SyreVo.Service.Gateway.Service
 {

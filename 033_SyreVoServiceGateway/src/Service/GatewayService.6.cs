@@ -253,7 +253,7 @@ namespace SyreVo.Service.Gateway.Service
             try
             {
                 var discoveryService = await IoC.Instance().Get<IRegistryClient>().GetService(ServiceName.Dispatcher);
-                await PostHelper.PostRequest(TaskRoutes.TaskRouteHelper(discoveryService.ServiceEndpoint.ToString(), "reschedule-periodic-discovery"), null);
+                await PostHelper.PostRequest<object>(TaskRoutes.TaskRouteHelper(discoveryService.ServiceEndpoint.ToString(), "reschedule-periodic-discovery"), null, null);
             }
             catch (Exception e)
             {
@@ -269,7 +269,7 @@ namespace SyreVo.Service.Gateway.Service
                 var discoveryService = IoC.Instance().Get<IRegistryClient>().GetService(ServiceName.Dispatcher).Result;
                 string baseUrl = discoveryService.ServiceEndpoint.ToString();
                 var scheduled = PostHelper.GetRequest<List<DiscoveryDetails>>(TaskRoutes.TaskRouteHelper(baseUrl, "view-scheduled")).Result;
-                var jobNames = scheduled?.Where(d => !string.IsNullOrEmpty(d.JobName)).Select(d => d.JobName).ToList();
+                var jobNames = scheduled?.Where(d => !string.IsNullOrEmpty(d.DiscoveryId)).Select(d => d.DiscoveryId).ToList();
                 if (jobNames == null || jobNames.Count == 0)
                 {
                     return;
@@ -418,7 +418,7 @@ namespace SyreVo.Service.Gateway.Service
             deletedDevices = _gatewayDataAccess.GetRegisteredToNotRegisteredDevice(registeredDevices) ?? new List<string>();
             if (deletedDevices.Count > 0)
             {
-                _gatewayDataAccess.UpdateDeviceRegistrationStatus(deletedDevices, DeviceRegistrationStatus.NotRegistered);
+                _gatewayDataAccess.UpdateDeviceRegistrationStatus(deletedDevices, DeviceRegistrationStatus.NOT_REGISTERED);
             }
         }
 
@@ -511,11 +511,11 @@ namespace SyreVo.Service.Gateway.Service
             var response = CreateDordalixClient(gatewaySettingsInfo).Auth(request, GetProxy(), false, true).Result;
             if (response == null)
             {
-                return new ResetPasswordResponse { Reason = Reasons.InvalidCredentials };
+                return new ResetPasswordResponse { Reason = Reasons.INVALID_REMOTE_CREDENTIALS };
             }
 
             _gatewayDataAccess.ResetPassword();
-            return new ResetPasswordResponse { Reason = Reasons.Success };
+            return new ResetPasswordResponse { Reason = Reasons.OK };
         }
     }
 }

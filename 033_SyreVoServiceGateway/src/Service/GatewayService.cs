@@ -78,7 +78,7 @@ namespace SyreVo.Service.Gateway.Service
 
             if(connection.Type == DORDALIXConnectionType.AutoDetect)
             {
-                var proxySetting = WebProxy.GetDefaultProxy();
+                var proxySetting = SyreVo.Service.Gateway.Helpers.DefaultProxyHelper.GetDefaultProxy();
                 if(proxySetting.Address != null)
                 {
                     if(connection.Proxy != null)
@@ -378,7 +378,7 @@ namespace SyreVo.Service.Gateway.Service
                 connectionModel = new ConnectionModel();
                 connectionModel.Type = DORDALIXConnectionType.Direct;
             }
-            var currentProxySettings = WebProxy.GetDefaultProxy();
+            var currentProxySettings = SyreVo.Service.Gateway.Helpers.DefaultProxyHelper.GetDefaultProxy();
             if (currentProxySettings.Address != null)
             {
                 connectionModel.AutoDetectProxy = new AutoDetectProxy();

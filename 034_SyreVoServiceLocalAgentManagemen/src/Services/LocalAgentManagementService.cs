@@ -20,19 +20,16 @@ using OBROVIK.Utility.Communication.Clients.Abstract;
 using OBROVIK.Utility.Ioc;
 using System.Net.NetworkInformation;
 using OBROVIK.Utility.Common.Security.Logger;
-using OBROVIK.Utility.Common.Request;
 using System.Collections.Concurrent;
-using SyreVo.Worker.LocalAgentManagement.Worker;
 using OBROVIK.Utility.DomainModel.Service;
 using OBROVIK.Utility.Communication.Helpers;
 using SyreVo.Utility.DomainModel.Gateway;
 using SyreVo.Utility.DomainModel.Gateway.Enum;
-using OBROVIK.Utility.DomainModel.TaskManager.TaskRoutes;
-using OBROVIK.Utility.Communication.Clients.Interfaces;
 using SyreVo.Utility.DomainModel.LocalAgentManagement.Authentication;
 
 namespace SyreVo.Service.LocalAgentManagement.Services
 {
+    [ImplementationOf(typeof(ILocalAgentManagementService))]
     internal class LocalAgentManagementService : ILocalAgentManagementService
     {
         private readonly ILogger<LocalAgentManagementService> logger;
@@ -61,16 +58,6 @@ namespace SyreVo.Service.LocalAgentManagement.Services
            var hostsDetails = dataAccess.GetHostsDiscoveredByTask(taskId);
             status.PreviouslyDiscovered = hostsDetails.TotalDiscovered - hostsDetails.NewlyDiscovered;
             status.NewlyDiscovered = hostsDetails.NewlyDiscovered;
-
-            if (status.StatusResult.TaskStatus == Status.Finished && hostsDetails.NewlyDiscovered > 0)
-            {
-                status.StatusResult.TaskStatus = Status.InProgress;
-            }
-
-            if (status.StatusResult.TaskStatus == Status.InProgress && hostsDetails.NewlyDiscovered == 0)
-            {
-                status.StatusResult.TaskStatus = Status.Finished;
-            }
 
             return status;
         }
@@ -219,7 +206,7 @@ namespace SyreVo.Service.LocalAgentManagement.Services
             {
                 var serviceData = await this.serviceRegistry.GetService(ServiceName.DeviceGatewayService);
                 var result = await PostHelper.GetRequest<LocalAgentUpdateDetails>
-                                            (TaskRouteHelper.Route(serviceData.ServiceEndpoint.ToString(), "agent/local-agent/update", null));
+                                            (TaskRoutes.TaskRouteHelper(serviceData.ServiceEndpoint.ToString(), "agent/local-agent/update", null));
                 if(result.Status == LocalAgentUpdateStatus.CannotUpdate) 
                     logger.LogWarning("StartInstallation(): installation package cannot be updated");
 

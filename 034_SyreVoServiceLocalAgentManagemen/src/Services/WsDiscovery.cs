@@ -1,4 +1,3 @@
-using OBROVIK.Utility.Common.Request;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -3,7 +3,7 @@ namespace OBROVIK.Utility.DomainModel.HyPASApplications
     public enum HyPASProgramType
     {
         Unknown,
-        Local,
-        Global
+        Local = 2,
+        Global = 3
     }
 }

@@ -11,7 +11,6 @@ using OBROVIK.Utility.DomainModel.TaskManager.Enum;
 using OBROVIK.Worker.Base.Controllers;
 using OBROVIK.Worker.Base.Models;
 using OBROVIK.Worker.Base.RequestProcessing.Abstract;
-using OBROVIK.Worker.Base.RequestProcessing.Extensions;
 using SyreVo.Utility.DomainModel.DeviceRegistration;
 using SyreVo.Utility.DomainModel.DeviceRegistration.Enums;
 using SyreVo.Worker.DeviceRegistration.Services;

@@ -1,7 +1,6 @@
 using KDM.AccessDevice.DeviceController;
 using KDM.Service.DeviceSettingsCore.DeviceSettingsExtractors.Alerts;
 using KDM.Service.DeviceSettingsCore.DeviceSettingsExtractors.Counters;
-using KDM.Service.DeviceSettingsCore.DeviceSettingsExtractors.Gateways;
 using KDM.Worker.Device.Helpers;
 using KDM.Worker.Device.Services;
 using Microsoft.Extensions.Logging;

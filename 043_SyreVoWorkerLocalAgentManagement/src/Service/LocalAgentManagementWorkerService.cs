@@ -21,6 +21,7 @@ using SyreVo.Worker.LocalAgentManagement.Service.WmiInteraction;
 
 namespace SyreVo.Worker.LocalAgentManagement.Service
 {
+    [ImplementationOf(typeof(ILocalAgentManagementWorkerService))]
     public class LocalAgentManagementWorkerService : ILocalAgentManagementWorkerService
     {
         readonly Lazy<ILocalAgentManagementDataAccess> lazyHostsDataAccess = IoC.Instance().GetLazy<ILocalAgentManagementDataAccess>();

@@ -2,7 +2,7 @@ namespace OBROVIK.Utility.DomainModel.AuditLog
 {
     public class AuditLogSettings
     {
-        public int StoragePeriod { get; set; }
+        public LogStoragePeriod StoragePeriod { get; set; }
 
         public bool ExportLogBeforeCleanUp { get; set; }
 

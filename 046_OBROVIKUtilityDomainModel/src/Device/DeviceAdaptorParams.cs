@@ -46,8 +46,6 @@ namespace OBROVIK.Utility.DomainModel.Device
 
         public string MacAddress { get; set; }
 
-        public bool IsLocalDeviceAgent { get; set; }
-
         public bool IsIB5xInstalled { get; set; }
     }
 }

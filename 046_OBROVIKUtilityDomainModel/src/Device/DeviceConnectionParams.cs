@@ -7,6 +7,8 @@ namespace OBROVIK.Utility.DomainModel.Device
     [DataContract(Name = "connectionParams")]
     public class DeviceConnectionParams
     {
+        public bool IsLocalDeviceAgent { get; set; }
+
         [DataMember(Name = "tcpPort")]
         public int TcpPort { get; set; }
 

@@ -14,6 +14,8 @@ namespace OBROVIK.Utility.DomainModel.Device
 
         public bool? RamDiskWriteProtect { get; set; }
 
+        public bool RamDisk { get; set; }
+
         public int? HddCapacity { get; set; }
 
         public int? HddUsedSize { get; set; }

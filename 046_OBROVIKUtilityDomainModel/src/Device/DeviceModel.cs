@@ -48,7 +48,7 @@ namespace OBROVIK.Utility.DomainModel.Device
 
         public DeviceStatus Status { get; set; }
 
-        public int PrintSpeed { get; set; }
+        public int? PrintSpeed { get; set; }
 
         public AuthenticateMode AuthenticationMode { get; set; }
 

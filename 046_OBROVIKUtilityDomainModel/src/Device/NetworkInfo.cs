@@ -10,7 +10,9 @@ namespace OBROVIK.Utility.DomainModel.Device
 
         public IpV6Info IpV6 { get; set; }
 
-        public short? NetworkInterfaceType { get; set; }
+        public int? NetworkInterfaceType { get; set; }
+
+        public string HostName { get; set; }
 
         public WirelessLanInfo WirelessInfo { get; set; }
 

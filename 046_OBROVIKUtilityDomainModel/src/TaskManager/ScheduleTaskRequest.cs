@@ -22,6 +22,10 @@ namespace OBROVIK.Utility.DomainModel.TaskManager
 
         public int Retries { get; set; }
 
+        public bool IsEnabled { get; set; }
+
+        public TriggerDefinition TriggerDefinition { get; set; }
+
         public List<Operation> Operations { get; set; } = new List<Operation>();
 
         public List<OperationTarget> Targets { get; set; } = new List<OperationTarget>();

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using OBROVIK.Utility.DomainModel.Device.Alerts;
 
@@ -9,5 +10,11 @@ namespace OBROVIK.DataAccess.Data.Abstract
         IEnumerable<CurrentDeviceAlert> GetFullCurrentDeviceAlerts(string deviceId);
 
         void MergeAlerts(string deviceId, AlertsMergeResult mergeResult);
+
+        IEnumerable<CurrentDeviceAlertWithCounters> GetCurrentDeviceAlertsWithCounters(string deviceId);
+
+        DateTime? GetLastAlertPostingTimeOfCurrentDevice(string deviceId);
+
+        bool IsPostAlertsNeeded(string deviceId, DateTime lastPostingTime);
     }
 }

@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using OBROVIK.Utility.DomainModel.Device;
 using OBROVIK.Utility.DomainModel.Device.Enums;
+using OBROVIK.Utility.DomainModel.Device.OptionalsFunctions;
+using OBROVIK.Utility.DomainModel.HyPASApplications;
+using OBROVIK.Utility.DomainModel.TaskManager.Enum;
 
 namespace OBROVIK.DataAccess.Data.Abstract
 {
@@ -12,6 +15,30 @@ namespace OBROVIK.DataAccess.Data.Abstract
     public interface IDeviceDataAccess
     {
         DeviceAdaptorParams GetDeviceAdaptorParams(string deviceId);
+
+        void InsertOrUpdate(DeviceModel device);
+
+        bool InsertOrUpdate(DeviceModel device, out OperationStatusInfo status);
+
+        IReadOnlyCollection<string> GetDeletedDeviceIds();
+
+        DeviceAdaptorParams GetDeviceAdaptorParamsByDeviceIp(string ipAddress);
+
+        void UpdateStatusByIpAddress(string ipAddress, DeviceStatus status);
+
+        int GetPreviouslyDiscoveredDevicesCount(DateTime since);
+
+        void DeleteUnregisteredDevices();
+
+        void UpdateGeneralDeviceProperties(string deviceId, GeneralDeviceExtractionProperties properties);
+
+        void UpdateTonersGateway(string deviceId, TonersGateway tonersGateway);
+
+        void UpdateDeviceCountersGateway(string deviceId, DeviceCountersGateway counters);
+
+        IEnumerable<DeviceOfflineLog> SelectDeviceOfflineLog();
+
+        IDictionary<string, DeviceConnectionParams> GetAllDevicesConnectionParams();
 
         DeviceConnectionParams GetDeviceConnectionParams(string deviceId);
 
@@ -40,5 +67,21 @@ namespace OBROVIK.DataAccess.Data.Abstract
         DateTime? GetLastConsumablesValueAddedOfCurrentDevice(string deviceId);
 
         DateTime? GetLastConsumablesPostingTimeOfCurrentDevice(string deviceId);
+
+        DeviceBaseInfo GetDeviceBaseInfo(string deviceId);
+
+        DeviceProperties GetDeviceProperties(string deviceId);
+
+        bool IsDeviceDeleted(string deviceId);
+
+        DeviceConsumables GetCurrentDeviceConsumables(string deviceId);
+
+        DeviceLifeCounters GetDeviceLifeCounters(string deviceId);
+
+        DeviceTonerStatus GetDeviceTonerStatus(string deviceId);
+
+        IEnumerable<OptionalFunction> GetOptionalFunctions(string deviceId);
+
+        IEnumerable<HyPASApplication> GetHyPASApplications(string deviceId);
     }
 }

@@ -16,6 +16,11 @@ namespace OBROVIK.DataAccess.Data.Abstract
         int GetUserCount();
 
         /// <summary>
+        /// The user of the login with its password hash; null when there is none.
+        /// </summary>
+        User GetUserByLogin(string login, out string passwordHash);
+
+        /// <summary>
         /// Logins of all users and their ids.
         /// </summary>
         Dictionary<string, int> GetUserLogins();

@@ -113,7 +113,7 @@ namespace OBROVIK.DataAccess.Data.Device
         /// <summary>
         /// TotalTotal - total_total, A3FullColor - a3_full_color.
         /// </summary>
-        private static string ToSnakeCase(string name)
+        internal static string ToSnakeCase(string name)
         {
             var builder = new StringBuilder();
             for (int i = 0; i < name.Length; i++)

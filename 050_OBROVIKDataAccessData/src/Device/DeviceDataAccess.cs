@@ -10,13 +10,16 @@ using OBROVIK.DataAccess.DbController.Controller;
 using OBROVIK.DataAccess.DbController.Extensions;
 using OBROVIK.Utility.DomainModel.Device;
 using OBROVIK.Utility.DomainModel.Device.Enums;
+using OBROVIK.Utility.DomainModel.Device.OptionalsFunctions;
 using OBROVIK.Utility.DomainModel.DeviceController.Enum;
+using OBROVIK.Utility.DomainModel.HyPASApplications;
+using SyreVo.Utility.DomainModel.Device.TMMSHttpInterface.Enum;
 
 namespace OBROVIK.DataAccess.Data.Device
 {
     [CountableLifestyle(ManagementLifestyle.Singleton)]
     [ImplementationOf(typeof(IDeviceDataAccess))]
-    public class DeviceDataAccess : BaseDataAccess, IDeviceDataAccess
+    public partial class DeviceDataAccess : BaseDataAccess, IDeviceDataAccess
     {
         private const string SelectConnectionParams = "SELECT \"dcp\".*, \"dbi\".\"ip_address\", \"dbi\".\"model_name\", \"dbi\".\"base_model_name\", \"dbi\".\"serial_number\", " +
             "\"d\".\"brand_name\", \"d\".\"mac_address\", \"d\".\"is_local_device_agent\" FROM \"DeviceConnectionParams\" \"dcp\" " +
@@ -203,6 +206,145 @@ namespace OBROVIK.DataAccess.Data.Device
         public DateTime? GetLastConsumablesPostingTimeOfCurrentDevice(string deviceId)
         {
             return SelectTime("SELECT \"post_consumable_result_time\" FROM \"DeviceBaseInfo\" WHERE \"device_id\"=@deviceId AND \"post_consumable_result\"=1", deviceId);
+        }
+
+        /// <summary>Host name and address of the device with its latest toner levels; null for an unknown device.</summary>
+        public DeviceBaseInfo GetDeviceBaseInfo(string deviceId)
+        {
+            using (IDbController db = DatabaseFactory.CreateController(Settings, ConnectionString))
+            {
+                var device = db.SelectMultiple("SELECT \"device_id\", \"host_name\", \"ip_address\", \"serial_number\" FROM \"DeviceBaseInfo\" WHERE \"device_id\"=@deviceId",
+                    new[] { db.CreateParameter("deviceId", deviceId) }, r => new DeviceBaseInfo
+                    {
+                        DeviceId = r.GetStringNullable("device_id"),
+                        HostName = r.GetStringNullable("host_name"),
+                        IpAddress = r.GetStringNullable("ip_address"),
+                        SerialNumber = r.GetStringNullable("serial_number")
+                    }).FirstOrDefault();
+                if (device != null)
+                {
+                    device.Toners = db.SelectMultiple(SelectLatestToners, new[] { db.CreateParameter("deviceId", deviceId) }, ReadToners).FirstOrDefault() ?? new DeviceToners();
+                }
+                return device;
+            }
+        }
+
+        /// <summary>Latest toner levels and container indexes; null when none were stored.</summary>
+        public DeviceConsumables GetCurrentDeviceConsumables(string deviceId)
+        {
+            using (IDbController db = DatabaseFactory.CreateController(Settings, ConnectionString))
+            {
+                return db.SelectMultiple(SelectLatestToners, new[] { db.CreateParameter("deviceId", deviceId) }, r => new DeviceConsumables
+                {
+                    Black = r.GetIntNullable("black"),
+                    Cyan = r.GetIntNullable("cyan"),
+                    Magenta = r.GetIntNullable("magenta"),
+                    Yellow = r.GetIntNullable("yellow"),
+                    BlackTonerIndex = r.GetIntNullable("toner_index_black"),
+                    CyanTonerIndex = r.GetIntNullable("toner_index_cyan"),
+                    MagentaTonerIndex = r.GetIntNullable("toner_index_magenta"),
+                    YellowTonerIndex = r.GetIntNullable("toner_index_yellow")
+                }).FirstOrDefault();
+            }
+        }
+
+        /// <summary>Life counters of the latest "DeviceCounter" row (all empty when none was stored).</summary>
+        public DeviceLifeCounters GetDeviceLifeCounters(string deviceId)
+        {
+            using (IDbController db = DatabaseFactory.CreateController(Settings, ConnectionString))
+            {
+                return db.SelectMultiple("SELECT FIRST 1 \"life_count_total\", \"color_life_count_total\", \"total_total\" FROM \"DeviceCounter\" WHERE \"device_id\"=@deviceId ORDER BY \"id\" DESC",
+                    new[] { db.CreateParameter("deviceId", deviceId) }, r => new DeviceLifeCounters
+                    {
+                        LifeCountTotal = ReadLong(r, "life_count_total"),
+                        ColorLifeCountTotal = ReadLong(r, "color_life_count_total"),
+                        TotalTotal = ReadLong(r, "total_total")
+                    }).FirstOrDefault() ?? new DeviceLifeCounters();
+            }
+        }
+
+        /// <summary>Color capability (color_mono 1 = color) and toner pattern from "DeviceCapability".</summary>
+        public DeviceTonerStatus GetDeviceTonerStatus(string deviceId)
+        {
+            using (IDbController db = DatabaseFactory.CreateController(Settings, ConnectionString))
+            {
+                return db.SelectMultiple("SELECT \"color_mono\", \"toner_pattern\" FROM \"DeviceCapability\" WHERE \"device_id\"=@deviceId",
+                    new[] { db.CreateParameter("deviceId", deviceId) }, r => new DeviceTonerStatus
+                    {
+                        IsColor = r.GetIntNullable("color_mono") == null ? (bool?)null : r.GetIntNullable("color_mono") == 1,
+                        TonerPattern = r.GetEnum<DeviceTonerPattern>("toner_pattern")
+                    }).FirstOrDefault() ?? new DeviceTonerStatus();
+            }
+        }
+
+        public IEnumerable<OptionalFunction> GetOptionalFunctions(string deviceId)
+        {
+            using (IDbController db = DatabaseFactory.CreateController(Settings, ConnectionString))
+            {
+                return db.SelectMultiple("SELECT \"function_type\", \"status\" FROM \"DeviceOptionalFunction\" WHERE \"device_id\"=@deviceId",
+                    new[] { db.CreateParameter("deviceId", deviceId) }, r => new OptionalFunction
+                    {
+                        Type = r.GetEnum<OptionalFunctionType>("function_type"),
+                        Status = r.GetEnum<StatusType>("status")
+                    });
+            }
+        }
+
+        /// <summary>HyPAS applications of the device; "category" holds the HyPASCategory numbers separated by commas.</summary>
+        public IEnumerable<HyPASApplication> GetHyPASApplications(string deviceId)
+        {
+            using (IDbController db = DatabaseFactory.CreateController(Settings, ConnectionString))
+            {
+                return db.SelectMultiple("SELECT * FROM \"DeviceHyPASApplication\" WHERE \"device_id\"=@deviceId",
+                    new[] { db.CreateParameter("deviceId", deviceId) }, r => new HyPASApplication
+                    {
+                        DeviceId = r.GetStringNullable("device_id"),
+                        Id = r.GetStringNullable("app_id"),
+                        Name = r.GetStringNullable("name"),
+                        Version = r.GetStringNullable("version"),
+                        Manufacturer = r.GetStringNullable("manufacturer"),
+                        Status = r.GetEnum<HyPASStatus>("status"),
+                        Type = r.GetEnum<HyPASProgramType>("program_type"),
+                        IsActivationKeyRequired = r.GetIntNullable("is_activation_key_required") == null ? (bool?)null : r.GetIntNullable("is_activation_key_required") == 1,
+                        TrialLicenseCanBeEnabled = r.GetIntNullable("trial_license_can_be_enabled") == null ? (bool?)null : r.GetIntNullable("trial_license_can_be_enabled") == 1,
+                        LicenseDate = r.GetDateTimeNullable("license_date"),
+                        TrialExpirationDate = r.GetDateTimeNullable("trial_expiration_date"),
+                        RemainingTrialCounts = r.GetIntNullable("remaining_trial_counts"),
+                        LicenseType = r.GetEnumNullable<LicenseType>("license_type"),
+                        StateType = r.GetEnumNullable<ApplicationStateType>("state_type"),
+                        Category = (r.GetStringNullable("category") ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
+                            .Select(c => (HyPASCategory)int.Parse(c)).ToList()
+                    });
+            }
+        }
+
+        private static DeviceToners ReadToners(IDataReader r)
+        {
+            return new DeviceToners
+            {
+                Black = r.GetIntNullable("black"),
+                Cyan = r.GetIntNullable("cyan"),
+                Magenta = r.GetIntNullable("magenta"),
+                Yellow = r.GetIntNullable("yellow"),
+                BlackTonerIndex = r.GetIntNullable("toner_index_black"),
+                CyanTonerIndex = r.GetIntNullable("toner_index_cyan"),
+                MagentaTonerIndex = r.GetIntNullable("toner_index_magenta"),
+                YellowTonerIndex = r.GetIntNullable("toner_index_yellow"),
+                MaxCapacityBlack = r.GetIntNullable("max_capacity_black"),
+                MaxCapacityCyan = r.GetIntNullable("max_capacity_cyan"),
+                MaxCapacityMagenta = r.GetIntNullable("max_capacity_magenta"),
+                MaxCapacityYellow = r.GetIntNullable("max_capacity_yellow"),
+                BlackTonerName = r.GetStringNullable("toner_container_name_black"),
+                CyanTonerName = r.GetStringNullable("toner_container_name_cyan"),
+                MagentaTonerName = r.GetStringNullable("toner_container_name_magenta"),
+                YellowTonerName = r.GetStringNullable("toner_container_name_yellow")
+            };
+        }
+
+        private static long? ReadLong(IDataReader r, string column)
+        {
+            object value = r[column];
+            return value == null || value is DBNull ? (long?)null : Convert.ToInt64(value);
         }
 
         private DateTime? SelectTime(string sql, string deviceId)

@@ -24,8 +24,8 @@ namespace OBROVIK.DataAccess.Data.Tasks
         {
             using (IDbController db = DatabaseFactory.CreateController(Settings, ConnectionString))
             {
-                return db.SelectMultiple("SELECT \"task_id\" FROM \"Tasks\" WHERE \"task_type\"=@taskType AND (\"status_id\" IS NULL OR \"status_id\" IN (0, @inProgress)) ORDER BY \"task_id\"",
-                    new IDbDataParameter[] { db.CreateParameter("taskType", (int)TaskType.DiscoverHosts), db.CreateParameter("inProgress", (int)Status.InProgress) },
+                return db.SelectMultiple("SELECT \"task_id\" FROM \"Tasks\" \"t\" WHERE EXISTS (SELECT 1 FROM \"Operations\" \"o\" WHERE \"o\".\"task_id\"=\"t\".\"task_id\" AND \"o\".\"operation_type\"=@operationType) AND (\"status_id\" IS NULL OR \"status_id\" IN (0, @inProgress)) ORDER BY \"task_id\"",
+                    new IDbDataParameter[] { db.CreateParameter("operationType", (int)OperationType.Discovery), db.CreateParameter("inProgress", (int)Status.InProgress) },
                     reader => reader.GetInt32(0));
             }
         }

@@ -35,6 +35,18 @@ namespace OBROVIK.DataAccess.Data.Users
             }
         }
 
+        public User GetUserByLogin(string login, out string passwordHash)
+        {
+            string hash = null;
+            using (IDbController db = DatabaseFactory.CreateController(Settings, ConnectionString))
+            {
+                User user = db.SelectMultiple("SELECT \"user_id\",\"login\",\"role\",\"is_locked\",\"password_hash\" FROM \"User\" WHERE \"login\"=@login",
+                    new[] { db.CreateParameter("login", login) }, reader => { hash = reader["password_hash"] as string; return ReadUser(reader); }).FirstOrDefault();
+                passwordHash = hash;
+                return user;
+            }
+        }
+
         public int GetUserCount()
         {
             using (IDbController db = DatabaseFactory.CreateController(Settings, ConnectionString))

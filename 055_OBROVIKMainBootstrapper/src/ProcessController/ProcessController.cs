@@ -6,14 +6,16 @@ namespace OBROVIK.Main.ProcessController
 {
     /// <summary>
     /// Starts a process of the product by its process id ("master" or "replica"): the program
-    /// SyreVo.Main.Master / SyreVo.Main.Replica beside the running one, in the same working directory.
+    /// SyreVo.Main.Master from lib/ or SyreVo.Main.Replica from libReplica/ beside the running one's folder, in the same
+    /// working directory.
     /// </summary>
     public class ProcessController : IProcessController
     {
         public Process Execute(string processId, string arguments, string workingDirectory, string[] environment)
         {
             string name = "SyreVo.Main." + char.ToUpperInvariant(processId[0]) + processId.Substring(1);
-            string program = Path.Combine(AppContext.BaseDirectory, name + ".dll");
+            string folder = Path.Combine(AppContext.BaseDirectory, "..", processId == "replica" ? "libReplica" : "lib");
+            string program = Path.Combine(folder, name + ".dll");
             var startInfo = new ProcessStartInfo(Environment.ProcessPath)
             {
                 WorkingDirectory = workingDirectory ?? Directory.GetCurrentDirectory(),
@@ -22,7 +24,7 @@ namespace OBROVIK.Main.ProcessController
             if (Path.GetFileNameWithoutExtension(Environment.ProcessPath) == "dotnet")
                 startInfo.ArgumentList.Add(program);
             else
-                startInfo.FileName = Path.Combine(Path.GetDirectoryName(Environment.ProcessPath), name);
+                startInfo.FileName = Path.Combine(folder, name);
             if (!string.IsNullOrEmpty(arguments))
                 startInfo.ArgumentList.Add(arguments);
             foreach (string variable in environment ?? new string[0])

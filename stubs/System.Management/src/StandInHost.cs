@@ -1,9 +1,10 @@
 // STAND-IN (not the real WMI): the Windows host that 043 reaches through WMI is not here. This plain stand-in answers the
-// few classes 043 uses for a host on this machine (server ".", "localhost" or any 127.0.0.0/8 address):
+// few classes 043 uses for a host on this machine:
 // Win32_ComputerSystem (Name = this machine's name), Win32_OperatingSystem (WindowsDirectory), Win32_Process.Create
 // (ReturnValue 0 and a process id when the program named on the command line exists, 9 = path not found; the program is
 // not run: it is a Windows setup), StdRegProv EnumKey/GetStringValue (an empty registry: no application installed) and
-// Win32_Product (none). Every other server answers "RPC server unavailable" (HRESULT 0x800706BA) as an unreachable host does.
+// Win32_Product (none). Only this machine (".", "localhost", 127.0.0.1, its name) is a Windows host: every other server
+// answers "RPC server unavailable" (HRESULT 0x800706BA), as a device that is no Windows PC does.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -20,7 +21,7 @@ namespace System.Management
         public static void CheckReachable(string server)
         {
             if (string.IsNullOrEmpty(server) || server == "." || server.Equals("localhost", StringComparison.OrdinalIgnoreCase)
-                || (IPAddress.TryParse(server, out IPAddress ip) && IPAddress.IsLoopback(ip)))
+                || server == IPAddress.Loopback.ToString() || server.Equals(Environment.MachineName, StringComparison.OrdinalIgnoreCase))
                 return;
             throw new COMException("The RPC server is unavailable.", unchecked((int)0x800706BA));
         }

@@ -1,7 +1,10 @@
 using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
+using KDM.AccessDevice.DeviceController;
+using KDM.AccessDevice.DeviceController.Core.Adaptors;
 using KDM.AccessDevice.DeviceController.Discoverer;
+using KDM.Service.DeviceSettingsCore.DeviceSettingsExtractors;
 using OBROVIK.Utility.Common.Common;
 using Xunit;
 
@@ -24,6 +27,15 @@ namespace SyreVo.Tests.Discovery
             Assert.Equal(new[] { IPAddress.Parse("127.0.0.11") }, found.ToArray());
 
             Assert.Empty(await PrinterDiscoverer.DiscoverAllAsync(IPAddress.Parse("127.0.0.13"), 161, "public", 500));
+        }
+
+        [Fact]
+        public async Task TonersGoToTheColourTheirNameNames()
+        {
+            var controller = DeviceController.GetController("JALROVIK", new AdaptorParams("127.0.0.12"));
+            var toners = await new TonersGatewayExtractor(controller, "127.0.0.12", true).ExtractPropertiesAsync(true);
+
+            Assert.Equal(new int?[] { 80, 40, 25, 10, -3 }, new[] { toners.Black, toners.Cyan, toners.Magenta, toners.Yellow, toners.Waste });
         }
     }
 }

@@ -11,7 +11,7 @@ using SyreVo.DataAccess.DbManager;
 namespace SyreVo.Tests.MasterModules
 {
     /// <summary>
-    /// gwdb on the local Firebird server with the current schema (recreated when it predates the users' columns).
+    /// gwdb on the local Firebird server with the current schema (recreated when it predates the users' columns or the Quartz tables).
     /// </summary>
     internal static class GwDb
     {
@@ -20,7 +20,7 @@ namespace SyreVo.Tests.MasterModules
             var settings = new DatabaseSettings { DatabaseType = DatabaseType.Firebird, Server = "127.0.0.1" };
             IDatabaseManager manager = new GwDatabaseManagerFactory().CreateManager(settings);
             string connectionString = manager.GetConnectionString();
-            if (manager.CheckDatabase() && Convert.ToInt32(Scalar(connectionString, "SELECT COUNT(*) FROM RDB$RELATION_FIELDS WHERE RDB$RELATION_NAME='User' AND RDB$FIELD_NAME='user_id'")) == 0)
+            if (manager.CheckDatabase() && Convert.ToInt32(Scalar(connectionString, "SELECT (SELECT COUNT(*) FROM RDB$RELATION_FIELDS WHERE RDB$RELATION_NAME='User' AND RDB$FIELD_NAME='user_id') * (SELECT COUNT(*) FROM RDB$RELATIONS WHERE RDB$RELATION_NAME='QRTZ_TRIGGERS') FROM RDB$DATABASE")) == 0)
             {
                 FbConnection.ClearAllPools();
                 FbConnection.DropDatabase(connectionString);

@@ -23,7 +23,7 @@ namespace SyreVo.Tests.MasterModules
     /// 016's users-service controller over its service and the "User" table of gwdb.
     /// </summary>
     [Collection("Database")]
-    public class UsersServiceTests
+    public class UsersServiceTests : IDisposable
     {
         private readonly string connectionString;
         private readonly UsersServiceController controller;
@@ -42,6 +42,11 @@ namespace SyreVo.Tests.MasterModules
                 new AuditLogManager(new AuditLogDataAccess(), loggers.CreateLogger<AuditLogManager>()), loggers.CreateLogger<UsersServiceController>(), cache);
             var admin = new ClaimsPrincipal(new ClaimsIdentity(new[] { new Claim(ClaimTypes.Name, "admin"), new Claim(ClaimTypes.Role, "Admin") }, "test"));
             controller.ControllerContext = new ControllerContext { HttpContext = new DefaultHttpContext { User = admin } };
+        }
+
+        public void Dispose()
+        {
+            GwDb.Scalar(connectionString, "DELETE FROM \"User\" WHERE \"login\"<>'admin'");
         }
 
         [Fact]

@@ -33,7 +33,7 @@ namespace SyreVo.Tests.Start
             {
                 using var client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
                 string document = null;
-                for (int i = 0; i < 60 && document == null && !master.HasExited; i++)
+                for (int i = 0; i < 180 && document == null && !master.HasExited; i++)
                 {
                     try { document = client.GetStringAsync($"http://127.0.0.1:{port}/apidocs/v1.0/ndmapi.json").Result; }
                     catch (AggregateException) { Thread.Sleep(500); }

@@ -90,7 +90,7 @@ namespace SyreVo.DataAccess.Data.Device.Helper
             var result = new IDbDataParameter[]
             {
                 dbController.CreateParameter("serial_number", kvp.Key),
-                dbController.CreateParameter("password", Encryptor.Encrypt(kvp.Value))
+                dbController.CreateParameter("password", kvp.Value)
             };
             return result;
         }

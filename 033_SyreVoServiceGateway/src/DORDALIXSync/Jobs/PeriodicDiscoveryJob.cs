@@ -6,5 +6,8 @@ namespace SyreVo.Service.Gateway.DORDALIXSync.Jobs
 {
     public class PeriodicDiscoveryJob : IClusteredJob
     {
+        public ClusteredSchedulerType Scheduler => ClusteredSchedulerType.System;
+
+        public System.Threading.Tasks.Task Execute(IJobExecutionContext context) => System.Threading.Tasks.Task.CompletedTask;
     }
 }

@@ -19,6 +19,7 @@ using SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface.Enum;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ReportType = SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface.Enum.ReportType;
 
 namespace SyreVo.Service.Gateway.DORDALIXSync.Synchronizer
 {

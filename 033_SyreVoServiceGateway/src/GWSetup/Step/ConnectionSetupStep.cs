@@ -38,7 +38,7 @@ namespace SyreVo.Service.Gateway.GWSetup.Step
             var connection = (model as ConnectionModel);
             if(connection.Type == DORDALIXConnectionType.MicrosoftProxy)
             {
-                var mircrosoftProxy = WebProxy.GetDefaultProxy();
+                var mircrosoftProxy = SyreVo.Service.Gateway.Helpers.DefaultProxyHelper.GetDefaultProxy();
                 if(mircrosoftProxy.Address != null)
                 {
                     if(connection.Proxy != null)
@@ -88,7 +88,7 @@ namespace SyreVo.Service.Gateway.GWSetup.Step
 
             try
             {
-                var gwSetting = JsonConvert.DeserializeObject<GWAppSettings>(System.IO.File.ReadAllText(Path.GetFullPath(Path.Combine(Path.GetFullPath(Path.Combine(AssemblyDirectory.ToString(), "..\\")), "conf")) + "//appsettings.json"));
+                var gwSetting = JsonConvert.DeserializeObject<GWAppSettings>(System.IO.File.ReadAllText(Path.GetFullPath(Path.Combine(Path.GetFullPath(Path.Combine(AssemblyDirectory.ToString(), "..")), "conf")) + "//appsettings.json"));
 
                 var handler = new HttpClientHandler();
                 handler.UseCookies = false;

@@ -79,7 +79,7 @@ namespace SyreVo.Service.Gateway.GWSetup.Step
         protected override Reasons ValidateModel(StepModel model)
         {
             var request = model as RegistrationInfoModel;
-            var appsettingsPath = Path.Combine(AssemblyDirectory.ToString(), "..\\");
+            var appsettingsPath = Path.Combine(AssemblyDirectory.ToString(), "..");
             GWAppSettings gWAppSettings;
             using (var r = new StreamReader((Path.GetFullPath(Path.Combine(Path.GetFullPath(Path.Combine(appsettingsPath)), "conf")) + "//appsettings.json")))
             {
@@ -95,7 +95,7 @@ namespace SyreVo.Service.Gateway.GWSetup.Step
             }
             else if (connection.Type == DORDALIXConnectionType.DORDALIXOverProxy)
             {
-                WebProxy webProxy = WebProxy.GetDefaultProxy();
+                WebProxy webProxy = SyreVo.Service.Gateway.Helpers.DefaultProxyHelper.GetDefaultProxy();
                 
                 if (webProxy.Address != null)
                 {

@@ -36,8 +36,8 @@ namespace SyreVo.Service.Gateway.GWSetup.Step
         protected override void ProcessModel(StepModel model)
         {
             var review = model as ReviewModel;
-            var config = Path.GetFullPath(Path.Combine(Path.GetFullPath(Path.Combine(AssemblyDirectory.ToString(), "..\\")), "conf"));
-            File.WriteAllText(config + "\\preconfiggured_gw" + ".json", Newtonsoft.Json.JsonConvert.SerializeObject(review));
+            var config = Path.GetFullPath(Path.Combine(Path.GetFullPath(Path.Combine(AssemblyDirectory.ToString(), "..")), "conf"));
+            File.WriteAllText(Path.Combine(config, "preconfiggured_gw" + ".json"), Newtonsoft.Json.JsonConvert.SerializeObject(review));
 
             DatabaseSettings databaseSettings = new DatabaseSettings()
             {
@@ -49,7 +49,7 @@ namespace SyreVo.Service.Gateway.GWSetup.Step
                 DatabaseName = DatabaseName.Syrevo,
             };
 
-            File.WriteAllText(config + "\\" + "DatabaseConfiguration" + ".json", Newtonsoft.Json.JsonConvert.SerializeObject(databaseSettings, Newtonsoft.Json.Formatting.Indented), System.Text.Encoding.UTF8);
+            File.WriteAllText(Path.Combine(config, "DatabaseConfiguration" + ".json"), Newtonsoft.Json.JsonConvert.SerializeObject(databaseSettings, Newtonsoft.Json.Formatting.Indented), System.Text.Encoding.UTF8);
             var restartService = IoC.Instance().Get<IRestartService>();
             restartService.RestartHosts();
 

@@ -12,7 +12,9 @@ namespace OBROVIK.Utility.DomainModel.Device
     /// </summary>
     public class GeneralDeviceExtractionProperties
     {
-        public int PrintSpeed { get; set; }
+        public int? PrintSpeed { get; set; }
+
+        public DeviceCapability Capability { get; set; }
 
         public string SysLocation { get; set; }
 

@@ -28,7 +28,7 @@ namespace SyreVo.Utility.DomainModel.Device.TMMSHttpInterface {
         }
 
         [XmlElement("snmp_protocol_mode")]
-        public SNMPProtocolModeType SNMPProtocolModeType {
+        public SNMPProtocolModeType? SNMPProtocolModeType {
             get;
             set;
         }

@@ -1,3 +1,4 @@
+using OBROVIK.Utility.Ioc;
 using SyreVo.Worker.LocalAgentManagement.Service.NetworkDriveMapping.Abstract;
 using System;
 using System.Collections.Generic;
@@ -7,6 +8,7 @@ using System.Threading;
 
 namespace SyreVo.Worker.LocalAgentManagement.Service.NetworkDriveMapping
 {
+    [ImplementationOf(typeof(INetworkDriveProvider))]
     public class NetworkDriveProvider : INetworkDriveProvider
     {
         private const string networkDriveCondition = "TargetInstance ISA 'Win32_LogicalDisk' AND TargetInstance.DriveType = 4";

@@ -16,6 +16,13 @@ namespace OBROVIK.Utility.DomainModel.TaskManager.Util
             return Epoch.AddMilliseconds(milliSeconds);
         }
 
+        /// <summary>Short date and long time pattern of the culture (name), e.g. for the exported csv files.</summary>
+        public static string GetDateFormat(string cultureName)
+        {
+            var format = System.Globalization.CultureInfo.GetCultureInfo(cultureName ?? string.Empty).DateTimeFormat;
+            return format.ShortDatePattern + " " + format.LongTimePattern;
+        }
+
         public static long ToUnixTimeInSeconds(DateTime dateTime)
         {
             return (long)(dateTime.ToUniversalTime() - Epoch).TotalSeconds;

@@ -2,6 +2,7 @@ namespace OBROVIK.Utility.FileStorage.Models
 {
     public enum FileType
     {
-        PasswordCSV
+        PasswordCSV,
+        Print
     }
 }

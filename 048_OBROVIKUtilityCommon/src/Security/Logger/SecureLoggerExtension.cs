@@ -50,6 +50,12 @@ namespace OBROVIK.Utility.Common.Security.Logger
             logger.LogError(message.ToString(formatter));
         }
 
+        /// <summary>One error entry of several lines (each formatted like a single message).</summary>
+        public static void SecureLogError(this ILogger logger, FormattableString message, params FormattableString[] lines)
+        {
+            logger.LogError(string.Join(Environment.NewLine, new[] { message }.Concat(lines).Select(line => line.ToString(formatter))));
+        }
+
         public static void SecureLogError(this ILogger logger, Exception exception, FormattableString message)
         {
             logger.LogError(exception, message.ToString(formatter));

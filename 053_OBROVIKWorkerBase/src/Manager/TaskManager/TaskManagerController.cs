@@ -45,6 +45,14 @@ namespace OBROVIK.Worker.Manager.TaskManager
             return details == null ? (IActionResult)NotFound() : Json(details);
         }
 
+        [HttpPost("tasks/cancel")]
+        public IActionResult CancelTasks([FromBody] TaskIdsRequest request)
+        {
+            foreach (int taskId in request?.TaskIds ?? new int[0])
+                service.CancelTask(taskId);
+            return Ok();
+        }
+
         [HttpPost("tasks/{taskId}/cancel")]
         public IActionResult CancelTask(int taskId)
         {

@@ -1,0 +1,7 @@
+namespace OBROVIK.Utility.DomainModel.Event.EventArgsModel
+{
+    public class GWMaintenanceRestartEventModel : ApplicationEventModel
+    {
+        public bool ResetGateway { get; set; }
+    }
+}

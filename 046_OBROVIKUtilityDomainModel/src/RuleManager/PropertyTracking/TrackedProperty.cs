@@ -1,0 +1,7 @@
+namespace OBROVIK.Utility.DomainModel.RuleManager.PropertyTracking
+{
+    public enum TrackedProperty
+    {
+        TonerInformation
+    }
+}

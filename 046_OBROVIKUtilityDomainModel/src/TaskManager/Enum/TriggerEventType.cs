@@ -1,0 +1,8 @@
+namespace OBROVIK.Utility.DomainModel.TaskManager.Enum
+{
+    public enum TriggerEventType
+    {
+        PropertyChanged,
+        DeviceDiscovered
+    }
+}

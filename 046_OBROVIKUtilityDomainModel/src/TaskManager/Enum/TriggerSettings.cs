@@ -1,0 +1,7 @@
+namespace OBROVIK.Utility.DomainModel.TaskManager.Enum
+{
+    public enum TriggerSettings
+    {
+        ExecuteOnce
+    }
+}

@@ -1,0 +1,55 @@
+using System;
+using System.Collections;
+using System.Threading.Tasks;
+using KDM.AccessDevice.DeviceController;
+using OBROVIK.Utility.DomainModel.Device;
+
+namespace KDM.Service.DeviceSettingsCore.DeviceSettingsExtractors
+{
+    /// <summary>
+    /// Reads the toner levels of a device (names and levels of its supported toner kinds, in the same order) into a
+    /// TonersGateway: each level goes to the colour its name names (black, cyan, magenta, yellow, waste).
+    /// </summary>
+    public class TonersGatewayExtractor
+    {
+        private readonly IDeviceController controller;
+        private readonly string ipAddress;
+        private readonly bool isColor;
+
+        public TonersGatewayExtractor(IDeviceController controller, string ipAddress, bool isColor)
+        {
+            this.controller = controller ?? throw new ArgumentNullException(nameof(controller));
+            this.ipAddress = ipAddress;
+            this.isColor = isColor;
+        }
+
+        public async Task<TonersGateway> ExtractPropertiesAsync(bool isInitial)
+        {
+            var names = (await controller.GetPropertyAsync(DPROP.KDMPGetNamesOfSupportedTonerKinds) as RequestResult)?.getValue() as IList;
+            var levels = (await controller.GetPropertyAsync(DPROP.KDMPGetLevelsOfSupportedTonerKinds) as RequestResult)?.getValue() as IList;
+            if (names == null || levels == null)
+            {
+                return null;
+            }
+
+            var now = DateTime.Now;
+            var toners = new TonersGateway { Added = now, DateAdded = now, IsColor = isColor };
+            for (int i = 0; i < names.Count && i < levels.Count; i++)
+            {
+                var name = names[i]?.ToString().ToLowerInvariant() ?? string.Empty;
+                int? level = levels[i] == null ? (int?)null : Convert.ToInt32(levels[i]);
+                if (name.Contains("waste"))
+                    toners.Waste = level;
+                else if (name.Contains("black"))
+                    toners.Black = level;
+                else if (name.Contains("cyan"))
+                    toners.Cyan = level;
+                else if (name.Contains("magenta"))
+                    toners.Magenta = level;
+                else if (name.Contains("yellow"))
+                    toners.Yellow = level;
+            }
+            return toners;
+        }
+    }
+}
