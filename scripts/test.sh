@@ -7,4 +7,5 @@ cd "$(dirname "$0")/.."
 bash scripts/firebird.sh
 sh stubs/printers/start.sh
 bash scripts/p7zip.sh
-dotnet test SyreVo.slnx
+dotnet build SyreVo.slnx
+dotnet test SyreVo.slnx --no-build
