@@ -1,14 +1,9 @@
 using FirebirdSql.Data.FirebirdClient;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.Options;
 using OBROVIK.DataAccess.Data.Device;
-using OBROVIK.DataAccess.DbManager.Abstract;
-using OBROVIK.Utility.DomainModel.Application;
 using OBROVIK.Utility.DomainModel.Device;
-using OBROVIK.Utility.DomainModel.SystemConfiguration;
-using OBROVIK.Utility.DomainModel.SystemConfiguration.Enums;
 using OBROVIK.Utility.Ioc;
-using SyreVo.DataAccess.DbManager;
+using SyreVo.Tests.MasterModules;
 using Xunit;
 
 namespace SyreVo.Tests.Gateway
@@ -22,15 +17,8 @@ namespace SyreVo.Tests.Gateway
         [Fact]
         public void InsertOrUpdateStoresTheDeviceOnceAndUpdatesItsConnectionParameters()
         {
-            var settings = new DatabaseSettings { DatabaseType = DatabaseType.Firebird, Server = "127.0.0.1" };
-            IDatabaseManager manager = new GwDatabaseManagerFactory().CreateManager(settings);
-            if (!manager.CheckDatabase())
-            {
-                manager.CreateDatabase();
-            }
-            string connectionString = manager.GetConnectionString();
             var services = new ServiceCollection();
-            services.AddSingleton(Options.Create(new AppSettings { DatabaseSettings = settings, ConnectionString = connectionString }));
+            string connectionString = GwDb.Prepare(services);
             IoC.CreateIoC(InversionOfControl.Instance(services.BuildServiceProvider()));
 
             var dataAccess = new DeviceDataAccess();

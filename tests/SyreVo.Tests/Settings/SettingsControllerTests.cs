@@ -5,19 +5,14 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging.Abstractions;
-using Microsoft.Extensions.Options;
 using OBROVIK.DataAccess.Data.System;
-using OBROVIK.DataAccess.DbManager.Abstract;
-using OBROVIK.Utility.DomainModel.Application;
-using OBROVIK.Utility.DomainModel.SystemConfiguration;
-using OBROVIK.Utility.DomainModel.SystemConfiguration.Enums;
 using OBROVIK.Utility.Ioc;
 using SyreVo.DataAccess.Data.Settings;
-using SyreVo.DataAccess.DbManager;
 using SyreVo.Service.Settings.Controllers;
 using SyreVo.Service.Settings.Services;
 using SyreVo.Utility.DomainModel.DeviceRegistration.Settings;
 using SyreVo.Utility.DomainModel.Settings;
+using SyreVo.Tests.MasterModules;
 using Xunit;
 
 namespace SyreVo.Tests.Settings
@@ -30,17 +25,8 @@ namespace SyreVo.Tests.Settings
     {
         internal static string UseGwdb(System.Action<IServiceCollection> register = null)
         {
-            var settings = new DatabaseSettings { DatabaseType = DatabaseType.Firebird, Server = "127.0.0.1" };
-            IDatabaseManager manager = new GwDatabaseManagerFactory().CreateManager(settings);
-            if (!manager.CheckDatabase())
-            {
-                manager.CreateDatabase();
-            }
-
-            string connectionString = manager.GetConnectionString();
             var services = new ServiceCollection();
-            services.AddLogging();
-            services.AddSingleton(Options.Create(new AppSettings { DatabaseSettings = settings, ConnectionString = connectionString }));
+            string connectionString = GwDb.Prepare(services);
             register?.Invoke(services);
             IoC.CreateIoC(InversionOfControl.Instance(services.BuildServiceProvider()));
             return connectionString;

@@ -7,9 +7,8 @@ using System.Net.Sockets;
 using System.Text;
 using System.Xml.Linq;
 using FirebirdSql.Data.FirebirdClient;
-using OBROVIK.Utility.DomainModel.SystemConfiguration;
-using OBROVIK.Utility.DomainModel.SystemConfiguration.Enums;
-using SyreVo.DataAccess.DbManager;
+using Microsoft.Extensions.DependencyInjection;
+using SyreVo.Tests.MasterModules;
 using Xunit;
 
 namespace SyreVo.Tests.Update
@@ -31,12 +30,7 @@ namespace SyreVo.Tests.Update
 
         public UpdateProgramTests()
         {
-            var manager = new GwDatabaseManagerFactory().CreateManager(new DatabaseSettings { DatabaseType = DatabaseType.Firebird, Server = "127.0.0.1" });
-            if (!manager.CheckDatabase())
-            {
-                manager.CreateDatabase();
-            }
-            _connectionString = manager.GetConnectionString();
+            _connectionString = GwDb.Prepare(new ServiceCollection());
 
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
