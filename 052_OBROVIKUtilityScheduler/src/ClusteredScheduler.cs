@@ -61,6 +61,7 @@ namespace OBROVIK.Utility.Scheduler.Environment
             var job = JobBuilder.Create<TJob>()
                 .WithIdentity(Guid.NewGuid().ToString(), new TJob().Scheduler.ToString())
                 .UsingJobData(arguments?.Arguments != null ? new JobDataMap(arguments.Arguments) : new JobDataMap())
+                .StoreDurably() // a job that has run stays listed (with its arguments) until it is unscheduled
                 .Build();
             _scheduler.ScheduleJob(job, CreateTrigger(schedule)).GetAwaiter().GetResult();
             return job.Key.Name;

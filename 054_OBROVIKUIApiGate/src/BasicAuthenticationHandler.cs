@@ -10,6 +10,7 @@ using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
 using OBROVIK.Utility.Common.Authentication;
 using OBROVIK.Utility.DomainModel.Users;
+using OBROVIK.Utility.DomainModel.Users.Enums;
 
 namespace OBROVIK.UI.ApiGate
 {
@@ -27,9 +28,15 @@ namespace OBROVIK.UI.ApiGate
 
         protected override Task<AuthenticateResult> HandleAuthenticateAsync()
         {
-            if (!AuthenticationHeaderValue.TryParse(Request.Headers.Authorization, out AuthenticationHeaderValue header) || !SchemeName.Equals(header.Scheme, StringComparison.OrdinalIgnoreCase) || header.Parameter == null)
+            if (!AuthenticationHeaderValue.TryParse(Request.Headers.Authorization, out AuthenticationHeaderValue header) || !(SchemeName.Equals(header.Scheme, StringComparison.OrdinalIgnoreCase) || ServiceCredentials.SchemeName.Equals(header.Scheme, StringComparison.OrdinalIgnoreCase)) || header.Parameter == null)
             {
                 return Task.FromResult(AuthenticateResult.NoResult());
+            }
+            if (ServiceCredentials.SchemeName.Equals(header.Scheme, StringComparison.OrdinalIgnoreCase))
+            {
+                return Task.FromResult(header.Parameter == ServiceCredentials.Token
+                    ? AuthenticateResult.Success(new AuthenticationTicket(new ClaimsPrincipal(new ClaimsIdentity(new[] { new Claim(ClaimTypes.Name, ServiceCredentials.UserLogin), new Claim(ClaimTypes.Role, UserRoles.Admin.ToString()) }, SchemeName)), SchemeName))
+                    : AuthenticateResult.Fail("Invalid service credentials"));
             }
             string[] credentials;
             try

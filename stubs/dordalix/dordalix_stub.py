@@ -61,12 +61,17 @@ def norm(name):
 
 
 def merge_children(stored, posted, extra_tags=()):
-    # Replaces the stored children that carry the tags present in posted (or named by extra_tags).
+    # Replaces the stored children that carry the tags present in posted (or named by extra_tags); the agent
+    # setting is merged field by field, as the gateway posts only the fields it changes.
     tags = {c.tag for c in posted} | {t for t in extra_tags}
-    for c in [c for c in stored if c.tag in tags]:
+    kept = stored.find("agent_setting")
+    for c in [c for c in stored if c.tag in tags and c is not kept]:
         stored.remove(c)
     for c in posted:
-        stored.append(c)
+        if c.tag == "agent_setting" and kept is not None:
+            merge_children(kept, list(c))
+        else:
+            stored.append(c)
 
 
 def ordered(el, tags):
@@ -378,6 +383,12 @@ class Handler(BaseHTTPRequestHandler):
             sub(conf, "state", "MANAGED")
             group = sub(conf, "group_information")
             sub(group, "group_name", agent_group(client))
+            # the group's counter and consumable reporting, as the server gives it to a new device
+            counters = sub(conf, "counter_submission")
+            sub(counters, "polling_interval", 24)
+            sub(counters, "upload_url", "%s/api/devices/%s/counters" % (self.base_url(), device_id))
+            sub(counters, "upload_url_consumable", "%s/api/devices/%s/consumable" % (self.base_url(), device_id))
+            sub(counters, "reporting_time", ARGS.reporting_time)
             stored = {"agent_id": client, "xml": to_xml(new), "posted": {}}
             STATE["devices"][device_id] = stored
         current = parse_xml(stored["xml"])

@@ -1,8 +1,9 @@
 #!/bin/sh
 # Printer stand-ins (not the printers' code): installs Debian's snmpd (once) and starts two snmpd
 # instances that answer as printers, on udp:127.0.0.11:161 (printer1) and udp:127.0.0.12:161 (printer2),
-# community "public". Values are served from copies of printer1.values / printer2.values in the run
-# folder ($SYREVO_PRINTERS_DIR, default /tmp/syrevo-printers): edit a copy and the next request sees it.
+# community "public" or SNMP v3 user "syrevo" (see printerN.conf). Values are served from copies of
+# printer1.values / printer2.values in the run folder ($SYREVO_PRINTERS_DIR, default /tmp/syrevo-printers):
+# edit a copy and the next request sees it.
 # Run as root (CI: before the tests). Running it again restarts the stand-ins with fresh values.
 set -e
 DIR=$(cd "$(dirname "$0")" && pwd)
@@ -16,9 +17,9 @@ for n in 1 2; do
   if [ -f "$RUN/printer$n.pid" ]; then kill "$(cat "$RUN/printer$n.pid")" 2>/dev/null || true; rm -f "$RUN/printer$n.pid"; sleep 0.5; fi
   cp "$DIR/printer$n.values" "$RUN/printer$n.values"
   sed -e "s#@DIR@#$DIR#g" -e "s#@RUN@#$RUN#g" "$DIR/printer$n.conf" > "$RUN/printer$n.conf"
-  # -C: only this file; -I: only the system group, SNMP counters, access control and pass (no host tables)
+  # -C: only this file; -I: only the system group, SNMP counters, access control, pass and v3 users (no host tables)
   MIBDIRS=/nonexistent MIBS= /usr/sbin/snmpd -C -c "$RUN/printer$n.conf" -p "$RUN/printer$n.pid" \
-    -Lf "$RUN/printer$n.log" -I system_mib,snmp_mib,vacm_vars,vacm_conf,pass_persist
+    -Lf "$RUN/printer$n.log" -I system_mib,snmp_mib,vacm_vars,vacm_conf,pass_persist,usmConf
 done
 sleep 1
 for n in 1 2; do

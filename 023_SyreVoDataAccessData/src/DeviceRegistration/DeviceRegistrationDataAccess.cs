@@ -299,7 +299,7 @@ namespace SyreVo.DataAccess.Data.DeviceRegistration
 
 					registeredDevices.Registered = registeredDevicesCounts;
 					registeredDevices.NewlyRegistered = newlyRegisteredDevicesCounts;
-					registeredDevices.PreviouslyRegistered = (int) controller.ExecuteScalar(_queryProvider.SelectPreviouslyRegisteredDevices, parameters);
+					registeredDevices.PreviouslyRegistered = Convert.ToInt32(controller.ExecuteScalar(_queryProvider.SelectPreviouslyRegisteredDevices, parameters));
 				}
 				catch (Exception e)
 				{

@@ -188,7 +188,7 @@ namespace SyreVo.Service.Device.Services
             _logger.LogDebug($"PostProperties() repostTargets=" + string.Join(",", repostTargets));
             _logger.LogDebug("PostProperties() deviceIds=" + string.Join(",", deviceIds.Select(x => LogProtector.Hash(x))));
 
-            var targetIds = IoC.Instance().Get<ITmmsIntegrationDataAccess>().GetFirstPolledDevices(deviceIds.ToArray(), pollOperation);
+            var targetIds = IoC.Instance().Get<ITmmsIntegrationDataAccess>().GetFirstPolledDevices(deviceIds.ToArray(), postOperation);
 
             _logger.LogDebug("HandleTemporaryTaskFinishedEvent() listOfFirstPolledDevices targetIds=" + string.Join(",", targetIds.Select(x => LogProtector.Hash(x))));
 

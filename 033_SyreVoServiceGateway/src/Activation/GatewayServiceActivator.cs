@@ -106,7 +106,7 @@ namespace SyreVo.Service.Gateway.Activation
 
         protected override void ActivateInternal(IDependencyInjection dependencyContainer)
         {
-            AutoRegisterGWDiscoverDevices();
+            IoC.Instance().Get<Microsoft.Extensions.Hosting.IHostApplicationLifetime>().ApplicationStarted.Register(AutoRegisterGWDiscoverDevices);
             CreateEnhanceLogJob();
             EnsureExistenceStoneCheckJob();
             TryScheduleReservedSyncJob();

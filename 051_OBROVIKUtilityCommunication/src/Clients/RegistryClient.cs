@@ -27,9 +27,24 @@ namespace OBROVIK.Utility.Communication.Clients
             _serviceBaseUrl = serviceBaseUrl.Split(';')[0].TrimEnd('/');
         }
 
+        /// <summary>
+        /// The service's endpoint; a service that registers while its process starts is waited for up to 15 s.
+        /// </summary>
         public async Task<ServiceInfo> GetService(ServiceName serviceName)
         {
-            var service = await PostHelper.GetRequest<ServiceInfo>(ServiceRegistryRoutes.GetServiceUrl(_registryHostUrl, serviceName));
+            ServiceInfo service;
+            for (int attempt = 1; ; attempt++)
+            {
+                try
+                {
+                    service = await PostHelper.GetRequest<ServiceInfo>(ServiceRegistryRoutes.GetServiceUrl(_registryHostUrl, serviceName));
+                    break;
+                }
+                catch (System.Net.Http.HttpRequestException) when (attempt < 15)
+                {
+                    await Task.Delay(1000);
+                }
+            }
             if (service == null)
             {
                 throw new InvalidOperationException($"Service {serviceName} is not registered");

@@ -6,6 +6,7 @@ using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
+using OBROVIK.Utility.Common.Authentication;
 
 namespace OBROVIK.Utility.Communication.Helpers
 {
@@ -18,7 +19,10 @@ namespace OBROVIK.Utility.Communication.Helpers
         private static readonly HttpClient Client = new HttpClient(new HttpClientHandler
         {
             ServerCertificateCustomValidationCallback = HttpClientHandler.DangerousAcceptAnyServerCertificateValidator
-        });
+        })
+        {
+            DefaultRequestHeaders = { Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue(ServiceCredentials.SchemeName, ServiceCredentials.Token) }
+        };
 
         public static Task<HttpResponseMessage> PostRequest(string url)
         {

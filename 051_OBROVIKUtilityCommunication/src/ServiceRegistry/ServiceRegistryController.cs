@@ -27,8 +27,17 @@ namespace OBROVIK.Utility.Communication.ServiceRegistry
             return Ok();
         }
 
+        /// <summary>
+        /// Registers a service; registered again at the same endpoint (by its descriptor and by its activator), it keeps
+        /// the operations and events of both.
+        /// </summary>
         internal static void Add(ServiceInfo service)
         {
+            if (Services.TryGetValue((int)service.Name, out ServiceInfo known) && known.ServiceEndpoint == service.ServiceEndpoint)
+            {
+                service.Operations = known.Operations.Union(service.Operations).ToList();
+                service.Events = known.Events.Union(service.Events).ToList();
+            }
             Services[(int)service.Name] = service;
         }
 

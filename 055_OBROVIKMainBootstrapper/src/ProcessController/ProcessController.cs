@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using OBROVIK.Utility.Common.Authentication;
 
 namespace OBROVIK.Main.ProcessController
 {
@@ -27,6 +28,7 @@ namespace OBROVIK.Main.ProcessController
                 startInfo.FileName = Path.Combine(folder, name);
             if (!string.IsNullOrEmpty(arguments))
                 startInfo.ArgumentList.Add(arguments);
+            startInfo.Environment[ServiceCredentials.Variable] = ServiceCredentials.Token;
             foreach (string variable in environment ?? new string[0])
             {
                 string[] pair = variable.Split('=', 2);

@@ -7,7 +7,7 @@ using OBROVIK.Utility.DomainModel.Device;
 namespace KDM.Service.DeviceSettingsCore.DeviceSettingsExtractors
 {
     /// <summary>
-    /// Reads the toner levels of a device (names and levels of its supported toner kinds, in the same order) into a
+    /// Reads the toner levels of a device (names and levels of its supported toner kinds, in the same order; a level may come as a pair whose first item is the level) into a
     /// TonersGateway: each level goes to the colour its name names (black, cyan, magenta, yellow, waste).
     /// </summary>
     public class TonersGatewayExtractor
@@ -37,7 +37,8 @@ namespace KDM.Service.DeviceSettingsCore.DeviceSettingsExtractors
             for (int i = 0; i < names.Count && i < levels.Count; i++)
             {
                 var name = names[i]?.ToString().ToLowerInvariant() ?? string.Empty;
-                int? level = levels[i] == null ? (int?)null : Convert.ToInt32(levels[i]);
+                object value = levels[i] is int?[] pair ? pair[0] : levels[i];
+                int? level = value == null ? (int?)null : Convert.ToInt32(value);
                 if (name.Contains("waste"))
                     toners.Waste = level;
                 else if (name.Contains("black"))

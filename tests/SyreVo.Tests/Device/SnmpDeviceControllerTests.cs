@@ -2,7 +2,9 @@ using System.Collections;
 using System.Threading.Tasks;
 using KDM.AccessDevice.DeviceController;
 using KDM.AccessDevice.DeviceController.Core.Adaptors;
+using OBROVIK.Utility.DomainModel.Device;
 using OBROVIK.Utility.DomainModel.Device.Enums;
+using OBROVIK.Utility.DomainModel.DeviceController.Enum;
 using Xunit;
 
 namespace SyreVo.Tests.Device
@@ -55,6 +57,20 @@ namespace SyreVo.Tests.Device
             Assert.Equal(RequestResult.ERROR_TIMEOUT, result.getError());
             Assert.Equal(DeviceStatus.NotConnected, await silent.GetDeviceStatusAsync());
             Assert.Equal(RequestResult.ERROR_NOT_SUPPORTED, ((RequestResult)await Printer("127.0.0.11").GetPropertyAsync(10430)).getError());
+        }
+
+        [Fact]
+        public async Task StoredDeviceWithSnmpV3AuthPrivIsReadAndAWrongPasswordIsAnAuthenticationError()
+        {
+            IDeviceController V3Printer(string password) => DeviceController.GetController(new DeviceAdaptorParams
+            {
+                IpAddress = "127.0.0.11", BrandName = "JALROVIK", SnmpTimeout = 3, SnmpRetries = 1, IsUseSnmpv3 = true,
+                SnmpV3UserName = "syrevo", SnmpV3Password = password, SnmpV3Authentycation = true, SnmpV3AuthentycationMethod = AuthProtocol.SHA,
+                SnmpV3IsEncryption = true, SnmpV3EncryptionType = PrivProtocol.AES
+            });
+
+            Assert.Equal("LXK4514A0B7", await Read(V3Printer("syrevo-v3-pass"), DeviceControllerProperties.DEV_SERIALNUMBER));
+            Assert.Equal(RequestResult.ERROR_AUTHENTICATION, ((RequestResult)await V3Printer("wrong-pass-1").GetPropertyAsync(DeviceControllerProperties.DEV_SERIALNUMBER)).getError());
         }
     }
 }

@@ -41,7 +41,7 @@ namespace SyreVo.Tests.Scheduler
         }
 
         [Fact]
-        public async Task JobScheduledBeforeARestartFiresInTheNextSchedulerAndTheCleanerKeepsIt()
+        public async Task JobScheduledBeforeARestartFiresInTheNextSchedulerAndTheCleanerKeepsItUntilItHasRun()
         {
             var services = new ServiceCollection();
             string db = GwDb.Prepare(services);
@@ -67,11 +67,13 @@ namespace SyreVo.Tests.Scheduler
                 await second.Start();
                 Assert.True(StoredJob.Fired.Wait(TimeSpan.FromSeconds(30)));
                 Assert.Equal(new List<string> { "d1", "d2" }, StoredJob.DeviceIds);
-                // once fired, the job leaves the store
-                for (int i = 0; i < 100 && (await second.GetClusteredJobs<StoredJob>()).Any(x => x.Key.Name == id); i++)
+                // once fired, the job stays listed until the cleaner clears jobs left without a trigger
+                for (int i = 0; i < 100 && Convert.ToInt32(GwDb.Scalar(db, "SELECT COUNT(*) FROM QRTZ_TRIGGERS WHERE JOB_NAME = @id", ("id", id))) > 0; i++)
                 {
                     await Task.Delay(100);
                 }
+                Assert.Contains(id, (await second.GetClusteredJobs<StoredJob>()).Select(x => x.Key.Name));
+                new DataCleanerDataAccess().ClearQuartzJobs();
                 Assert.DoesNotContain(id, (await second.GetClusteredJobs<StoredJob>()).Select(x => x.Key.Name));
             }
             finally

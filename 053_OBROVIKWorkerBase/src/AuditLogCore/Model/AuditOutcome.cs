@@ -1,11 +1,14 @@
 namespace OBROVIK.Utility.AuditLogCore.Model
 {
+    /// <summary>
+    /// Outcome of an audited event, stored as the audit log's "outcome" (numbered as 038's Outcome that reads it back).
+    /// </summary>
     public enum AuditOutcome
     {
-        Success = 0,
-        Successful = 0,
-        success = 0,
-        Failure = 1,
-        Failed = 1
+        Success = 1,
+        Successful = 1,
+        success = 1,
+        Failure = 0,
+        Failed = 0
     }
 }

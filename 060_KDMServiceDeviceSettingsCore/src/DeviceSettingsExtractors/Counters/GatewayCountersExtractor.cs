@@ -7,7 +7,7 @@ using OBROVIK.Utility.DomainModel.Device;
 namespace KDM.Service.DeviceSettingsCore.DeviceSettingsExtractors.Counters
 {
     /// <summary>
-    /// Reads the page counters of a device into a DeviceCountersGateway; a counter the device lacks stays empty. Null when
+    /// Reads the page counters of a device into a DeviceCountersGateway; a counter the device lacks stays empty; of a counter given per function, the first is taken. Null when
     /// the device gives not even its total count.
     /// </summary>
     public class GatewayCountersExtractor
@@ -58,7 +58,14 @@ namespace KDM.Service.DeviceSettingsCore.DeviceSettingsExtractors.Counters
             var counters = new DeviceCountersGateway { Added = DateTime.Now, TotalTotal = total, LifeCountTotal = total };
             foreach (var (property, set) in Counters)
             {
-                set(counters, await ReadAsync(property));
+                try
+                {
+                    set(counters, await ReadAsync(property));
+                }
+                catch (Exception)
+                {
+                    // a function the device lacks
+                }
             }
             if (isColor)
             {
@@ -71,6 +78,10 @@ namespace KDM.Service.DeviceSettingsCore.DeviceSettingsExtractors.Counters
         {
             var result = await controller.GetPropertyAsync(property) as RequestResult;
             var value = result != null && result.IsSuccess() ? result.getValue() : null;
+            if (value is System.Collections.IList list)
+            {
+                value = list.Count > 0 ? list[0] : null;
+            }
             return value == null ? (long?)null : Convert.ToInt64(value);
         }
     }

@@ -1,5 +1,5 @@
 // Stand-in for Lextm.SharpSnmpLib (not served on NuGet), written for SyreVo: SNMP v1/v2c requests over UDP
-// (GET, GET-NEXT and a GET-NEXT walk of a subtree) with the BER encoding they need.
+// (GET, GET-NEXT and a GET-NEXT walk of a subtree) with the BER encoding they need; v3 in Messenger.V3.cs.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,7 +11,7 @@ using System.Threading;
 
 namespace Lextm.SharpSnmpLib.Messaging
 {
-    public static class Messenger
+    public static partial class Messenger
     {
         private const byte GetRequestPdu = 0xA0;
         private const byte GetNextRequestPdu = 0xA1;
@@ -21,19 +21,19 @@ namespace Lextm.SharpSnmpLib.Messaging
 
         /// <summary>GET of the given OIDs. Throws <see cref="TimeoutException"/> when nothing answers and
         /// <see cref="ErrorException"/> on a non-zero error-status.</summary>
-        public static IList<Variable> Get(VersionCode version, IPEndPoint endpoint, string community, IList<string> oids, int timeout, int retry = 0)
+        public static IList<Variable> Get(VersionCode version, IPEndPoint endpoint, string community, IList<string> oids, int timeout, int retry = 0, V3Credentials user = null)
         {
-            return Request(GetRequestPdu, version, endpoint, community, oids, timeout, retry);
+            return Request(GetRequestPdu, version, endpoint, community, oids, timeout, retry, user);
         }
 
         /// <summary>GET-NEXT of one OID: the first variable after it in the agent's order.</summary>
-        public static Variable GetNext(VersionCode version, IPEndPoint endpoint, string community, string oid, int timeout, int retry = 0)
+        public static Variable GetNext(VersionCode version, IPEndPoint endpoint, string community, string oid, int timeout, int retry = 0, V3Credentials user = null)
         {
-            return Request(GetNextRequestPdu, version, endpoint, community, new[] { oid }, timeout, retry)[0];
+            return Request(GetNextRequestPdu, version, endpoint, community, new[] { oid }, timeout, retry, user)[0];
         }
 
         /// <summary>All variables under <paramref name="rootOid"/>, by GET-NEXT until the subtree ends.</summary>
-        public static IList<Variable> Walk(VersionCode version, IPEndPoint endpoint, string community, string rootOid, int timeout, int retry = 0)
+        public static IList<Variable> Walk(VersionCode version, IPEndPoint endpoint, string community, string rootOid, int timeout, int retry = 0, V3Credentials user = null)
         {
             string root = rootOid.Trim('.');
             var result = new List<Variable>();
@@ -43,7 +43,7 @@ namespace Lextm.SharpSnmpLib.Messaging
                 Variable next;
                 try
                 {
-                    next = GetNext(version, endpoint, community, current, timeout, retry);
+                    next = GetNext(version, endpoint, community, current, timeout, retry, user);
                 }
                 catch (ErrorException e) when (e.ErrorStatus == 2)
                 {
@@ -57,20 +57,30 @@ namespace Lextm.SharpSnmpLib.Messaging
             return result;
         }
 
-        private static IList<Variable> Request(byte pduType, VersionCode version, IPEndPoint endpoint, string community, IList<string> oids, int timeout, int retry)
+        private static IList<Variable> Request(byte pduType, VersionCode version, IPEndPoint endpoint, string community, IList<string> oids, int timeout, int retry, V3Credentials user)
         {
             if (version == VersionCode.V3)
-                throw new NotSupportedException("SNMP v3 is not supported by this stand-in");
+                return RequestV3(pduType, endpoint, user, oids, timeout, retry);
             int id = Interlocked.Increment(ref requestId) & 0x7FFFFFFF;
             byte[] message = Sequence(0x30,
                 Integer(0x02, (int)version),
                 Tlv(0x04, Encoding.UTF8.GetBytes(community ?? string.Empty)),
-                Sequence(pduType,
-                    Integer(0x02, id),
-                    Integer(0x02, 0),
-                    Integer(0x02, 0),
-                    Sequence(0x30, oids.Select(o => Sequence(0x30, Tlv(0x06, EncodeOid(o)), Tlv(0x05, new byte[0]))).ToArray())));
+                Pdu(pduType, id, oids));
+            return Exchange(endpoint, message, timeout, retry, (data, length) => ParseResponse(data, length, id));
+        }
 
+        private static byte[] Pdu(byte pduType, int id, IList<string> oids)
+        {
+            return Sequence(pduType,
+                Integer(0x02, id),
+                Integer(0x02, 0),
+                Integer(0x02, 0),
+                Sequence(0x30, oids.Select(o => Sequence(0x30, Tlv(0x06, EncodeOid(o)), Tlv(0x05, new byte[0]))).ToArray()));
+        }
+
+        // Sends the message and waits for the datagram that parse accepts (non-null), with retries; else TimeoutException.
+        private static T Exchange<T>(IPEndPoint endpoint, byte[] message, int timeout, int retry, Func<byte[], int, T> parse) where T : class
+        {
             using (var socket = new Socket(endpoint.AddressFamily, SocketType.Dgram, ProtocolType.Udp))
             {
                 socket.Connect(endpoint);
@@ -100,9 +110,9 @@ namespace Lextm.SharpSnmpLib.Messaging
                         {
                             break; // e.g. port unreachable: same as no answer
                         }
-                        IList<Variable> variables = ParseResponse(buffer, length, id);
-                        if (variables != null)
-                            return variables;
+                        T answer = parse(buffer, length);
+                        if (answer != null)
+                            return answer;
                     }
                 }
             }
@@ -119,27 +129,31 @@ namespace Lextm.SharpSnmpLib.Messaging
                 message.ReadInteger();
                 message.Read(out _);
                 var pdu = message.Enter(ResponsePdu);
-                if (pdu.ReadInteger() != id)
-                    return null;
-                int errorStatus = (int)pdu.ReadInteger();
-                int errorIndex = (int)pdu.ReadInteger();
-                if (errorStatus != 0)
-                    throw new ErrorException(errorStatus, errorIndex);
-                var list = pdu.Enter(0x30);
-                var result = new List<Variable>();
-                while (!list.End)
-                {
-                    var binding = list.Enter(0x30);
-                    byte[] oid = binding.Read(out _);
-                    byte[] value = binding.Read(out byte type);
-                    result.Add(new Variable(DecodeOid(oid), (SnmpType)type, Decode(type, value)));
-                }
-                return result;
+                return pdu.ReadInteger() == id ? ReadPdu(pdu) : null;
             }
             catch (InvalidDataException)
             {
                 return null;
             }
+        }
+
+        // The rest of a PDU after its request-id: error-status, error-index and the variable bindings.
+        private static IList<Variable> ReadPdu(BerReader pdu)
+        {
+            int errorStatus = (int)pdu.ReadInteger();
+            int errorIndex = (int)pdu.ReadInteger();
+            if (errorStatus != 0)
+                throw new ErrorException(errorStatus, errorIndex);
+            var list = pdu.Enter(0x30);
+            var result = new List<Variable>();
+            while (!list.End)
+            {
+                var binding = list.Enter(0x30);
+                byte[] oid = binding.Read(out _);
+                byte[] value = binding.Read(out byte type);
+                result.Add(new Variable(DecodeOid(oid), (SnmpType)type, Decode(type, value)));
+            }
+            return result;
         }
 
         private static object Decode(byte type, byte[] value)
@@ -266,6 +280,10 @@ namespace Lextm.SharpSnmpLib.Messaging
 
             public bool End => position >= end;
 
+            public int Position => position;
+
+            public byte Tag => End ? (byte)0 : data[position];
+
             public byte[] Read(out byte tag)
             {
                 if (position + 2 > end)
@@ -294,7 +312,7 @@ namespace Lextm.SharpSnmpLib.Messaging
                 byte[] content = Read(out byte tag);
                 if (tag != expectedTag)
                     throw new InvalidDataException();
-                return new BerReader(content, 0, content.Length);
+                return new BerReader(data, position - content.Length, position);
             }
 
             public long ReadInteger()

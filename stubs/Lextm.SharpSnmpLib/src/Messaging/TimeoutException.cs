@@ -1,5 +1,6 @@
 // Stand-in for Lextm.SharpSnmpLib (not served on NuGet), written for SyreVo: raised when the agent gives
-// no answer within the timeout (also what a wrong community gives, since agents drop such requests).
+// no answer within the timeout (also what a wrong community gives, since agents drop such requests); the agent's
+// error-status; an SNMP v3 agent's report.
 using System.Net;
 
 namespace Lextm.SharpSnmpLib.Messaging
@@ -31,5 +32,17 @@ namespace Lextm.SharpSnmpLib.Messaging
         public int ErrorStatus { get; }
 
         public int ErrorIndex { get; }
+    }
+
+    /// <summary>An SNMP v3 agent answered with a report (e.g. usmStatsWrongDigests for a wrong password) instead of a response.</summary>
+    public class ReportException : System.Exception
+    {
+        public ReportException(IPEndPoint agent, string report)
+            : base($"SNMP agent {agent} answered with report {report}")
+        {
+            Report = report;
+        }
+
+        public string Report { get; }
     }
 }

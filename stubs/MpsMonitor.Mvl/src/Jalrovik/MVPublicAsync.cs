@@ -1,5 +1,5 @@
 // Stand-in for MpsMonitor.Mvl (not served on NuGet), written for SyreVo: discovers and scans one printer over
-// SNMP v1/v2c (through the Lextm.SharpSnmpLib stand-in) from the standard MIBs: system group, IF-MIB/IP-MIB
+// SNMP v1/v2c/v3 (through the Lextm.SharpSnmpLib stand-in) from the standard MIBs: system group, IF-MIB/IP-MIB
 // (MAC), Host-Resources (memory, model, status), Printer-MIB (serial, supplies, colorants, alerts, life count)
 // and page counters by function and colour under .1.3.6.1.4.1.0.9.F.C.0 (F 1 copy, 2 print, 3 fax, 4 other,
 // 5 total, 6-9 scanned copier/fax/other/total, 10 duplex, 11 large paper, 12 double-click, 13 develop,
@@ -50,13 +50,24 @@ namespace MpsMonitor.Mvl.Jalrovik
             string community = target["snmp-readcomm"] as string ?? "public";
             int retry = target["snmp-retry"] is int r ? r : 0;
             int timeout = (int)device.WalkTimeOut.TotalMilliseconds;
+            // snmp-v3-level 0/1/2 noAuthNoPriv/authNoPriv/authPriv, snmp-v3-hash 0/1 MD5/SHA, snmp-v3-encryption 0/1 DES/AES
+            int level = Convert.ToInt32(target["snmp-v3-level"] ?? 0);
+            var user = new V3Credentials
+            {
+                UserName = target["snmp-v3-usr"] as string,
+                AuthPassword = level > 0 ? target["snmp-v3-pwd"] as string : null,
+                Sha = Convert.ToInt32(target["snmp-v3-hash"] ?? 0) == 1,
+                PrivPassword = level == 2 ? target["snmp-v3-pwd"] as string : null,
+                Aes = Convert.ToInt32(target["snmp-v3-encryption"] ?? 0) == 1,
+                ContextName = target["snmp-v3-context"] as string
+            };
             var values = new Dictionary<string, Variable>();
             try
             {
                 foreach (string subtree in Subtrees)
                 {
                     ct.ThrowIfCancellationRequested();
-                    foreach (Variable variable in Messenger.Walk(device.VersionCode, endpoint, community, subtree, timeout, retry))
+                    foreach (Variable variable in Messenger.Walk(device.VersionCode, endpoint, community, subtree, timeout, retry, user))
                         values[variable.Id] = variable;
                 }
             }

@@ -7,19 +7,19 @@ namespace KDM.AccessDevice.DeviceController.Core.Adaptors.Snmp
 {
     /// <summary>Sends SNMP requests to a device. A device that does not answer ends in
     /// <see cref="Lextm.SharpSnmpLib.Messaging.TimeoutException"/>; an agent refusing the request for its credentials
-    /// (error-status authorizationError) gives <see cref="OperationStatus.AuthenticationFailed"/>.</summary>
+    /// (error-status authorizationError, or an SNMP v3 report such as wrong digest) gives <see cref="OperationStatus.AuthenticationFailed"/>.</summary>
     public class SnmpAdaptor
     {
         private const int AuthorizationError = 16;
 
         public Task<SnmpData> SendGetAsync(SnmpTarget target, string oid)
         {
-            return Task.Run(() => Send(() => Messenger.Get(target.VersionCode, target.EndPoint, target.ReadCommunity, new[] { oid }, target.Timeout, target.Retry)));
+            return Task.Run(() => Send(() => Messenger.Get(target.VersionCode, target.EndPoint, target.ReadCommunity, new[] { oid }, target.Timeout, target.Retry, target.Credentials)));
         }
 
         internal Task<SnmpData> SendWalkAsync(SnmpTarget target, string rootOid)
         {
-            return Task.Run(() => Send(() => Messenger.Walk(target.VersionCode, target.EndPoint, target.ReadCommunity, rootOid, target.Timeout, target.Retry)));
+            return Task.Run(() => Send(() => Messenger.Walk(target.VersionCode, target.EndPoint, target.ReadCommunity, rootOid, target.Timeout, target.Retry, target.Credentials)));
         }
 
         private static SnmpData Send(System.Func<IList<Variable>> request)
@@ -28,7 +28,7 @@ namespace KDM.AccessDevice.DeviceController.Core.Adaptors.Snmp
             {
                 return new SnmpData(OperationStatus.Success, request());
             }
-            catch (ErrorException e) when (e.ErrorStatus == AuthorizationError)
+            catch (System.Exception e) when (e is ReportException || (e is ErrorException error && error.ErrorStatus == AuthorizationError))
             {
                 return new SnmpData(OperationStatus.AuthenticationFailed, null);
             }

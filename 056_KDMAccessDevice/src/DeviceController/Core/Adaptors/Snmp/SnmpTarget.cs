@@ -7,7 +7,7 @@ using OBROVIK.Utility.DomainModel.DeviceController.Enum;
 
 namespace KDM.AccessDevice.DeviceController.Core.Adaptors.Snmp
 {
-    /// <summary>Where and how an SNMP request is sent: agent end point, version, community, timeout (ms) and retries.</summary>
+    /// <summary>Where and how an SNMP request is sent: agent end point, version, community or v3 user, timeout (ms) and retries.</summary>
     public class SnmpTarget
     {
         public SnmpTarget(SnmpParams snmpParams)
@@ -17,9 +17,10 @@ namespace KDM.AccessDevice.DeviceController.Core.Adaptors.Snmp
             ReadCommunity = snmpParams.ReadCommunity;
             Timeout = snmpParams.Timeout;
             Retry = snmpParams.Retry;
+            Credentials = GetCredentials(snmpParams.Level, snmpParams.User, snmpParams.Password, snmpParams.Hash, snmpParams.Encryption, snmpParams.ContextName);
         }
 
-        /// <summary>Target from the keys of a target-info table ("address", "snmp-version", "snmp-timeout", "snmp-retry", "snmp-readcomm").</summary>
+        /// <summary>Target from the keys of a target-info table ("address", "snmp-version", "snmp-timeout", "snmp-retry", "snmp-readcomm", "snmp-v3-*").</summary>
         public SnmpTarget(Hashtable targetInfo)
         {
             EndPoint = new IPEndPoint(IPAddress.Parse((string)targetInfo["address"]), SnmpParams.DefaultPort);
@@ -27,6 +28,8 @@ namespace KDM.AccessDevice.DeviceController.Core.Adaptors.Snmp
             ReadCommunity = targetInfo["snmp-readcomm"] as string;
             Timeout = targetInfo["snmp-timeout"] is int timeout ? timeout : 5000;
             Retry = targetInfo["snmp-retry"] is int retry ? retry : 1;
+            Credentials = GetCredentials(targetInfo["snmp-v3-level"] is SecLevel level ? level : SecLevel.NoAuthNoPriv, targetInfo["snmp-v3-usr"] as string, targetInfo["snmp-v3-pwd"] as string,
+                targetInfo["snmp-v3-hash"] is AuthProtocol hash ? hash : AuthProtocol.MD5, targetInfo["snmp-v3-encryption"] is PrivProtocol encryption ? encryption : PrivProtocol.DES, targetInfo["snmp-v3-context"] as string);
         }
 
         public IPEndPoint EndPoint { get; }
@@ -38,6 +41,9 @@ namespace KDM.AccessDevice.DeviceController.Core.Adaptors.Snmp
         public int Timeout { get; set; }
 
         public int Retry { get; set; }
+
+        /// <summary>SNMP v3 user; the one password serves for authentication and privacy.</summary>
+        internal V3Credentials Credentials { get; }
 
         internal VersionCode VersionCode
         {
@@ -53,6 +59,19 @@ namespace KDM.AccessDevice.DeviceController.Core.Adaptors.Snmp
                         return VersionCode.V2;
                 }
             }
+        }
+
+        private static V3Credentials GetCredentials(SecLevel level, string user, string password, AuthProtocol hash, PrivProtocol encryption, string contextName)
+        {
+            return new V3Credentials
+            {
+                UserName = user,
+                AuthPassword = level != SecLevel.NoAuthNoPriv ? password : null,
+                Sha = hash == AuthProtocol.SHA,
+                PrivPassword = level == SecLevel.AuthPriv ? password : null,
+                Aes = encryption == PrivProtocol.AES,
+                ContextName = contextName
+            };
         }
 
         /// <summary>Copy with the per-request overrides of additional parameters ("snmp-timeout" in ms, "snmp-retry").</summary>
