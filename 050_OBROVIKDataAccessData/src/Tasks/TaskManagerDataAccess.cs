@@ -31,7 +31,7 @@ namespace OBROVIK.DataAccess.Data.Tasks
                 {
                     foreach (Operation operation in request.Operations)
                     {
-                        db.ExecuteNonQuery("INSERT INTO \"Operations\" (\"task_id\",\"target\",\"target_type\",\"operation_type\") VALUES (@taskId,@target,@targetType,@type)",
+                        db.ExecuteNonQuery("INSERT INTO \"" + (request.Persistent ? "Operations" : "TempOperations") + "\" (\"task_id\",\"target\",\"target_type\",\"operation_type\") VALUES (@taskId,@target,@targetType,@type)",
                             db.CreateParameter("taskId", taskId), db.CreateParameter("target", target.Target), db.CreateParameter("targetType", (int)target.TargetType), db.CreateParameter("type", (int)operation.Type));
                     }
                 }
@@ -54,9 +54,12 @@ namespace OBROVIK.DataAccess.Data.Tasks
         {
             using (IDbController db = DatabaseFactory.CreateController(Settings, ConnectionString))
             {
-                db.ExecuteNonQuery("UPDATE \"Operations\" SET \"operation_status_id\"=@status, \"operation_status_info\"=@info, \"jsonResult\"=@json WHERE \"task_id\"=@taskId AND \"target\"=@target AND \"target_type\"=@targetType AND \"operation_type\"=@type",
-                    db.CreateParameter("status", (int)status), db.CreateParameter("info", (int)statusInfo), db.CreateParameter("json", jsonResult), db.CreateParameter("taskId", taskId),
-                    db.CreateParameter("target", target.Target), db.CreateParameter("targetType", (int)target.TargetType), db.CreateParameter("type", (int)operationType));
+                foreach (string table in new[] { "Operations", "TempOperations" })
+                {
+                    db.ExecuteNonQuery("UPDATE \"" + table + "\" SET \"operation_status_id\"=@status, \"operation_status_info\"=@info, \"jsonResult\"=@json WHERE \"task_id\"=@taskId AND \"target\"=@target AND \"target_type\"=@targetType AND \"operation_type\"=@type",
+                        db.CreateParameter("status", (int)status), db.CreateParameter("info", (int)statusInfo), db.CreateParameter("json", jsonResult), db.CreateParameter("taskId", taskId),
+                        db.CreateParameter("target", target.Target), db.CreateParameter("targetType", (int)target.TargetType), db.CreateParameter("type", (int)operationType));
+                }
             }
         }
 
@@ -86,7 +89,7 @@ namespace OBROVIK.DataAccess.Data.Tasks
                 if (task == null)
                     return null;
 
-                var operations = db.SelectMultiple("SELECT \"target\",\"target_type\",\"operation_type\",\"operation_status_id\",\"operation_status_info\",\"jsonResult\" FROM \"Operations\" WHERE \"task_id\"=@taskId ORDER BY \"operation_id\"",
+                var operations = db.SelectMultiple("SELECT \"target\",\"target_type\",\"operation_type\",\"operation_status_id\",\"operation_status_info\",\"jsonResult\" FROM (SELECT * FROM \"Operations\" WHERE \"task_id\"=@taskId UNION ALL SELECT * FROM \"TempOperations\" WHERE \"task_id\"=@taskId) ORDER BY \"operation_id\"",
                     new IDbDataParameter[] { db.CreateParameter("taskId", taskId) }, reader => new
                     {
                         Target = new OperationTarget { Target = reader.GetStringNullable("target"), TargetType = reader.GetEnum<TargetType>("target_type") },

@@ -8,7 +8,7 @@ namespace KDM.Service.DeviceSettingsCore.DeviceSettingsExtractors
 {
     /// <summary>
     /// Reads the toner levels of a device (names and levels of its supported toner kinds, in the same order; a level may come as a pair whose first item is the level) into a
-    /// TonersGateway: each level goes to the colour its name names (black, cyan, magenta, yellow, waste).
+    /// TonersGateway: each level and name go to the colour its name names (black, cyan, magenta, yellow, waste).
     /// </summary>
     public class TonersGatewayExtractor
     {
@@ -36,19 +36,20 @@ namespace KDM.Service.DeviceSettingsCore.DeviceSettingsExtractors
             var toners = new TonersGateway { Added = now, DateAdded = now, IsColor = isColor };
             for (int i = 0; i < names.Count && i < levels.Count; i++)
             {
-                var name = names[i]?.ToString().ToLowerInvariant() ?? string.Empty;
+                var tonerName = names[i]?.ToString();
+                var name = tonerName?.ToLowerInvariant() ?? string.Empty;
                 object value = levels[i] is int?[] pair ? pair[0] : levels[i];
                 int? level = value == null ? (int?)null : Convert.ToInt32(value);
                 if (name.Contains("waste"))
-                    toners.Waste = level;
+                    (toners.Waste, toners.WasteTonerName) = (level, tonerName);
                 else if (name.Contains("black"))
-                    toners.Black = level;
+                    (toners.Black, toners.BlackTonerName) = (level, tonerName);
                 else if (name.Contains("cyan"))
-                    toners.Cyan = level;
+                    (toners.Cyan, toners.CyanTonerName) = (level, tonerName);
                 else if (name.Contains("magenta"))
-                    toners.Magenta = level;
+                    (toners.Magenta, toners.MagentaTonerName) = (level, tonerName);
                 else if (name.Contains("yellow"))
-                    toners.Yellow = level;
+                    (toners.Yellow, toners.YellowTonerName) = (level, tonerName);
             }
             return toners;
         }

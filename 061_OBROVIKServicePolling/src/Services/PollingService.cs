@@ -32,7 +32,7 @@ namespace OBROVIK.Service.Polling.Services
 {
     /// <summary>
     /// Periodic polling of the devices: a job per category schedules a task with its poll operation over all devices; the
-    /// worker reads and stores counters, toners or alerts of one device; a finished polling task is reported as GWPollingCompleted.
+    /// worker reads and stores counters, toners or alerts of one device (a change of its alerts has them posted); a finished polling task is reported as GWPollingCompleted.
     /// </summary>
     [CountableLifestyle(ManagementLifestyle.Singleton)]
     [ImplementationOf(typeof(PollingService))]
@@ -115,6 +115,22 @@ namespace OBROVIK.Service.Polling.Services
             _logger.LogDebug($"HandleTaskFinished(): GWPollingCompleted for task {eventModel.TaskId}: {response.StatusCode}");
         }
 
+        /// <summary>A change of the device's alerts runs the operations that the TMMS integration gives for alerts (their post).</summary>
+        private async Task ScheduleAlertOperations(string deviceId)
+        {
+            var endpoint = (await IoC.Instance().Get<IRegistryClient>().GetService(ServiceName.LicenseManager)).ServiceEndpoint.ToString();
+            var operations = await PostHelper.GetRequest<List<Operation>>(RuleRoutes.TaskRouteHelper(endpoint, "alerts/operations"));
+            int taskId = await IoC.Instance().Get<ITaskManagerClient>().ScheduleTask(new ScheduleTaskRequest
+            {
+                TaskName = "AlertsChanged",
+                TaskType = TaskType.Immediate,
+                Schedule = TaskTrigger.Immediate,
+                Operations = operations,
+                Targets = new List<OperationTarget> { new OperationTarget { TargetType = TargetType.Device, Target = deviceId } }
+            });
+            _logger.SecureLogDebug($"ScheduleAlertOperations(): task {taskId} for the changed alerts of device {deviceId:hash}");
+        }
+
         /// <summary>Polls one category of values of the device and stores them; false when the device did not give them.</summary>
         public async Task<bool> PollAsync(string deviceId, OperationType operationType)
         {
@@ -124,6 +140,7 @@ namespace OBROVIK.Service.Polling.Services
                 var deviceProperties = _deviceDataAccess.GetDeviceProperties(deviceId);
                 IDeviceController deviceController = DeviceController.GetController(deviceAdaptorParams);
                 Action store = null;
+                IEnumerable<CurrentDeviceAlert> newAlerts = null, completedAlerts = null;
                 switch (operationType)
                 {
                     case OperationType.PollCounters:
@@ -146,7 +163,7 @@ namespace OBROVIK.Service.Polling.Services
                         {
                             alertsResultObj.Alerts.AddRange(deviceController.GetMergedCompetitorVirtualAlerts(_deviceDataAccess.GetLatestTonersGateway(deviceId), alertsResultObj.Alerts).NewCurrentAlerts);
                         }
-                        store = () => { _pollingDataAccess.IncrementPollingAlerts(deviceId); _deviceWorkerService.MergeAndUpdateDeviceAlerts(deviceId, alertsResultObj, deviceProperties.BaseInfo.Status, out _, out _); };
+                        store = () => { _pollingDataAccess.IncrementPollingAlerts(deviceId); _deviceWorkerService.MergeAndUpdateDeviceAlerts(deviceId, alertsResultObj, deviceProperties.BaseInfo.Status, out newAlerts, out completedAlerts); };
                         break;
                 }
                 if (store != null)
@@ -155,6 +172,10 @@ namespace OBROVIK.Service.Polling.Services
                     lock (StoreLock)
                     {
                         store();
+                    }
+                    if (newAlerts?.Any() == true || completedAlerts?.Any() == true)
+                    {
+                        await ScheduleAlertOperations(deviceId);
                     }
                     return true;
                 }
