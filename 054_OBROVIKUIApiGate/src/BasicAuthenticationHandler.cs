@@ -28,15 +28,19 @@ namespace OBROVIK.UI.ApiGate
 
         protected override Task<AuthenticateResult> HandleAuthenticateAsync()
         {
-            if (!AuthenticationHeaderValue.TryParse(Request.Headers.Authorization, out AuthenticationHeaderValue header) || !(SchemeName.Equals(header.Scheme, StringComparison.OrdinalIgnoreCase) || ServiceCredentials.SchemeName.Equals(header.Scheme, StringComparison.OrdinalIgnoreCase)) || header.Parameter == null)
+            if (!AuthenticationHeaderValue.TryParse(Request.Headers.Authorization, out AuthenticationHeaderValue header) || header.Parameter == null)
             {
                 return Task.FromResult(AuthenticateResult.NoResult());
             }
             if (ServiceCredentials.SchemeName.Equals(header.Scheme, StringComparison.OrdinalIgnoreCase))
             {
                 return Task.FromResult(header.Parameter == ServiceCredentials.Token
-                    ? AuthenticateResult.Success(new AuthenticationTicket(new ClaimsPrincipal(new ClaimsIdentity(new[] { new Claim(ClaimTypes.Name, ServiceCredentials.UserLogin), new Claim(ClaimTypes.Role, UserRoles.Admin.ToString()) }, SchemeName)), SchemeName))
+                    ? Success(ServiceCredentials.UserLogin, UserRoles.Admin)
                     : AuthenticateResult.Fail("Invalid service credentials"));
+            }
+            if (!SchemeName.Equals(header.Scheme, StringComparison.OrdinalIgnoreCase))
+            {
+                return Task.FromResult(AuthenticateResult.NoResult());
             }
             string[] credentials;
             try
@@ -53,8 +57,13 @@ namespace OBROVIK.UI.ApiGate
             {
                 return Task.FromResult(AuthenticateResult.Fail("Invalid login or password"));
             }
-            var identity = new ClaimsIdentity(new[] { new Claim(ClaimTypes.Name, user.Login), new Claim(ClaimTypes.Role, user.Role.ToString()) }, SchemeName);
-            return Task.FromResult(AuthenticateResult.Success(new AuthenticationTicket(new ClaimsPrincipal(identity), SchemeName)));
+            return Task.FromResult(Success(user.Login, user.Role));
+        }
+
+        private static AuthenticateResult Success(string login, UserRoles role)
+        {
+            var identity = new ClaimsIdentity(new[] { new Claim(ClaimTypes.Name, login), new Claim(ClaimTypes.Role, role.ToString()) }, SchemeName);
+            return AuthenticateResult.Success(new AuthenticationTicket(new ClaimsPrincipal(identity), SchemeName));
         }
 
         protected override Task HandleChallengeAsync(AuthenticationProperties properties)

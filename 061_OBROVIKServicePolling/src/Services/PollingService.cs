@@ -89,14 +89,7 @@ namespace OBROVIK.Service.Polling.Services
                 return;
             }
             var operationType = Operations[category];
-            int taskId = await IoC.Instance().Get<ITaskManagerClient>().ScheduleTask(new ScheduleTaskRequest
-            {
-                TaskName = operationType.ToString(),
-                TaskType = TaskType.Immediate,
-                Schedule = TaskTrigger.Immediate,
-                Operations = new List<Operation> { new Operation { Type = operationType } },
-                Targets = targets
-            });
+            int taskId = await ScheduleImmediateTask(operationType.ToString(), new List<Operation> { new Operation { Type = operationType } }, targets);
             _logger.LogDebug($"SchedulePollingTask(): task {taskId} {operationType} on {targets.Count} devices");
         }
 
@@ -120,15 +113,20 @@ namespace OBROVIK.Service.Polling.Services
         {
             var endpoint = (await IoC.Instance().Get<IRegistryClient>().GetService(ServiceName.LicenseManager)).ServiceEndpoint.ToString();
             var operations = await PostHelper.GetRequest<List<Operation>>(RuleRoutes.TaskRouteHelper(endpoint, "alerts/operations"));
-            int taskId = await IoC.Instance().Get<ITaskManagerClient>().ScheduleTask(new ScheduleTaskRequest
+            int taskId = await ScheduleImmediateTask("AlertsChanged", operations, new List<OperationTarget> { new OperationTarget { TargetType = TargetType.Device, Target = deviceId } });
+            _logger.SecureLogDebug($"ScheduleAlertOperations(): task {taskId} for the changed alerts of device {deviceId:hash}");
+        }
+
+        private static Task<int> ScheduleImmediateTask(string taskName, List<Operation> operations, List<OperationTarget> targets)
+        {
+            return IoC.Instance().Get<ITaskManagerClient>().ScheduleTask(new ScheduleTaskRequest
             {
-                TaskName = "AlertsChanged",
+                TaskName = taskName,
                 TaskType = TaskType.Immediate,
                 Schedule = TaskTrigger.Immediate,
                 Operations = operations,
-                Targets = new List<OperationTarget> { new OperationTarget { TargetType = TargetType.Device, Target = deviceId } }
+                Targets = targets
             });
-            _logger.SecureLogDebug($"ScheduleAlertOperations(): task {taskId} for the changed alerts of device {deviceId:hash}");
         }
 
         /// <summary>Polls one category of values of the device and stores them; false when the device did not give them.</summary>
