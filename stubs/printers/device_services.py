@@ -9,12 +9,15 @@ Per printer address it listens on
   - port 9090 (SOAP 1.1, namespace urn:kdm:device:services): login_system / logout_system (password encoded as
     stubs/KMWSDL.PasswordEncrypt does: Base64(SHA-256("user:password"))), get_service_information, register_service,
     get/set_system_setting (remote maintenance), get/set_network_setting(_capability) (HTTP proxy). Every call but
-    login_system needs the session token in the SOAP header.
+    login_system needs the session token in the SOAP header. Any other operation (e.g. a device setting sent as a
+    whole envelope) is answered, without a token, <opResponse><result>SUCCESS</result></opResponse> in the request's namespace;
+    every request is kept as soap_requests [{"operation", "body"}];
+  - port 9100 (raw print port): each connection is read to its end and kept as raw_jobs [{"bytes", "sha256", "head"}].
 The printer keeps what it is told (remote maintenance mode, proxy, registration) in memory; GET /_stub/state on the
 web port shows it. It does not contact the management server itself.
 
 Usage: python3 stubs/printers/device_services.py [--hosts 127.0.0.11,127.0.0.12] [--web-port 80] [--soap-port 9090]
-       [--user Admin --password Admin] [--cc-password admin00] [--web ccrx|cc]
+       [--raw-port 9100] [--user Admin --password Admin] [--cc-password admin00] [--web ccrx|cc]
 Addresses outside 127.0.0.0/8 are refused.
 """
 import argparse
@@ -24,6 +27,7 @@ import http.server
 import ipaddress
 import json
 import secrets
+import socketserver
 import threading
 import urllib.parse
 import xml.etree.ElementTree as ET
@@ -45,7 +49,7 @@ def device(host):
             "web_sessions": {}, "soap_tokens": set(),
             "remote_maintenance_mode": "OFF", "connect_mode": None,
             "http_proxy": {"proxy_mode": "PROXY_MODE_TYPE_OFF", "accounts": []},
-            "registration": None, "registrations": 0})
+            "registration": None, "registrations": 0, "raw_jobs": [], "soap_requests": []})
 
 
 class WebHandler(http.server.BaseHTTPRequestHandler):
@@ -143,15 +147,20 @@ def to_xml(parent, name, value):
     return el
 
 
+KNOWN_OPS = ("login_system", "logout_system", "get_service_information", "get_system_setting", "set_system_setting",
+             "get_network_setting_capability", "get_network_setting", "set_network_setting", "register_service")
+
+
 class SoapHandler(http.server.BaseHTTPRequestHandler):
     def log_message(self, fmt, *args):
         pass
 
-    def answer(self, status, op, values):
+    def answer(self, status, op, values, ns=NS):
         env = ET.Element(f"{{{SOAP_ENV}}}Envelope")
         body = ET.SubElement(env, f"{{{SOAP_ENV}}}Body")
         if status == 200:
-            to_xml(body, op + "Response", values)
+            for el in to_xml(body, op + "Response", values).iter():
+                el.tag = f"{{{ns}}}{el.tag.split('}')[-1]}" if ns else el.tag.split("}")[-1]
         else:
             fault = ET.SubElement(body, f"{{{SOAP_ENV}}}Fault")
             ET.SubElement(fault, "faultstring").text = values
@@ -164,13 +173,18 @@ class SoapHandler(http.server.BaseHTTPRequestHandler):
 
     def do_POST(self):
         n = int(self.headers.get("Content-Length") or 0)
+        raw = self.rfile.read(n)
+        d = device(self.server.server_address[0])
         try:
-            env = ET.fromstring(self.rfile.read(n))
+            env = ET.fromstring(raw)
             req = env.find(f"{{{SOAP_ENV}}}Body")[0]
         except Exception:
+            d["soap_requests"].append({"operation": None, "body": raw.decode(errors="replace")})
             return self.answer(500, "", "malformed request")
         op = req.tag.split("}")[-1]
-        d = device(self.server.server_address[0])
+        d["soap_requests"].append({"operation": op, "body": raw.decode(errors="replace")})
+        if op not in KNOWN_OPS:
+            return self.answer(200, op, {"result": "SUCCESS"}, req.tag[1:].split("}")[0] if req.tag.startswith("{") else "")
         token = text(env.find(f"{{{SOAP_ENV}}}Header"), "usertoken")
         if op == "login_system":
             user, password = text(req, "userid", ""), text(req, "password", "")
@@ -219,7 +233,19 @@ class SoapHandler(http.server.BaseHTTPRequestHandler):
                                  "connect_mode": d["connect_mode"]}
             d["registrations"] += 1
             return self.answer(200, op, {"result": "SUCCESS"})
-        return self.answer(500, op, "unknown operation")
+
+
+class RawServer(socketserver.ThreadingTCPServer):
+    allow_reuse_address = daemon_threads = True
+
+
+class RawHandler(socketserver.BaseRequestHandler):
+    def handle(self):
+        data = bytearray()
+        while chunk := self.request.recv(65536):
+            data += chunk
+        device(self.server.server_address[0])["raw_jobs"].append({
+            "bytes": len(data), "sha256": hashlib.sha256(data).hexdigest(), "head": data[:64].decode(errors="replace")})
 
 
 def main():
@@ -228,6 +254,7 @@ def main():
     p.add_argument("--hosts", default="127.0.0.11,127.0.0.12")
     p.add_argument("--web-port", type=int, default=80)
     p.add_argument("--soap-port", type=int, default=9090)
+    p.add_argument("--raw-port", type=int, default=9100)
     p.add_argument("--user", default="Admin")
     p.add_argument("--password", default="Admin")
     p.add_argument("--cc-password", default="admin00")
@@ -241,9 +268,10 @@ def main():
             raise SystemExit(f"refusing non-loopback address {host}")
         servers.append(http.server.ThreadingHTTPServer((host, ARGS.web_port), WebHandler))
         servers.append(http.server.ThreadingHTTPServer((host, ARGS.soap_port), SoapHandler))
+        servers.append(RawServer((host, ARGS.raw_port), RawHandler))
     for s in servers:
         threading.Thread(target=s.serve_forever, daemon=True).start()
-    print(f"printer registration stand-ins on {ARGS.hosts} (web :{ARGS.web_port}, SOAP :{ARGS.soap_port})", flush=True)
+    print(f"printer registration stand-ins on {ARGS.hosts} (web :{ARGS.web_port}, SOAP :{ARGS.soap_port}, raw :{ARGS.raw_port})", flush=True)
     threading.Event().wait()
 
 

@@ -1,10 +1,12 @@
 #!/bin/sh
 # Printer stand-in (not the printer's code): snmpd "pass_persist" helper. snmpd runs it as
 #   pass.sh <values file> <subtree>
-# and writes PING / get / getnext requests to it; it answers each GET or GET-NEXT from the values file,
+# and writes PING / get / getnext / set requests to it; it answers each GET or GET-NEXT from the values file,
 # one "OID TYPE VALUE" a line, read anew at every request, so a test changes a counter or a toner level
 # by editing that file (no restart; plain "pass" would cache answers for 30 s).
-file="$1"; tree="$2"
+# The one writable object is prtGeneralReset.1 (integer 3..6): a SET of it is appended as "OID TYPE VALUE" to the
+# .sets file beside the values file (printerN.sets) and leaves the values file as it is (GET still gives 3).
+file="$1"; tree="$2"; sets="${1%.values}.sets"
 answer() {
 awk -v op="$1" -v req="$2" -v tree="$tree" '
 function cmp(a, b,   x, y, n, m, i) {
@@ -27,7 +29,11 @@ while read -r cmd; do
     PING) echo PONG ;;
     get) read -r req; answer -g "$req" ;;
     getnext) read -r req; answer -n "$req" ;;
-    set) read -r req; read -r val; echo not-writable ;;
+    set) read -r req; read -r val
+      if [ "$req" != .1.3.6.1.2.1.43.5.1.1.3.1 ]; then echo not-writable
+      elif [ "${val%% *}" != integer ]; then echo wrong-type
+      elif ! [ "${val#* }" -ge 3 -a "${val#* }" -le 6 ] 2>/dev/null; then echo wrong-value
+      else echo "$req $val" >> "$sets"; echo DONE; fi ;;
     *) exit 0 ;;
   esac
 done

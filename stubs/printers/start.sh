@@ -3,7 +3,7 @@
 # instances that answer as printers, on udp:127.0.0.11:161 (printer1) and udp:127.0.0.12:161 (printer2),
 # community "public" or SNMP v3 user "syrevo" (see printerN.conf). Values are served from copies of
 # printer1.values / printer2.values in the run folder ($SYREVO_PRINTERS_DIR, default /tmp/syrevo-printers):
-# edit a copy and the next request sees it.
+# edit a copy and the next request sees it. SETs of prtGeneralReset.1 are logged in printerN.sets there.
 # Run as root (CI: before the tests). Running it again restarts the stand-ins with fresh values.
 set -e
 DIR=$(cd "$(dirname "$0")" && pwd)
@@ -15,7 +15,7 @@ fi
 mkdir -p "$RUN"
 for n in 1 2; do
   if [ -f "$RUN/printer$n.pid" ]; then kill "$(cat "$RUN/printer$n.pid")" 2>/dev/null || true; rm -f "$RUN/printer$n.pid"; sleep 0.5; fi
-  cp "$DIR/printer$n.values" "$RUN/printer$n.values"
+  cp "$DIR/printer$n.values" "$RUN/printer$n.values"; rm -f "$RUN/printer$n.sets"
   sed -e "s#@DIR@#$DIR#g" -e "s#@RUN@#$RUN#g" "$DIR/printer$n.conf" > "$RUN/printer$n.conf"
   # -C: only this file; -I: only the system group, SNMP counters, access control, pass and v3 users (no host tables)
   MIBDIRS=/nonexistent MIBS= /usr/sbin/snmpd -C -c "$RUN/printer$n.conf" -p "$RUN/printer$n.pid" \

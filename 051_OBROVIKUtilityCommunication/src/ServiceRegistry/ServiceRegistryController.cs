@@ -1,21 +1,25 @@
 using System.Collections.Concurrent;
 using System.Linq;
+using System.Threading.Tasks;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
+using Microsoft.Extensions.Hosting;
+using OBROVIK.Main.Bootstrapper;
 using OBROVIK.Utility.Communication.Clients.Abstract;
 using OBROVIK.Utility.Communication.Routes;
 
 namespace OBROVIK.Utility.Communication.ServiceRegistry
 {
     /// <summary>
-    /// The service registry the Master hosts: services register their endpoint and are found by their ServiceName.
+    /// The service registry the Master hosts: services register their endpoint and are found by their ServiceName; other
+    /// instances of the cluster restart or shut down this one through it (007's ClusteringService).
     /// </summary>
     [Route(ServiceRegistryRoutes.MainRoute)]
-    [AllowAnonymous]
     public class ServiceRegistryController : Controller
     {
         private static readonly ConcurrentDictionary<int, ServiceInfo> Services = new ConcurrentDictionary<int, ServiceInfo>();
 
+        [AllowAnonymous]
         [HttpPost("services")]
         public IActionResult Register([FromBody] ServiceInfo service)
         {
@@ -41,12 +45,14 @@ namespace OBROVIK.Utility.Communication.ServiceRegistry
             Services[(int)service.Name] = service;
         }
 
+        [AllowAnonymous]
         [HttpGet("services/{name}")]
         public IActionResult GetService(int name)
         {
             return Services.TryGetValue(name, out var service) ? (IActionResult)Json(service) : NotFound();
         }
 
+        [AllowAnonymous]
         [HttpGet("operations/{operationType}")]
         public IActionResult GetOperationService(int operationType)
         {
@@ -54,10 +60,29 @@ namespace OBROVIK.Utility.Communication.ServiceRegistry
             return service != null ? (IActionResult)Json(service) : NotFound();
         }
 
+        [AllowAnonymous]
         [HttpGet("events/{eventType}")]
         public IActionResult GetEventListeners(int eventType)
         {
             return Json(Services.Values.Where(x => x.Events.Any(e => (int)e == eventType)).ToList());
+        }
+
+        /// <summary>Restarts this instance once the answer is sent: the Master starts again, and its Replica with it.</summary>
+        [Authorize]
+        [HttpPost("restart")]
+        public IActionResult Restart([FromServices] IHostRestarter restarter)
+        {
+            Response.OnCompleted(() => { restarter.Restart(); return Task.CompletedTask; });
+            return Ok();
+        }
+
+        /// <summary>Stops this instance once the answer is sent: the Master stops, and its Replica with it.</summary>
+        [Authorize]
+        [HttpPost("shutdown")]
+        public IActionResult Shutdown([FromServices] IHostApplicationLifetime lifetime)
+        {
+            Response.OnCompleted(() => { lifetime.StopApplication(); return Task.CompletedTask; });
+            return Ok();
         }
     }
 }

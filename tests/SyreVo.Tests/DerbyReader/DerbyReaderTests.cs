@@ -22,7 +22,7 @@ namespace SyreVo.Tests.DerbyReader
 
             Assert.Equal(11, settings.Count);
             Assert.Equal("http://127.0.0.1:18081", settings["URL"]);
-            Assert.Equal("javagw-access-code", settings["ACCESSCODE"]);
+            Assert.Equal("JAVAGW01", settings["ACCESSCODE"]);
             Assert.Equal("javagw-agent-0001", settings["AGENTID"]);
             Assert.Equal("OFF", settings["GWOFFLINEMODE"]);
             Assert.Equal("", settings["PROXYHOSTNAME"]);

@@ -2,10 +2,18 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Hosting.Server;
+using Microsoft.AspNetCore.Hosting.Server.Features;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
+using OBROVIK.Main.Bootstrapper;
+using OBROVIK.UI.ApiGate;
+using OBROVIK.Utility.Communication.ServiceRegistry;
 using OBROVIK.DataAccess.Data.Clustering;
 using OBROVIK.DataAccess.Data.System;
 using OBROVIK.Service.Clustering.Controllers;
@@ -59,6 +67,47 @@ namespace SyreVo.Tests.MasterModules
                 Assert.Equal("clustering test line", new StreamReader(entry.Open()).ReadToEnd());
             }
             File.Delete(log);
+        }
+
+        [Fact]
+        public async Task RestartInstancesReachesTheInstanceMasterWhichRestartsItsHost()
+        {
+            var services = new ServiceCollection();
+            GwDb.Prepare(services);
+            IoC.CreateIoC(InversionOfControl.Instance(services.BuildServiceProvider()));
+            var loggers = IoC.Instance().Get<ILoggerFactory>();
+
+            var restarter = new RecordingRestarter();
+            var builder = WebApplication.CreateBuilder();
+            builder.WebHost.UseUrls("http://127.0.0.1:0");
+            builder.Services.AddSingleton<IHostRestarter>(restarter);
+            builder.Services.AddControllers().AddApplicationPart(typeof(ServiceRegistryController).Assembly);
+            AuthenticationMiddleware.ConfigureAuthentication(builder.Services);
+            await using var master = builder.Build();
+            master.UseAuthentication();
+            master.UseAuthorization();
+            master.MapControllers();
+            await master.StartAsync();
+            var port = new Uri(master.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First()).Port;
+
+            var dataAccess = new ClusteringDataAccess();
+            var instanceId = "restart-test-" + port;
+            dataAccess.AddOrUpdateInstance(new InstanceInfo { InstanceId = instanceId, Protocol = "http", IpAddress = "127.0.0.1", MasterPort = port, ReplicaPort = 18080 });
+            var instanceManager = new InstanceManager(new SystemDataAccess());
+            var controller = new ClusteringController(loggers.CreateLogger<ClusteringController>(),
+                new ClusteringService(loggers.CreateLogger<IClusteringService>(), dataAccess, instanceManager, new LogRetriever()), instanceManager);
+
+            Assert.True((bool)Assert.IsType<OkObjectResult>(controller.RestartInstances(new HaltInstanceRequest { InstanceIds = new[] { instanceId } })).Value);
+            Assert.Same(restarter.Restarted.Task, await Task.WhenAny(restarter.Restarted.Task, Task.Delay(10000)));
+            dataAccess.HaltInstance(new[] { instanceId }, false);
+            await master.StopAsync();
+        }
+
+        private class RecordingRestarter : IHostRestarter
+        {
+            public TaskCompletionSource Restarted { get; } = new TaskCompletionSource();
+
+            public void Restart() => Restarted.TrySetResult();
         }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for Lextm.SharpSnmpLib (not served on NuGet), written for SyreVo: SNMP v3 requests with the user-based
 // security model (RFC 3414: engine discovery and time synchronisation, localised keys, HMAC-MD5-96 / HMAC-SHA-96,
 // DES-CBC privacy; RFC 3826: AES-128-CFB privacy). An agent's report other than unknown engine / not in time window
-// (wrong digest, unknown user, ...) ends in ReportException.
+// (wrong digest, unknown user, ...) ends in ReportException. GET, GET-NEXT and SET as in Messenger.cs.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -32,13 +32,13 @@ namespace Lextm.SharpSnmpLib.Messaging
 
         private sealed record Answer(Engine Engine, string Report, IList<Variable> Variables);
 
-        private static IList<Variable> RequestV3(byte pduType, IPEndPoint endpoint, V3Credentials user, IList<string> oids, int timeout, int retry)
+        private static IList<Variable> RequestV3(byte pduType, IPEndPoint endpoint, V3Credentials user, IList<string> oids, int timeout, int retry, byte[] value = null)
         {
             for (int round = 0; ; round++)
             {
                 bool known = Engines.TryGetValue(endpoint.ToString(), out Engine engine);
                 int id = Interlocked.Increment(ref requestId) & 0x7FFFFFFF;
-                byte[] message = known ? EncodeV3(pduType, id, user, oids, engine) : EncodeV3(GetRequestPdu, id, null, new string[0], new Engine(new byte[0], 0, 0, DateTime.UtcNow));
+                byte[] message = known ? EncodeV3(pduType, id, user, oids, engine, value) : EncodeV3(GetRequestPdu, id, null, new string[0], new Engine(new byte[0], 0, 0, DateTime.UtcNow));
                 Answer answer = Exchange(endpoint, message, timeout, retry, (data, length) => DecodeV3(data, length, id, user));
                 if (answer.Report == null)
                     return answer.Variables;
@@ -48,11 +48,11 @@ namespace Lextm.SharpSnmpLib.Messaging
             }
         }
 
-        private static byte[] EncodeV3(byte pduType, int id, V3Credentials user, IList<string> oids, Engine engine)
+        private static byte[] EncodeV3(byte pduType, int id, V3Credentials user, IList<string> oids, Engine engine, byte[] value = null)
         {
             bool auth = user?.AuthPassword != null, priv = auth && user.PrivPassword != null;
             int boots = engine.Boots, time = engine.Now;
-            byte[] data = Sequence(0x30, Tlv(0x04, engine.Id), Tlv(0x04, Encoding.UTF8.GetBytes(user?.ContextName ?? string.Empty)), Pdu(pduType, id, oids));
+            byte[] data = Sequence(0x30, Tlv(0x04, engine.Id), Tlv(0x04, Encoding.UTF8.GetBytes(user?.ContextName ?? string.Empty)), Pdu(pduType, id, oids, value));
             byte[] privParams = new byte[0];
             if (priv)
             {

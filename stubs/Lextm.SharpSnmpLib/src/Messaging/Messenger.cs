@@ -1,5 +1,6 @@
 // Stand-in for Lextm.SharpSnmpLib (not served on NuGet), written for SyreVo: SNMP v1/v2c requests over UDP
-// (GET, GET-NEXT and a GET-NEXT walk of a subtree) with the BER encoding they need; v3 in Messenger.V3.cs.
+// (GET, GET-NEXT, a GET-NEXT walk of a subtree and a SET of one INTEGER) with the BER encoding they need; v3 in
+// Messenger.V3.cs.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,6 +17,7 @@ namespace Lextm.SharpSnmpLib.Messaging
         private const byte GetRequestPdu = 0xA0;
         private const byte GetNextRequestPdu = 0xA1;
         private const byte ResponsePdu = 0xA2;
+        private const byte SetRequestPdu = 0xA3;
 
         private static int requestId = Environment.TickCount & 0x3FFFFFFF;
 
@@ -30,6 +32,13 @@ namespace Lextm.SharpSnmpLib.Messaging
         public static Variable GetNext(VersionCode version, IPEndPoint endpoint, string community, string oid, int timeout, int retry = 0, V3Credentials user = null)
         {
             return Request(GetNextRequestPdu, version, endpoint, community, new[] { oid }, timeout, retry, user)[0];
+        }
+
+        /// <summary>SET of one OID to an INTEGER; the agent's answer. Throws as <see cref="Get"/> does (a community
+        /// without write access ends in an error-status or, with agents that drop such requests, a timeout).</summary>
+        public static IList<Variable> Set(VersionCode version, IPEndPoint endpoint, string community, string oid, int value, int timeout, int retry = 0, V3Credentials user = null)
+        {
+            return Request(SetRequestPdu, version, endpoint, community, new[] { oid }, timeout, retry, user, Integer(0x02, value));
         }
 
         /// <summary>All variables under <paramref name="rootOid"/>, by GET-NEXT until the subtree ends.</summary>
@@ -57,25 +66,26 @@ namespace Lextm.SharpSnmpLib.Messaging
             return result;
         }
 
-        private static IList<Variable> Request(byte pduType, VersionCode version, IPEndPoint endpoint, string community, IList<string> oids, int timeout, int retry, V3Credentials user)
+        // value: the encoded value of every binding (a SET's); null sends NULL (GET, GET-NEXT).
+        private static IList<Variable> Request(byte pduType, VersionCode version, IPEndPoint endpoint, string community, IList<string> oids, int timeout, int retry, V3Credentials user, byte[] value = null)
         {
             if (version == VersionCode.V3)
-                return RequestV3(pduType, endpoint, user, oids, timeout, retry);
+                return RequestV3(pduType, endpoint, user, oids, timeout, retry, value);
             int id = Interlocked.Increment(ref requestId) & 0x7FFFFFFF;
             byte[] message = Sequence(0x30,
                 Integer(0x02, (int)version),
                 Tlv(0x04, Encoding.UTF8.GetBytes(community ?? string.Empty)),
-                Pdu(pduType, id, oids));
+                Pdu(pduType, id, oids, value));
             return Exchange(endpoint, message, timeout, retry, (data, length) => ParseResponse(data, length, id));
         }
 
-        private static byte[] Pdu(byte pduType, int id, IList<string> oids)
+        private static byte[] Pdu(byte pduType, int id, IList<string> oids, byte[] value = null)
         {
             return Sequence(pduType,
                 Integer(0x02, id),
                 Integer(0x02, 0),
                 Integer(0x02, 0),
-                Sequence(0x30, oids.Select(o => Sequence(0x30, Tlv(0x06, EncodeOid(o)), Tlv(0x05, new byte[0]))).ToArray()));
+                Sequence(0x30, oids.Select(o => Sequence(0x30, Tlv(0x06, EncodeOid(o)), value ?? Tlv(0x05, new byte[0]))).ToArray()));
         }
 
         // Sends the message and waits for the datagram that parse accepts (non-null), with retries; else TimeoutException.
