@@ -110,7 +110,7 @@ def group_agent_setting():
     sub(upgrade, "auto_upgrade", "OFF")
     sub(upgrade, "time_setting_type", "REGISTRATION_TIME")
     sub(upgrade, "check_time", "00:00")
-    sub(setting, "task_execution", "OFF")
+    sub(setting, "task_execution", ARGS.task_execution)
     return setting
 
 
@@ -611,6 +611,8 @@ def main():
     ap.add_argument("--description", default="")
     ap.add_argument("--discovery-interval", type=int, default=24)
     ap.add_argument("--reporting-time", default="00:00", help="HH:mm of the log submissions")
+    ap.add_argument("--task-execution", default="OFF", choices=["ON", "OFF"],
+                    help="agent setting task_execution: ON lets the gateway pull and run reserved tasks")
     ap.add_argument("--token-ttl", type=int, default=3600, help="access token lifetime, seconds")
     ap.add_argument("--package", action="append", default=[], metavar="TYPE:VERSION:FILE",
                     help="serve FILE as a package, e.g. netgateway_agent:1.2.3.4:/tmp/gw.7z (repeatable)")

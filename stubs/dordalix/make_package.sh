@@ -11,7 +11,7 @@
 # Needs 7za (scripts/p7zip.sh).
 set -e
 OUT=$(realpath -m "$1"); VERSION=$2
-BUILD_DIR=${3:-$(dirname "$0")/../../003_SyreVoMainReplica/bin/Debug}
+BUILD_DIR=${3:-$(dirname "$0")/../../libReplica}
 [ -n "$VERSION" ] && [ -d "$BUILD_DIR" ] || { echo "usage: $0 OUT_FILE VERSION [BUILD_DIR]" >&2; exit 2; }
 STAGE=$(mktemp -d)
 trap 'rm -rf "$STAGE"' EXIT

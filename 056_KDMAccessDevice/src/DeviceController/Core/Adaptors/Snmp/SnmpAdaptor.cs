@@ -17,6 +17,12 @@ namespace KDM.AccessDevice.DeviceController.Core.Adaptors.Snmp
             return Task.Run(() => Send(() => Messenger.Get(target.VersionCode, target.EndPoint, target.ReadCommunity, new[] { oid }, target.Timeout, target.Retry, target.Credentials)));
         }
 
+        /// <summary>SET of one INTEGER object with the write community (or the v3 user).</summary>
+        public Task<SnmpData> SendSetAsync(SnmpTarget target, string oid, int value)
+        {
+            return Task.Run(() => Send(() => Messenger.Set(target.VersionCode, target.EndPoint, target.WriteCommunity, oid, value, target.Timeout, target.Retry, target.Credentials)));
+        }
+
         internal Task<SnmpData> SendWalkAsync(SnmpTarget target, string rootOid)
         {
             return Task.Run(() => Send(() => Messenger.Walk(target.VersionCode, target.EndPoint, target.ReadCommunity, rootOid, target.Timeout, target.Retry, target.Credentials)));

@@ -7,7 +7,7 @@ using OBROVIK.Utility.DomainModel.DeviceController.Enum;
 
 namespace KDM.AccessDevice.DeviceController.Core.Adaptors.Snmp
 {
-    /// <summary>Where and how an SNMP request is sent: agent end point, version, community or v3 user, timeout (ms) and retries.</summary>
+    /// <summary>Where and how an SNMP request is sent: agent end point, version, communities or v3 user, timeout (ms) and retries.</summary>
     public class SnmpTarget
     {
         public SnmpTarget(SnmpParams snmpParams)
@@ -15,6 +15,7 @@ namespace KDM.AccessDevice.DeviceController.Core.Adaptors.Snmp
             EndPoint = new IPEndPoint(IPAddress.Parse(snmpParams.Address), snmpParams.Port);
             Protocol = snmpParams.Protocol;
             ReadCommunity = snmpParams.ReadCommunity;
+            WriteCommunity = snmpParams.WriteCommunity;
             Timeout = snmpParams.Timeout;
             Retry = snmpParams.Retry;
             Credentials = GetCredentials(snmpParams.Level, snmpParams.User, snmpParams.Password, snmpParams.Hash, snmpParams.Encryption, snmpParams.ContextName);
@@ -37,6 +38,8 @@ namespace KDM.AccessDevice.DeviceController.Core.Adaptors.Snmp
         public ProtocolVersion Protocol { get; set; }
 
         public string ReadCommunity { get; set; }
+
+        public string WriteCommunity { get; set; }
 
         public int Timeout { get; set; }
 
