@@ -491,10 +491,13 @@ class Handler(BaseHTTPRequestHandler):
             self.reply(200, f.read(), "application/octet-stream")
 
     def reserved_tasks(self, agent_id):
+        # the agent's waiting tasks: those with a device that has no final status (COMPLETED or FAILED) yet
         root = ET.Element("response")
         for task in STATE["tasks"].values():
-            if task["agent_id"] == agent_id:
-                root.append(parse_xml(task["xml"]))
+            xml = parse_xml(task["xml"])
+            done = {p.findtext("device_id") for p in xml.findall("progress") if p.findtext("status") in ("COMPLETED", "FAILED")}
+            if task["agent_id"] == agent_id and not {d.text for d in xml.findall("request/device_id")} <= done:
+                root.append(xml)
         self.reply(200, to_xml(root))
 
     def reserved_task_progress(self, task_id, req):

@@ -230,7 +230,7 @@ namespace SyreVo.Service.Gateway.DORDALIXSync.Jobs.ReservedJobs.Internal
 
         private DateTime GetScheduledTime(ReservedTask task)
         {
-            var scheduledTime = DateTime.MinValue;
+            var scheduledTime = DateTime.UtcNow;
             bool hasSchedule  = task.Request?.Trigger?.Schedule != null;
 
             if (hasSchedule)
