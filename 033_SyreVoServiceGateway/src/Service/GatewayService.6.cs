@@ -164,6 +164,11 @@ namespace SyreVo.Service.Gateway.Service
                     DefaultGateway = network.IPV4.DefaultGateway,
                     DomainName = network.IPV4.DomainName,
                     PrimaryDNSServer = network.IPV4.PrimaryDNSServer
+                },
+                GatewayIPV6 = network?.IPV6 == null ? null : new GatewayIPV6
+                {
+                    IPV6Address = network.IPV6.StatefulIPAddress ?? network.IPV6.ManualIPAddress,
+                    IPV6LinkLocalAddress = network.IPV6.LinkLocalIPAddress
                 }
             };
         }
