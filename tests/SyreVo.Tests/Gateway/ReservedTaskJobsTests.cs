@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading.Tasks;
@@ -21,7 +18,6 @@ using Quartz;
 using Quartz.Impl;
 using Quartz.Spi;
 using SyreVo.DataAccess.Data.Abstract;
-using SyreVo.Service.Gateway.Activation;
 using SyreVo.Service.Gateway.DORDALIXSync.Jobs.ReservedJobs;
 using SyreVo.Tests.MasterModules;
 using SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface;
@@ -43,43 +39,15 @@ namespace SyreVo.Tests.Gateway
         private readonly string folder = Directory.CreateTempSubdirectory("rtjob").FullName;
         private string db;
         private string url;
-        private Process stub;
+        private DordalixStandIn stub;
 
         public async Task InitializeAsync()
         {
-            var services = new ServiceCollection();
-            db = GwDb.Prepare(services);
-            GatewayServiceActivator.RegisterServices(services);
-            services.AddSingleton<IClusteredScheduler, ClusteredScheduler>();
-            var scanned = new[] { typeof(OBROVIK.DataAccess.Data.Device.DeviceDataAccess), typeof(OBROVIK.Utility.Resources.ResourceManager),
-                typeof(KDM.Service.Restart.Service.RestartService), typeof(OBROVIK.Utility.FileStorage.FileStorage) };
-            foreach (Type type in scanned.SelectMany(t => t.Assembly.GetTypes()))
-            {
-                var implementationOf = (ImplementationOfAttribute)Attribute.GetCustomAttribute(type, typeof(ImplementationOfAttribute));
-                if (implementationOf != null && !services.Any(s => s.ServiceType == implementationOf.ServiceType))
-                    services.AddSingleton(implementationOf.ServiceType, type);
-            }
-            IoC.CreateIoC(InversionOfControl.Instance(services.BuildServiceProvider()));
-
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            string root = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "stubs/dordalix/dordalix_stub.py")))
-                root = Path.GetDirectoryName(root.TrimEnd('/'));
-            var info = new ProcessStartInfo("python3") { RedirectStandardOutput = true };
-            foreach (string arg in new[] { Path.Combine(root, "stubs/dordalix/dordalix_stub.py"), "--port", url.Split(':')[2], "--access-code", "AC-RT" })
-                info.ArgumentList.Add(arg);
-            stub = Process.Start(info);
-            stub.StandardOutput.ReadLine();
-            var tokens = XDocument.Parse(await (await http.PostAsync(url + "/api/auth/token", new StringContent(
-                $"<request><client-id>{Agent}</client-id><grant-type>code</grant-type><code>AC-RT</code></request>"))).Content.ReadAsStringAsync()).Root;
-
+            db = DordalixStandIn.PrepareServices(services => services.AddSingleton<IClusteredScheduler, ClusteredScheduler>(),
+                typeof(KDM.Service.Restart.Service.RestartService), typeof(OBROVIK.Utility.FileStorage.FileStorage));
             CleanUp();
-            GwDb.Scalar(db, "DELETE FROM \"Gateway\"");
-            GwDb.Scalar(db, "INSERT INTO \"Gateway\"(\"gateway_agent_id\",\"device_rest_url\",\"access_code\",\"access_token\",\"refresh_token\",\"registration_time\",\"restart_time\") " +
-                $"VALUES('{Agent}', @url, 'AC-RT', '-', @refresh, CURRENT_TIMESTAMP, CURRENT_TIMESTAMP)", ("url", url), ("refresh", tokens.Element("refresh-token").Value));
+            stub = await DordalixStandIn.StartAsync(db, Agent, "AC-RT");
+            url = stub.Url;
             GwDb.Scalar(db, $"INSERT INTO \"DeviceBaseInfo\"(\"device_id\",\"model_name\",\"ip_address\",\"host_name\",\"serial_number\") VALUES('{DeviceId}','Lexmark MS621','127.0.0.11','printer1','LXK4514A0B7')");
             GwDb.Scalar(db, $"INSERT INTO \"Device\"(\"device_id\",\"brand_name\",\"status\") VALUES('{DeviceId}','JALROVIK',1)");
             GwDb.Scalar(db, $"INSERT INTO \"DeviceConnectionParams\"(\"device_id\",\"use_snmpv1_v2\",\"read_community\",\"write_community\",\"snmp_timeout\",\"snmp_retries\") VALUES('{DeviceId}',1,'public','public',2,0)");
@@ -87,7 +55,7 @@ namespace SyreVo.Tests.Gateway
 
         public Task DisposeAsync()
         {
-            stub?.Kill();
+            stub?.Dispose();
             CleanUp();
             GwDb.Scalar(db, $"DELETE FROM \"Gateway\" WHERE \"gateway_agent_id\" = '{Agent}'");
             Directory.Delete(folder, true);
