@@ -25,8 +25,9 @@ namespace OBROVIK.Analytics.DataProcessor.Processors
                     var processor = (IDataProcessor)Activator.CreateInstance(type);
                     processors.Add(processor);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    throw new InvalidOperationException($"Could not create data processor '{type.FullName}'.", ex);
                 }
             }
 
