@@ -36,9 +36,9 @@ namespace OBROVIK.Analytics.DataProcessor.Scheduler
 
         public void DisableDataProcessorJobs()
         {
-            try
+            foreach (var quartzJobType in DataProcessorSchedulerConstants.ToQuartzJobType.Values)
             {
-                foreach (var quartzJobType in DataProcessorSchedulerConstants.ToQuartzJobType.Values)
+                try
                 {
                     var qjob = _commonDataAccess.GetSystemLevelQuartzJob(quartzJobType);
                     if (qjob != null)
@@ -47,10 +47,11 @@ namespace OBROVIK.Analytics.DataProcessor.Scheduler
                         _commonDataAccess.RemoveSystemLevelQuartzJob(qjob.QuartzJobType);
                     }
                 }
-            }
-            catch (Exception)
-            {
-                // Quartz job disable failure exception not required
+                catch (Exception e)
+                {
+                    // Quartz job disable failure exception not required
+                    _logger.LogWarning("DataProcessorScheduler.DisableJobs exception " + e.ToString());
+                }
             }
         }
 
