@@ -54,8 +54,9 @@ namespace OBROVIK.Service.Maintenance.Scheduler
                     this.ScheduleMaintenanceJob(maintenanceLevel);
                 }
             }
-            catch (InvalidOperationException)
+            catch (InvalidOperationException e)
             {
+                _logger.LogError("InitializeMaintenanceJobs(): Initialization of maintenance jobs failed with exception " + e.ToString());
             }
         }
 
