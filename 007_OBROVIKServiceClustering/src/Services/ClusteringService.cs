@@ -75,16 +75,21 @@ namespace OBROVIK.Service.Clustering.Services
                 Stream stream = null;
                 try
                 {
-                    var response = PostHelper.GetRequestAsStream(url).Result;
-                    if (response.StatusCode != HttpStatusCode.OK)
+                    using (var response = PostHelper.GetRequestAsStream(url).Result)
                     {
-                        throw new Exception($"Bad request from {url}");
+                        if (response.StatusCode != HttpStatusCode.OK)
+                        {
+                            throw new Exception($"Bad request from {url}");
+                        }
+                        stream = new MemoryStream();
+                        response.Content.CopyToAsync(stream).Wait();
+                        stream.Position = 0;
                     }
-                    stream = response.Content.ReadAsStreamAsync().Result;
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
-
+                    _logger.LogError(ex, $"{nameof(ClusteringService)}.{nameof(DownloadInstanceLogs)} failed to retrieve logs for instance {info.InstanceId}");
+                    continue;
                 }
                 zipLogs.Add(new LogZip { InstanceId = info.InstanceId, ZippedLogs = stream });
                 _logger.LogDebug($"{nameof(ClusteringService)}.{nameof(DownloadInstanceLogs)} logs retrieved for instance {info.InstanceId}");
