@@ -75,7 +75,7 @@ namespace SyreVo.Service.DataCleaner.Service
                 _logger.LogError(ex, "Fail to clear Quartz Jobs");
             }
 
-            var period = LogStoragePeriod.LastDay;
+            var period = _defaultPeriod;
             _logger.LogDebug($"Storage period={period}");
 
             try

@@ -103,7 +103,7 @@ namespace SyreVo.Tests.MasterModules
                 GwDb.Scalar(db, $"DELETE FROM \"{table}\"");
             }
             GwDb.Scalar(db, "DELETE FROM \"Tasks\" WHERE \"task_name\" STARTING WITH 'cleaner-test'");
-            foreach (var (title, age) in new[] { ("old", 2.0), ("recent", 0.0) })
+            foreach (var (title, age) in new[] { ("old", 40.0), ("recent", 2.0) })
             {
                 GwDb.Scalar(db, "INSERT INTO \"Notification\"(\"event_type\",\"importance\",\"title\",\"created_time\") VALUES(1,1,@title,@time)", ("title", title), ("time", DateTime.UtcNow.AddDays(-age)));
                 int taskId = Convert.ToInt32(GwDb.Scalar(db, "INSERT INTO \"Tasks\"(\"task_name\",\"task_type\",\"status_id\",\"create_time\",\"finish_time\",\"taskJsonDefinition\") VALUES(@name,0,2,@time,@time,'{}') RETURNING \"task_id\"",
