@@ -354,15 +354,25 @@ namespace org.apache.derby.impl.drda {
                 switch (server.getSSLMode()) {
                 case 1:
                     basicSocket = (javax.net.ssl.SSLSocket)NaiveTrustManager.getSocketFactory().createSocket(NetworkServerControlImpl.ld(server), NetworkServerControlImpl.lg(server));
-                    protocols = NetworkServerControlImpl.lh(server, basicSocket.getEnabledProtocols());
-                    basicSocket.setEnabledProtocols(protocols);
-                    basicSocket.startHandshake();
+                    try {
+                        protocols = NetworkServerControlImpl.lh(server, basicSocket.getEnabledProtocols());
+                        basicSocket.setEnabledProtocols(protocols);
+                        basicSocket.startHandshake();
+                    } catch {
+                        try { basicSocket.close(); } catch { }
+                        throw;
+                    }
                     return basicSocket;
                 case 2:
                     javax.net.ssl.SSLSocket peerSocket = (javax.net.ssl.SSLSocket)javax.net.ssl.SSLSocketFactory.getDefault().createSocket(NetworkServerControlImpl.ld(server), NetworkServerControlImpl.lg(server));
-                    protocols = NetworkServerControlImpl.lh(server, peerSocket.getEnabledProtocols());
-                    peerSocket.setEnabledProtocols(protocols);
-                    peerSocket.startHandshake();
+                    try {
+                        protocols = NetworkServerControlImpl.lh(server, peerSocket.getEnabledProtocols());
+                        peerSocket.setEnabledProtocols(protocols);
+                        peerSocket.startHandshake();
+                    } catch {
+                        try { peerSocket.close(); } catch { }
+                        throw;
+                    }
                     return peerSocket;
                 case 0:
                 default:
