@@ -106,9 +106,14 @@ namespace OBROVIK.Service.Users.Controllers
                 _logger.LogError($"CreateUser(): {e}");
                 return new BadRequestObjectResult(e.Message);
             }
-            catch (System.Exception)
+            catch (System.Exception e)
             {
-                return new BadRequestObjectResult("Internal Server Error");
+                _logger.LogError($"CreateUser(): {e}");
+                _auditLogSessionManager.WriteEvent(HttpContext.Authentication.GetUserLogin(), AuditEventType.AddObrovikUser, AuditOutcome.Failed, new string[] { user.Login });
+                return new ObjectResult("Internal Server Error")
+                {
+                    StatusCode = 500
+                };
             }
 
             var userLogin = HttpContext.Authentication.GetUserLogin();
@@ -123,6 +128,12 @@ namespace OBROVIK.Service.Users.Controllers
         [Versions("v0.9")]
         public IActionResult Update([FromBody] User user)
         {
+            if (user == null || user.Login == null)
+            {
+                _logger.LogError("Update(): Invalid parameters; User and login can't be null");
+                return new BadRequestResult();
+            }
+
             var existingUser = _userService.GetUserById(user.UserId);
 
             if (existingUser == null)
@@ -216,8 +227,9 @@ namespace OBROVIK.Service.Users.Controllers
                     }
                 }
             }
-            catch (System.Exception)
+            catch (System.Exception e)
             {
+                _logger.LogError($"UnlockUsers(): {e}");
                 return new BadRequestObjectResult("Internal server error");
             }
             return new OkResult();
