@@ -30,6 +30,14 @@ namespace A {
 			secondGroup[MB.A(5084)] = (AuditField)(byte)MB.A(5088);
 			secondGroup[MB.A(5092)] = (AuditField)(byte)MB.A(5096);
 			IH.A(moreGroups, secondGroup);
+			AuditField[] thirdGroup = new AuditField[MB.A(4432)];
+			thirdGroup[MB.A(4436)] = (AuditField)(byte)MB.A(4440);
+			thirdGroup[MB.A(4444)] = (AuditField)(byte)MB.A(4448);
+			thirdGroup[MB.A(4452)] = (AuditField)(byte)MB.A(4456);
+			thirdGroup[MB.A(4460)] = (AuditField)(byte)MB.A(4464);
+			thirdGroup[MB.A(4468)] = (AuditField)(byte)MB.A(4472);
+			thirdGroup[MB.A(4476)] = (AuditField)(byte)MB.A(4480);
+			IH.A(fieldGroups, thirdGroup);
 		}
 
 		internal M(Logger logger) {
@@ -133,15 +141,6 @@ namespace A {
 		/// second.
 		/// </summary>
 		private void BalanceTotals(PrinterAuditData auditData) {
-			Queue groups = fieldGroups;
-			AuditField[] group = new AuditField[MB.A(4432)];
-			group[MB.A(4436)] = (AuditField)(byte)MB.A(4440);
-			group[MB.A(4444)] = (AuditField)(byte)MB.A(4448);
-			group[MB.A(4452)] = (AuditField)(byte)MB.A(4456);
-			group[MB.A(4460)] = (AuditField)(byte)MB.A(4464);
-			group[MB.A(4468)] = (AuditField)(byte)MB.A(4472);
-			group[MB.A(4476)] = (AuditField)(byte)MB.A(4480);
-			IH.A(groups, group);
 			int total = EO.A(this, auditData, (AuditField)(byte)MB.A(4484));
 			int totalPart1 = EO.A(this, auditData, (AuditField)(byte)MB.A(4488));
 			int totalPart2 = EO.A(this, auditData, (AuditField)(byte)MB.A(4492));
