@@ -72,7 +72,7 @@ namespace A
             }
             catch (Exception)
             {
-
+                throw;
             }
         }
         public IPAddress IPAddress
@@ -409,6 +409,7 @@ namespace A
                 try
                 {
                     var iPAddress = this.ReceiveResponse(out variable, out error, MB.A(9396) != 0);
+                    flag = false;
                 }
                 catch (SnmpException ex)
                 {
@@ -734,7 +735,7 @@ namespace A
                 snmpV3ProtocolBaseForAgent = CreateAgentProtocolBase();
                 if (snmpV3ProtocolBaseForAgent != null)
                 {
-                    TY.A(snmpV3ProtocolBaseForAgent, array, SY.A(this.snmpV3User), RY.A(this.snmpV3User));
+                    TY.A(snmpV3ProtocolBaseForAgent, array, SY.A(defaultUser), RY.A(defaultUser));
                     snmpProtocolBase = snmpV3ProtocolBaseForAgent;
                 }
                 else
