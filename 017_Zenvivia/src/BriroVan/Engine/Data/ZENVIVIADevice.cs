@@ -206,12 +206,12 @@ namespace BriroVan.Engine.Data {
                     // where the other mark occurs in the text.
                     CultureInfo ci = CultureInfo.GetCultureInfo(ZENVIVIAUtil.GetCurrentCultureInfo());
                     nf.NumberDecimalSeparator = ci.NumberFormat.NumberDecimalSeparator;
-                    if (ci.NumberFormat.NumberDecimalSeparator.Equals(ZENVIVIAConst.DECIMAL) && vValue.IndexOf(ZENVIVIAConst.COMMA) < ZENVIVIAConst.NEGATIVE_INT) {
+                    if (ci.NumberFormat.NumberDecimalSeparator.Equals(ZENVIVIAConst.DECIMAL) && vValue.IndexOf(ZENVIVIAConst.DECIMAL) <= ZENVIVIAConst.NEGATIVE_INT) {
                         if (vValue.LastIndexOf(ZENVIVIAConst.COMMA) > ZENVIVIAConst.NEGATIVE_INT) {
                             nf.NumberDecimalSeparator = ZENVIVIAConst.COMMA;
                         }
                     } else if (ci.NumberFormat.NumberDecimalSeparator.Equals(ZENVIVIAConst.COMMA)) {
-                        if (vValue.IndexOf(ZENVIVIAConst.DECIMAL) < ZENVIVIAConst.NEGATIVE_INT && vValue.LastIndexOf(ZENVIVIAConst.DECIMAL) > ZENVIVIAConst.NEGATIVE_INT) {
+                        if (vValue.IndexOf(ZENVIVIAConst.COMMA) <= ZENVIVIAConst.NEGATIVE_INT && vValue.LastIndexOf(ZENVIVIAConst.DECIMAL) > ZENVIVIAConst.NEGATIVE_INT) {
                             nf.NumberDecimalSeparator = ZENVIVIAConst.DECIMAL;
                         }
                     }
