@@ -102,7 +102,7 @@ namespace BriroVan.Engine.Data
 			foreach (var b in bytes)
 			{
 				//Format as a binary string
-				var binary = Convert.ToString(b, 2);
+				var binary = Convert.ToString(Convert.ToByte(((char)b).ToString(), 16), 2);
 
 				//Fill it out so it is is 4 columns, use leading zeros, left to right
 				binary = binary.PadLeft(4, '0');
