@@ -98,15 +98,15 @@ namespace Zenvivia.Printing.Auditing
             model = data[AuditField.Model] as string;
             
             string modelFix = PrintingUtil.fix_series_description(model);
-            // The cut position comes from modelFix but is applied to model. The result keeps the
-            // space at that position.
+            // The cut position comes from modelFix and is applied to modelFix. The result starts
+            // after the space at that position.
             if (modelFix.IndexOf(@"KX ES ") == 0)
             {
                 if (modelFix.IndexOf(" ") > 0)
                 {
                     int pos = modelFix.IndexOf(" ");
 
-                    data[AuditField.Model] = model.Substring(pos);
+                    data[AuditField.Model] = modelFix.Substring(pos + 1);
                 }
             }
             
