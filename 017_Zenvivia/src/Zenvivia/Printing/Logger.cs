@@ -48,11 +48,19 @@ namespace Zenvivia.Printing
         {
             // Size is counted in whole megabytes by integer division: 5,242,880 bytes gives 5 and
             // triggers a reset, while 5,242,879 bytes gives 4 and does not.
-            if (File.Exists(this.logFilePath) && ((new FileInfo(this.logFilePath).Length / 0x400 / 0x400) >= this.maxLogSizeInMegabytes))
+            this.fileLock.AcquireWriterLock(0x2710);
+            try
             {
-                File.Delete(this.logFilePath);
-                // Logged after the delete, so the new file starts with this notice.
-                this.Log(string.Format("Log file reset after reaching {0} MB", (object)this.maxLogSizeInMegabytes));
+                if (File.Exists(this.logFilePath) && ((new FileInfo(this.logFilePath).Length / 0x400 / 0x400) >= this.maxLogSizeInMegabytes))
+                {
+                    File.Delete(this.logFilePath);
+                    // Logged after the delete, so the new file starts with this notice.
+                    this.Log(string.Format("Log file reset after reaching {0} MB", (object)this.maxLogSizeInMegabytes));
+                }
+            }
+            finally
+            {
+                this.fileLock.ReleaseWriterLock();
             }
         }
 
