@@ -64,16 +64,16 @@ namespace Zenvivia.Printing
 		}
 
 		/// <summary>
-		/// Joins the noctets + 1 tokens that follow startind into one hex number and halves it with
-		/// integer division. Example: "00","C8" with noctets 1 give 0x00C8 = 200, returned as 100;
-		/// an odd value loses its remainder.
+		/// Joins the noctets data tokens that follow the tag at startind and its length token into
+		/// one hex number and halves it with integer division. Example: tag "00", length "01" and
+		/// "C8" with noctets 1 give 0xC8 = 200, returned as 100; an odd value loses its remainder.
 		/// </summary>
 		static int GetHexVal( List<string> data, Int32 startind, Int32 noctets )
 		{
 			Int32 val = 0;
 			String hextoparse = "";
-			for ( Int32 i = 0; i <= noctets; i++ )
-				hextoparse += data[startind + 1 + i];
+			for ( Int32 i = 0; i < noctets; i++ )
+				hextoparse += data[startind + 2 + i];
 
 			val = Convert.ToInt32( hextoparse, 16 ) / 2;
 
@@ -84,8 +84,8 @@ namespace Zenvivia.Printing
 		{
 			Int32 val = 0;
 			String hextoparse = "";
-			for ( Int32 i = 0; i <= noctets; i++ )
-				hextoparse += data[startind + 1 + i];
+			for ( Int32 i = 0; i < noctets; i++ )
+				hextoparse += data[startind + 2 + i];
 
 			val = Convert.ToInt32( hextoparse, 16 );
 
@@ -792,7 +792,8 @@ namespace Zenvivia.Printing
 			{
 				foreach ( PrinterAuditData row in rows )
 				{
-					if ( unitmap.ContainsKey( (int)row[AuditField.ConsumableUnit] ) )
+					if ( row.ContainsKey( AuditField.ConsumableUnit ) && row[AuditField.ConsumableUnit] != null &&
+						unitmap.ContainsKey( (int)row[AuditField.ConsumableUnit] ) )
 						row[AuditField.ConsumableUnit] = unitmap[(int)row[AuditField.ConsumableUnit]];
 				}
 
@@ -988,7 +989,8 @@ namespace Zenvivia.Printing
 
 		/// <summary>
 		/// A match needs a description prefix (case-insensitive), equal colour text
-		/// (case-sensitive) and, when the candidate has a type, a row type starting with the
+		/// (case-sensitive) when the candidate has a colour and, when the candidate has a type,
+		/// a row type starting with the
 		/// candidate's type.
 		/// </summary>
 		private bool ContainsConsumable( PrinterAuditData[] existing, PrinterAuditData candidate, string description )
@@ -1007,13 +1009,11 @@ namespace Zenvivia.Printing
 					continue;
 
 				if ( !Convert.ToString( row[AuditField.ConsumableDescription] ).ToLower().StartsWith( description.ToLower() ) ||
-					row[AuditField.ConsumableColor] == null )
+					row[AuditField.ConsumableColor] == null && candidate[AuditField.ConsumableColor] != null )
 					continue;
 
-				if ( candidate[AuditField.ConsumableColor] == null )
-					continue;
-
-				if ( !Convert.ToString( row[AuditField.ConsumableColor] ).Equals( Convert.ToString( candidate[AuditField.ConsumableColor] ) ) )
+				if ( candidate[AuditField.ConsumableColor] != null &&
+					!Convert.ToString( row[AuditField.ConsumableColor] ).Equals( Convert.ToString( candidate[AuditField.ConsumableColor] ) ) )
 					continue;
 
 				if ( candidate[AuditField.ConsumableType] != null )
@@ -2037,7 +2037,7 @@ namespace Zenvivia.Printing
 		/// </summary>
 		private static void Audit_Duplex( IPrinterManager pman, string path, PrinterAuditData output )
 		{
-			string tableoid = ".1.3.6.1.2.1.43.13.4.1.5";
+			string tableoid = ".1.3.6.1.2.1.43.13.4.1.9";
 			SnmpErrorStatus errorstatus;
 			SnmpVariableWrapper valar = null;
 			string query = tableoid;
@@ -2381,7 +2381,7 @@ namespace Zenvivia.Printing
 					if ( !row.ContainsKey( AuditField.ConsumableColorantIndex ) )
 						break;
 
-					// Runs for every row. A row without a positive colorant index ends with a null
+					// Runs for every row. A row without a positive colorant index keeps its
 					// colour; Convert.ToInt32 turns null into 0. FillMissingColors then derives
 					// the colour from the description.
 					object colorant = null;
@@ -2400,7 +2400,8 @@ namespace Zenvivia.Printing
 							}
 						}
 
-						row[AuditField.ConsumableColor] = colorant;
+						if ( colorant != null )
+							row[AuditField.ConsumableColor] = colorant;
 					}
 					catch
 					{
@@ -2489,15 +2490,15 @@ namespace Zenvivia.Printing
 						// InputType is expected as a boxed int; any failure abandons the remaining
 						// trays.
 						int traytype = (int)tray[AuditField.InputType];
+						trayindex = trayindex + 1;
 						if ( traytype == 4 )
 						{
 							try
 							{
-								// trayindex advances only for type-4 trays, so the instance is the
-								// count of such trays seen, not the tray's position. Example:
-								// types 3, 4, 4 read instances 1 and 2.
+								// trayindex advances for every tray, so the instance is the
+								// tray's position. Example: types 3, 4, 4 read instances 2 and 3.
 								tray[AuditField.InputCurrentLevel] = pman.GetFromIp( oidbase +
-									String.Format( ".1.3.6.1.2.1.43.8.2.1.10.1.{0}", trayindex = trayindex + 1 ) ).GetIVal();
+									String.Format( ".1.3.6.1.2.1.43.8.2.1.10.1.{0}", trayindex ) ).GetIVal();
 
 								// A non-negative level is also stored as the capacity, with unit 8
 								// when none is set.
