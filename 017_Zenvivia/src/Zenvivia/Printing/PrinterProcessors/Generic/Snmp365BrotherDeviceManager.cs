@@ -728,7 +728,7 @@ namespace Zenvivia.Printing.PrinterProcessors.Generic
 		private List<int> GetPrinterConsumableIndices(SnmpSession snmp, string networkAddress)
 		{
 			List<int> supplies = new List<int>();
-			string supplyOid = "1.3.6.1.2.1.43.11.1.1.3.1.1";
+			string supplyOid = "1.3.6.1.2.1.43.11.1.1.3.1";
 			SnmpErrorStatus status;
 			SnmpVariableWrapper supplyDescription = null;
 			string nextOid = supplyOid;
