@@ -66,8 +66,8 @@ namespace Zenvivia.Printing.PrinterProcessors.Optra
 								auditData[AuditField.CopiesTotalCount] = totalCopies;
 							}
 
-							int totalImps = (auditData[AuditField.ImpressionsDuplexSmall] != null ? (int)auditData[AuditField.ImpressionsDuplexSmall] : 0) -
-								(auditData[AuditField.ImpressionsInterSmall] != null ? (int)auditData[AuditField.ImpressionsInterSmall] : 0) -
+							int totalImps = (auditData[AuditField.ImpressionsDuplexSmall] != null ? (int)auditData[AuditField.ImpressionsDuplexSmall] : 0) +
+								(auditData[AuditField.ImpressionsInterSmall] != null ? (int)auditData[AuditField.ImpressionsInterSmall] : 0) +
 								(auditData[AuditField.ImpressionsSimplexSmall] != null ? (int)auditData[AuditField.ImpressionsSimplexSmall] : 0);
 
 							if (null != auditData[AuditField.ImpsTotalCount] && totalImps != (int)auditData[AuditField.ImpsTotalCount])
