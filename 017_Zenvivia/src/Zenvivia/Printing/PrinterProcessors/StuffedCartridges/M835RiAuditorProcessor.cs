@@ -241,9 +241,10 @@ namespace Zenvivia.Printing.PrinterProcessors.StuffedCartridges
 					cartridge.Phase = MB.A(316);
 					// Example: a start of 1.00 at page 1000 and a baseline of 0.90 at page 1500
 					// give (1.00 - 0.90) / (1500 - 1000) = 0.0002 per page, since both differences
-					// change sign together. Equal page counts make this double division Infinity
-					// or NaN instead of throwing.
-					cartridge.Rate = ((cartridge.SccLevelPercentage - cartridge.InitialSccLevelPercentage) /
+					// change sign together. Equal page counts give a rate of zero instead of a
+					// division by zero.
+					cartridge.Rate = (cartridge.InitialPageCountTotal == cartridge.PageCountTotal) ? 0 :
+						((cartridge.SccLevelPercentage - cartridge.InitialSccLevelPercentage) /
 						(cartridge.InitialPageCountTotal - cartridge.PageCountTotal));
 				}
 			}
