@@ -288,7 +288,7 @@ namespace Zenvivia.Printing
         public static string A(string value, Encoding encoding)
         {
             string str = value;
-            Regex regex = new Regex(@".+x([\d+,?]+x)+[0-9a-fA-F]+");
+            Regex regex = new Regex(@".+x([\d+,?]+x)+(?<Code>[0-9a-fA-F]{2})+");
             Regex hexRegex = new Regex(@"[0-9a-fA-F]{2}");
             try
             {
@@ -395,9 +395,9 @@ namespace Zenvivia.Printing
                     // DBNull cells become empty fields.
                     if (!Convert.IsDBNull(row[col]))
                     {
-                        // Only values containing the separator are wrapped in quotes. For example,
+                        // Values containing the separator, a quote or a line break are wrapped in quotes. For example,
                         // with ",", the row ["a,b", "x"] gives "a,b" in quotes followed by ,x.
-                        if (row[col].ToString().IndexOf(separator) >= 0)
+                        if (row[col].ToString().IndexOf(separator) >= 0 || row[col].ToString().IndexOfAny(new char[] { quote, '\n', '\r' }) >= 0)
                         {
                             csv.Append(quote);
                             csv.Append(row[col].ToString().Replace(quote.ToString(), quote.ToString() + quote.ToString()));
