@@ -66,8 +66,9 @@ namespace Zenvivia.Printing
         }
 
         public void ReadXml( XmlReader reader ) {
-            // A self-closing wrapper holds no entries, so nothing is read.
+            // A self-closing wrapper holds no entries, so only the wrapper itself is consumed.
             if(reader.IsEmptyElement) {
+                reader.Read();
                 return;
             }
             // Moves from the wrapper's start tag to its first child; failing here means the input
