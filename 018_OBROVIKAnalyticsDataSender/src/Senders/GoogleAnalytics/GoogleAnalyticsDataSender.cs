@@ -129,7 +129,7 @@ namespace OBROVIK.Analytics.DataSender.Senders.GoogleAnalytics
         {
             var retValue = postContent.Aggregate(string.Empty, (data, next) => $"{data}&{next.Key}={System.Net.WebUtility.UrlEncode(next.Value)}");
 
-            return retValue.TrimEnd('&');
+            return retValue.TrimStart('&');
         }
 
         protected void AddEventModel(IDictionary<string, string> postContent, EventModel eventModel)
