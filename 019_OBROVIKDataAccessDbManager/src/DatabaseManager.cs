@@ -218,8 +218,8 @@ namespace OBROVIK.DataAccess.DbManager
         {
             return resourceManager.GetFileNames(pathMigrationFolder)
                     .Where(name => name.StartsWith("platform-", StringComparison.OrdinalIgnoreCase) && name.EndsWith(".sql", StringComparison.OrdinalIgnoreCase))
-                    .Where(name => int.Parse(name.Replace("platform-", "").Replace(".sql", "")) > version)
-                    .OrderBy(name => name);
+                    .Where(name => GetMigrationFileVersion(name) > version)
+                    .OrderBy(name => GetMigrationFileVersion(name));
         }
     }
 }
