@@ -87,14 +87,14 @@ JOIN sys.database_principals m
                       
                       IF (EXISTS(SELECT [name] FROM [dbo].[sysdatabases] WHERE ([name] = @dbName)))
                           BEGIN
-                              DECLARE @dbLogName VARCHAR(50); -- OBROVIK database log file name
+                              DECLARE @dbLogName VARCHAR(256); -- OBROVIK database log file name
                               SET @dbLogName = CONCAT(@dbName, '_log');
                               
                               DECLARE @path VARCHAR(256); -- path to data and log file
                               SELECT @path = [physical_name] FROM [sys].[master_files] WHERE [database_id] = DB_ID(@dbName) AND [type_desc] = 'ROWS';
                               SET @path = REVERSE(RIGHT(REVERSE(@path), (LEN(@path) - CHARINDEX('\', REVERSE(@path), 1)) + 1));
                               
-                              DECLARE @backupName VARCHAR(50); -- database backup name
+                              DECLARE @backupName VARCHAR(256); -- database backup name
                               SET @backupName = CONCAT(@dbName, '_corrupted_', REPLACE(REPLACE(REPLACE(CONVERT(varchar(20), GETDATE(), 120), ' ', ''), '-', ''), ':', ''));
                               
                               DECLARE @backupFullName VARCHAR(256); -- database backup file full name
