@@ -228,7 +228,7 @@ namespace OBROVIK.DataAccess.DbManager
             }
             catch (Exception ex)
             {
-                throw new DbCreationException($"FirebirdSQL database cannot be created: {ex.Message}", ex.InnerException);
+                throw new DbCreationException($"FirebirdSQL database cannot be created: {ex.Message}", ex);
             }
 
             using (var connection = new FbConnection(GetConnectionString()))
@@ -623,7 +623,7 @@ namespace OBROVIK.DataAccess.DbManager
                     {
                         transaction.Rollback();
 
-                        throw new SqlStatementException("Bad SQL statement", SqlCommand, ex.InnerException);
+                        throw new SqlStatementException("Bad SQL statement", SqlCommand, ex);
                     }
                 }
             }
