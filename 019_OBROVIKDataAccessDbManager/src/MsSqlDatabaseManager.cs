@@ -559,11 +559,13 @@ namespace OBROVIK.DataAccess.DbManager
         /// <returns>True if database version lower than newest 1.0 release version, else - false.</returns>
         private bool IsAlphaDatabase()
         {
+            bool connected = false;
             try
             {
                 using (SqlConnection connection = new SqlConnection(this.GetConnectionString()))
                 {
                     connection.Open();
+                    connected = true;
 
                     // try to invoke a method from version 1.0 release.
                     using (DbCommand command = connection.CreateCommand())
@@ -577,7 +579,7 @@ namespace OBROVIK.DataAccess.DbManager
 
                 return false;
             }
-            catch (Exception ex)
+            catch (Exception ex) when (connected && !(ex is SqlException sqlEx && sqlEx.Number == -2))
             {
                 _logger.LogError("IsAlphaDatabase(): " + ex.Message);
 
@@ -676,7 +678,7 @@ namespace OBROVIK.DataAccess.DbManager
                 }
                 catch (Exception ex)
                 {
-                    throw new SqlStatementException("Bad SQL statement", script, ex.InnerException);
+                    throw new SqlStatementException("Bad SQL statement", script, ex);
                 }
             }
         }
@@ -730,10 +732,10 @@ namespace OBROVIK.DataAccess.DbManager
                     }
                     catch (Exception e)
                     {
-                        throw new SqlTransactionException(e.Message, new SqlStatementException("Bad SQL statement", scrpt, ex.InnerException));
+                        throw new SqlTransactionException(e.Message, new SqlStatementException("Bad SQL statement", scrpt, ex));
                     }
 
-                    throw new SqlStatementException("Bad SQL statement", scrpt, ex.InnerException);
+                    throw new SqlStatementException("Bad SQL statement", scrpt, ex);
                 }
             }
         }
