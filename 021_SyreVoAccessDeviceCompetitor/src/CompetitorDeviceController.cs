@@ -63,7 +63,7 @@ namespace SyreVo.AccessDevice.Competitor
                 return await snmpDeviceController.GetPropertyAsync(propID, additionalParams);
             }
 
-            return await mpsController.GetPropertyAsync(propID);
+            return await mpsController.GetPropertyAsync(propID, additionalParams);
         }
     }
 
