@@ -43,9 +43,9 @@ namespace SyreVo.AccessDevice.Competitor
         {
             if (snmpParams == null) throw new Exception("SnmpParams is null");
             Hashtable t = new Hashtable();
-            int timeOutInMillis = (int)TimeSpan.FromSeconds(snmpParams.Timeout).TotalMilliseconds;
+            int timeOutInMillis = snmpParams.Timeout > 120 ? snmpParams.Timeout : (int)TimeSpan.FromSeconds(snmpParams.Timeout).TotalMilliseconds;
             t.Add("address", ipAddress);
-            t.Add("snmp-version", snmpParams.Protocol == ProtocolVersion.V1 ? ProtocolVersion.V1 : ProtocolVersion.V3);
+            t.Add("snmp-version", snmpParams.Protocol == ProtocolVersion.V1 ? ProtocolVersion.V1 : (snmpParams.Protocol == ProtocolVersion.V2C ? ProtocolVersion.V2C : ProtocolVersion.V3));
             t.Add("snmp-timeout", timeOutInMillis);
             t.Add("snmp-retry", snmpParams.Retry);
             t.Add("snmp-readcomm", snmpParams.ReadCommunity);
