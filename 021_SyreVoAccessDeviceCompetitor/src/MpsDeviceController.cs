@@ -578,7 +578,7 @@ namespace SyreVo.AccessDevice.Competitor
                 retVal &= CompareCounter(deviceId, counterSet.Function_Printer.ColorTypes.SingleColor_Pages, gwCounters.PrinterSingleColor);
 
                 retVal &= CompareCounter(deviceId, counterSet.Function_Fax.Pages, gwCounters.FaxTotal);
-                retVal &= CompareCounter(deviceId, counterSet.Function_Copy.ColorTypes.Pages, gwCounters.FaxBlackAndWhite);
+                retVal &= CompareCounter(deviceId, counterSet.Function_Fax.Mono_Pages, gwCounters.FaxBlackAndWhite);
                 retVal &= CompareCounter(deviceId, counterSet.Function_Fax.Color_Pages, gwCounters.FaxSum);
 
                 retVal &= CompareCounter(deviceId, counterSet.Function_Other.Pages, gwCounters.OtherTotal);
@@ -608,7 +608,7 @@ namespace SyreVo.AccessDevice.Competitor
 
                 retVal &= CompareCounter(deviceId, (counterSet as IMVCounterSet_V3).Other.DoubleClick.Pages, gwCounters.OtherDoubleClickTotal);
                 retVal &= CompareCounter(deviceId, (counterSet as IMVCounterSet_V3).Other.DoubleClick.Mono_Pages, gwCounters.OtherDoubleClickBlackAndWhite);
-                retVal &= CompareCounter(deviceId, (counterSet as IMVCounterSet_V3).Other.Develop.Color_Pages, gwCounters.OtherDevelopSum);
+                retVal &= CompareCounter(deviceId, (counterSet as IMVCounterSet_V3).Other.DoubleClick.Color_Pages, gwCounters.OtherDoubleClickSum);
                 retVal &= CompareCounter(deviceId, (counterSet as IMVCounterSet_V3).Other.DoubleClick.FullColor_Pages, gwCounters.OtherDoubleClickFullColor);
                 retVal &= CompareCounter(deviceId, (counterSet as IMVCounterSet_V3).Other.DoubleClick.TwoColor_Pages, gwCounters.OtherDoubleClickTwoColor);
                 retVal &= CompareCounter(deviceId, (counterSet as IMVCounterSet_V3).Other.DoubleClick.SingleColor_Pages, gwCounters.OtherDoubleClickSingleColor);
@@ -622,7 +622,7 @@ namespace SyreVo.AccessDevice.Competitor
                 retVal &= CompareCounter(deviceId, (counterSet as IMVCounterSet_V3).Usage.Print.SingleColor_Pages, gwCounters.UsagePrintSingleColor);
 
                 retVal &= CompareCounter(deviceId, (counterSet as IMVCounterSet_V3).Other.Develop.Pages, gwCounters.OtherDevelopTotal);
-                retVal &= CompareCounter(deviceId, (counterSet as IMVCounterSet_V3).Other.DoubleClick.Mono_Pages, gwCounters.OtherDoubleClickBlackAndWhite);
+                retVal &= CompareCounter(deviceId, (counterSet as IMVCounterSet_V3).Other.Develop.Mono_Pages, gwCounters.OtherDevelopBlackAndWhite);
                 retVal &= CompareCounter(deviceId, (counterSet as IMVCounterSet_V3).Other.Develop.Color_Pages, gwCounters.OtherDevelopSum);
 
                 retVal &= CompareCounter(deviceId, (counterSet as IMVCounterSet_V2).Scanned.Copier.Pages, gwCounters.CopierTotalScaned);
@@ -839,7 +839,7 @@ namespace SyreVo.AccessDevice.Competitor
                 _mpsDevice.Result.Result.Error != MpsMonitor.Mvl.Common.Dtos.MVResultError.Success ||
                 _mpsDevice.Result.DiscoverAndScanPrinter == null ||
                 _mpsDevice.Result.DiscoverAndScanPrinter.ScanPrinter == null ||
-                (_mpsDevice.Result.DiscoverAndScanPrinter.ScanPrinter.CounterSet == null &&
+                (_mpsDevice.Result.DiscoverAndScanPrinter.ScanPrinter.CounterSet == null ||
                     (_mpsDevice.Result.DiscoverAndScanPrinter.ScanPrinter.CounterSet as IMVCounterSet_V3).PaperSize == null))
             {
                 throw new ArgumentException("Failed to retrieve MPS Device information.");
