@@ -47,6 +47,7 @@ namespace SyreVo.AccessDevice.Competitor
                 throw new ArgumentNullException(nameof(serial));
             Init(adaptorParams);
             SetLazyUsbZenviviaDevice(serial, adaptorParams.AdaptorSnmpParams.Address);
+            LazyDiscoverDevices();
         }
 
         private void Init(AdaptorParams adaptorParams)
