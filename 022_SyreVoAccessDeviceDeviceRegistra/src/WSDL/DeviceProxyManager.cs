@@ -130,7 +130,8 @@ namespace SyreVo.AccessDevice.DeviceRegistration.WSDL
                 setProxy.Host == deviceProxy.proxy_server_name_http &&
                    setProxy.Port == deviceProxy.proxy_port_number_http &&
                     setProxy.UserName == deviceAccount?.user_name &&
-                     setProxy.Password == deviceAccount?.password;
+                     setProxy.Password == deviceAccount?.password &&
+                      setProxy.NotUseProxy == deviceProxy.not_use_proxy;
         }
 
         private void SetProxy(HTTP_PROXY_ENTRY proxy)

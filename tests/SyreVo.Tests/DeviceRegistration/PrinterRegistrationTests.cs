@@ -64,6 +64,18 @@ namespace SyreVo.Tests.DeviceRegistration
         }
 
         [Fact]
+        public async Task WsdlRegistrationAppliesAChangedProxyBypassList()
+        {
+            await new WsdlRegistrationController("PD_1", Printer("127.0.0.11")).RegisterAsync(Options(), ConnectionMode.HttpsHostName);
+            var options = Options();
+            options.Proxy.NotUseProxy = "printer.local";
+
+            await new WsdlRegistrationController("PD_1", Printer("127.0.0.11")).RegisterAsync(options, ConnectionMode.HttpsHostName);
+
+            Assert.Equal("printer.local", (string)(await PrinterState("127.0.0.11"))["http_proxy"]["not_use_proxy"]);
+        }
+
+        [Fact]
         public async Task WsdlRegistrationWithAWrongPasswordFailsWithTheDevicesReason()
         {
             var e = await Assert.ThrowsAsync<DeviceRegistrationException>(
