@@ -113,7 +113,7 @@ namespace SyreVo.DataAccess.Data.DeviceRegistration.Converters
             {
               Name = dataReader.GetString(dataReader.GetOrdinal("unit_name")),
               AbsoluteName = dataReader.GetString(dataReader.GetOrdinal("unit_category")),
-              MaxCapacity = Convert.ToInt32(dataReader["max_capacity"])
+              MaxCapacity = dataReader.GetIntNullable("max_capacity")
             });
             break;
         }
