@@ -249,13 +249,19 @@ namespace SyreVo.DataAccess.Data.Gateway
             const string DISCOVERY_INTERVAL = "DiscoveryInterval";
             string propertyJson = JsonConvert.SerializeObject(interval);
 
+            bool saved;
             if (string.IsNullOrEmpty(GetGatewayPropertiesJson(DISCOVERY_INTERVAL)))
             {
-                CreateAgentProperties(DISCOVERY_INTERVAL, propertyJson);
+                saved = CreateAgentProperties(DISCOVERY_INTERVAL, propertyJson);
             }
             else
             {
-                UpdateGatewayProperties(DISCOVERY_INTERVAL, propertyJson);
+                saved = UpdateGatewayProperties(DISCOVERY_INTERVAL, propertyJson);
+            }
+
+            if (!saved)
+            {
+                throw new InvalidOperationException("The discovery interval could not be saved.");
             }
         }
 
@@ -866,7 +872,7 @@ namespace SyreVo.DataAccess.Data.Gateway
         {
             List<string> tableNames = null;
             string agentRootPath = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "..\\"));
-            string dbDate = (DateTime.Now.Year).ToString() + "-" + (DateTime.Now.Month).ToString() + DateTime.Now.Day.ToString();
+            string dbDate = (DateTime.Now.Year).ToString() + "-" + (DateTime.Now.Month).ToString() + "-" + DateTime.Now.Day.ToString();
             agentRootPath = agentRootPath + "database\\dblog\\";
             string dbFolder = agentRootPath + dbDate + "\\";
             if (!Directory.Exists(dbFolder))
