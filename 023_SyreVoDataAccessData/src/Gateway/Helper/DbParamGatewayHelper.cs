@@ -98,7 +98,9 @@ namespace SyreVo.DataAccess.Data.Gateway.Helper
                 objectIdsToAppendString +=
                     typeOfData == typeof(int[]) ? ("," + objectId) : ("'" + Convert.ToString(objectId).Replace("'", "''") + "'" + ",");
             }
-            objectIdsToAppendString = typeOfData == typeof(int[])
+            objectIdsToAppendString = objectIdsToAppendString.Length == 0
+                ? objectIdsToAppendString
+                : typeOfData == typeof(int[])
                 ? objectIdsToAppendString.Substring(1, objectIdsToAppendString.Length - 1)
                 : objectIdsToAppendString.Substring(0, objectIdsToAppendString.Length - 1);
 
