@@ -197,6 +197,7 @@ namespace SyreVo.DataAccess.Data.QueryBuildHelper.Builder
                                 value = item.SearchValue ?? "";
                                 break;
                             case OBROVIK.Utility.DomainModel.Search.Condition.DoesNotEqual:
+                                stringBuilder.Append("(");
                                 this.AddTimestampToWhereCondition(stringBuilder, timeZoneOffset, ClauseUtil.GetField(item.TableColumnPair));
                                 stringBuilder.Append("IS NULL OR ");
                                 this.AddTimestampToWhereCondition(stringBuilder, timeZoneOffset, ClauseUtil.GetField(item.TableColumnPair));
@@ -336,7 +337,7 @@ namespace SyreVo.DataAccess.Data.QueryBuildHelper.Builder
             switch (type)
             {
                 case Clause.Enums.JoinType.Full:
-                    typeStr = "OUTER";
+                    typeStr = "FULL OUTER";
                     break;
                 case Clause.Enums.JoinType.Inner:
                     typeStr = "INNER";
