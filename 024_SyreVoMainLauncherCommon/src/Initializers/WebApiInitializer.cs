@@ -269,8 +269,9 @@ namespace SyreVo.Main.LauncherCommon.Initializers
                     return gatewaySettings;
                 }
             }
-            catch (ValidationException)
+            catch (ValidationException exp)
             {
+                logger.LogError(exp, $"Invalid settings found in \"{GatewaySettingsFile}\" file");
             }
             catch (Exception exp)
             {
