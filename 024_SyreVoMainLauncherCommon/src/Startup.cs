@@ -162,7 +162,7 @@ namespace SyreVo.Main.LauncherCommon
             applicationLifetime.ApplicationStopping.Register(OnStopping);
             applicationLifetime.ApplicationStopped.Register(OnStopped);
             _services.AddSingleton<IApplicationLifetime>(applicationLifetime);
-            IoC.CreateIoC(InversionOfControl.Instance(_services.BuildServiceProvider()));
+            IoC.CreateIoC(InversionOfControl.Instance(app.ApplicationServices));
         }
       
         private void OnStarted()
