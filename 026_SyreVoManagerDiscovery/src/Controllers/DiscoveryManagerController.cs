@@ -276,7 +276,7 @@ namespace SyreVo.Manager.Discovery.Controllers
                     {
                         foreach (string name in jobNames)
                         {
-                            session.Write(AuditEventType.TaskRuleTaskDelete, AuditOutcome.Failure, tasks.First(x => x.JobName == name).Label);
+                            session.Write(AuditEventType.TaskRuleTaskDelete, AuditOutcome.Failure, tasks.FirstOrDefault(x => x.JobName == name)?.Label ?? name);
                         }
                     }
                     return new StatusCodeResult(StatusCodes.Status405MethodNotAllowed);
@@ -291,7 +291,7 @@ namespace SyreVo.Manager.Discovery.Controllers
             {
                 foreach (string name in jobNames)
                 {
-                    session.Write(AuditEventType.TaskRuleTaskDelete, AuditOutcome.Success, tasks.First(x => x.JobName == name).Label);
+                    session.Write(AuditEventType.TaskRuleTaskDelete, AuditOutcome.Success, tasks.FirstOrDefault(x => x.JobName == name)?.Label ?? name);
                 }
             }
 
@@ -322,6 +322,12 @@ namespace SyreVo.Manager.Discovery.Controllers
             {
                 _logger.LogWarning("GetDiscoveryTask(): Invalid job name");
                 return new BadRequestObjectResult("Job Name can't be empty");
+            }
+
+            if (existingDiscoveryDetails == null)
+            {
+                _logger.LogWarning("UpdateDiscoveryTask(): Job not found");
+                return new NotFoundObjectResult("Job not found");
             }
 
             discoveryDetails.DiscoveryId = jobName;
@@ -631,7 +637,11 @@ namespace SyreVo.Manager.Discovery.Controllers
             string request = TaskRoutes.TaskRouteHelper((await _serviceRegistry.GetService(ServiceName.TaskManager)).ServiceEndpoint.ToString(), "tasks/cancel");
             var cancelRequest = new TaskIdsRequest();
             cancelRequest.TaskIds = new int[] { taskId };
-            PostHelper.PostRequest(request, cancelRequest);
+            var cancelResult = await PostHelper.PostRequest(request, cancelRequest);
+            if ((int)cancelResult.StatusCode >= 400)
+            {
+                return new StatusCodeResult((int)cancelResult.StatusCode);
+            }
             return new OkResult();
         }
 
@@ -699,7 +709,7 @@ namespace SyreVo.Manager.Discovery.Controllers
                         bool dordalixReportResult = _discoveryManager.UpdateLastRefreshTime(discoveryRequest.DiscoveryDetailsToTargets.Select(pair => pair.Key).ToList());
                         if (dordalixReportResult)
                         {
-                            var uploadResult = _discoveryManager.UpdateDiscoveryData(null, null);
+                            var uploadResult = _discoveryManager.UpdateDiscoveryData(null, null).Result;
                             _logger.LogDebug($"HandleNotifyEventRequest data updated to DORDALIX {uploadResult}");
                         }
 
