@@ -93,8 +93,9 @@ namespace SyreVo.Recovery.AutoUpdate.Application
             {
                 return _manifestParser.Parse(PackageManifestFullPath);
             }
-            catch
+            catch (Exception ex)
             {
+                _log.LogWarning(ex, "Unable to read package manifest [{0}]", PackageManifestFullPath);
                 return new PackageManifest();
             }
         }
@@ -244,7 +245,21 @@ namespace SyreVo.Recovery.AutoUpdate.Application
 
             _log.LogDebug("Updating package manifest timestamp. New timestamp: [{0}]", timestamp);
 
-            PackageManifest manifest = this.GetCurrentPackageManifest();
+            PackageManifest manifest;
+
+            try
+            {
+                manifest = _manifestParser.Parse(PackageManifestFullPath);
+            }
+            catch (Exception ex) when (File.Exists(PackageManifestFullPath))
+            {
+                _log.LogError(ex, "Unable to read package manifest [{0}]; timestamp not updated.", PackageManifestFullPath);
+                return;
+            }
+            catch
+            {
+                manifest = new PackageManifest();
+            }
 
             _log.LogDebug("PackageManifest: [{0}] -> [{1}]", manifest.UpdateTimestamp, timestamp);
 
