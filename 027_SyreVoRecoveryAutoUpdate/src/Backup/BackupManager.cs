@@ -51,6 +51,7 @@ namespace SyreVo.Recovery.AutoUpdate.Backup
             {
                 Console.WriteLine("Failed to restore replica backup!");
                 Console.WriteLine(ex.ToString());
+                throw;
             }
         }
     }
