@@ -88,7 +88,7 @@ namespace SyreVo.Recovery.AutoUpdate.Package.Manifest
                 }
             }
             catch (Exception)
-            { }
+            { throw; }
         }
     }
 }
