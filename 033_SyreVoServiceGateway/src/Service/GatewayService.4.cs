@@ -325,7 +325,7 @@ namespace SyreVo.Service.Gateway.Service
 
         private void WriteLocalAgentInstaller(string url, string version)
         {
-            var downloadTask = DownloadFileWithAuth(url).Result;
+            using (var downloadTask = DownloadFileWithAuth(url).Result)
             using (var fileStream = new FileStream(localAgentFilePath, FileMode.Create))
             {
                 downloadTask.CopyTo(fileStream);

@@ -38,7 +38,10 @@ namespace SyreVo.Recovery.AutoUpdate.Package.Provider
 
             var ms = new MemoryStream();
           
-            await stream.CopyToAsync(ms);
+            using (stream)
+            {
+                await stream.CopyToAsync(ms);
+            }
             ms.Position = 0;
 
             return ms;
