@@ -25,6 +25,7 @@ namespace SyreVo.Recovery.AutoUpdate.Scheduler
             catch(Exception ex)
             {
                 Console.WriteLine(ex.ToString());
+                throw new JobExecutionException(ex, false);
             }
         }
     }
