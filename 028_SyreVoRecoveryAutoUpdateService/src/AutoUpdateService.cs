@@ -170,6 +170,8 @@ namespace SyreVo.Recovery.AutoUpdateService
                 var prelimDate = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day).Add(t);
                 next = prelimDate.ToLocalTime();
             }
+            if (next <= DateTime.Now)
+                next = next.AddDays(1);
 
             //schedule autoupdate job
             string quartzId = _scheduler.ScheduleAutoUpdateJob(next);

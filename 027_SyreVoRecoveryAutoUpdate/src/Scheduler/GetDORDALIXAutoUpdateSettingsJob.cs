@@ -108,6 +108,8 @@ namespace SyreVo.Recovery.AutoUpdate.Scheduler
                 nextRunScheduleDateUtcNow = (new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day)).Add(timeSpanValueFromConfig);
                 nextRunScheduleDateUtcNow = nextRunScheduleDateUtcNow.Value.ToLocalTime();
             }
+            if (nextRunScheduleDateUtcNow.Value <= DateTime.Now)
+                nextRunScheduleDateUtcNow = nextRunScheduleDateUtcNow.Value.AddDays(1);
 
             var _scheduleJobId = _autoUpdateScheduler.ScheduleAutoUpdateJob(nextRunScheduleDateUtcNow.Value);
             var _dbAutoUpdateJobIdForUpgrade = _commonDataAccess.GetSystemLevelQuartzJob(SystemLevelQuartzJobType.AutoUpdatePackageCheckForUpgradeJob);
