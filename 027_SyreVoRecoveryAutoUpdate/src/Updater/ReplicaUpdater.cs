@@ -128,7 +128,10 @@ namespace SyreVo.Recovery.AutoUpdate.Updater
                 else if (updatableComponent == ApplicationComponent.Replica)
                 {
                     _log.LogDebug("Replica update is required. Updating...");
-                    this.UpdateReplica(storageLocation, newManifest);
+                    if (!this.UpdateReplica(storageLocation, newManifest))
+                    {
+                        return false;
+                    }
                 }
                 else
                 {
@@ -188,10 +191,10 @@ namespace SyreVo.Recovery.AutoUpdate.Updater
 
                 // Restore replica files
                 _log.LogWarning("Restoring replica backup... [{0}] -> [{1}]", replicaLocation, backupLocation);
-                _backupMan.RestoreDirectory(replicaLocation, backupLocation);
                 _auditLog.WriteEvent("system", AuditEventType.ROServiceUpdated,
                             AuditOutcome.Failure, "");
-                return true;
+                _backupMan.RestoreDirectory(replicaLocation, backupLocation);
+                return false;
             }
             finally
             {
