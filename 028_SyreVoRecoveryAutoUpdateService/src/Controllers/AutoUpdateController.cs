@@ -78,6 +78,10 @@ namespace SyreVo.Recovery.AutoUpdateService.Controllers
             //create dummy date object + add incoming timespan
             var baseTime = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day);
             var incoming = request.CheckTime;
+            if ((incoming == null) && (request.TimeSettingType == UpgradeTimeSettingType.DeviceRegTime))
+            {
+                incoming = "00:00";
+            }
 
             //create return setting model
             var setting = new AutoUpgradeSetting();
