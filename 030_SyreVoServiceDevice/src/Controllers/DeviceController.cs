@@ -151,7 +151,7 @@ namespace SyreVo.Service.Device.Controllers
                 return false;
             }
 
-            if (!settings.IsValid())
+            if (settings == null || !settings.IsValid())
             {
                 errorMessage = "Invalid settings.";
                 return false;
