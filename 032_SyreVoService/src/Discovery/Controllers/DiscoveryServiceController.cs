@@ -35,7 +35,7 @@ namespace SyreVo.Service.Discovery.Controllers
                 var discoveryManager = IoC.Instance().GetRequiredService<IDiscoveryManager>();
                 await discoveryManager.ReschedulePeriodicDiscoveries();
             }
-            return Ok(intervalFromDordalix);
+            return Ok(intervalFromDordalix ?? intervalFromDb);
         }
         
         [HttpPost("discovery-interval")]
