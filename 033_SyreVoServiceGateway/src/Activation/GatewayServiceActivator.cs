@@ -218,9 +218,11 @@ namespace SyreVo.Service.Gateway.Activation
                                         },
                                     };
                                 }
-                                catch (Exception)
+                                catch (Exception ex)
                                 {
+                                    _logger.LogError("Exception while reading JavaGW migration settings: " + ex);
                                     _gatewayService.RestartGatewayOnError(true);
+                                    return;
                                 }
                                 SetupGateway(model, _gatewayService, _setUpManager, _logger);
                             }
