@@ -2,8 +2,16 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
+using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
+using OBROVIK.Utility.Ioc;
+using OBROVIK.Utility.Scheduler.Environment;
+using OBROVIK.Utility.Scheduler.Environment.Abstract;
+using SyreVo.DataAccess.Data.Abstract;
 using SyreVo.Service.Gateway.DORDALIXSync.Jobs;
+using SyreVo.Service.Gateway.DORDALIXSync.Synchronizer;
+using SyreVo.Utility.DomainModel.Gateway.Enum;
+using SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface;
 using SyreVo.Tests.Gateway;
 using SyreVo.Tests.MasterModules;
 using Xunit;
@@ -43,6 +51,26 @@ namespace SyreVo.Tests.GatewayLogs
             {
                 File.Delete(logFile);
                 GwDb.Scalar(connectionString, "DELETE FROM \"Gateway\" WHERE \"gateway_agent_id\" = 'logs-test-agent'");
+            }
+        }
+
+        [Fact]
+        public void ChangedReportingTimeReschedulesTheAgentLogJob()
+        {
+            DordalixStandIn.PrepareServices(services => services.AddSingleton<IClusteredScheduler, ClusteredScheduler>());
+            var dataAccess = IoC.Instance().Get<IGatewayDataAccess>();
+            var synchronizer = new AgentLogSubmissionSynchronizer();
+            try
+            {
+                synchronizer.Sync(new LogSubmission { ReportingTime = "01:00" });
+                synchronizer.Sync(new LogSubmission { ReportingTime = "02:30" });
+
+                Assert.Contains("02:30", dataAccess.GetGatewayPropertiesJson(AgentProperty.agentLogSubmissionSetting.ToString()));
+            }
+            finally
+            {
+                synchronizer.RemoveOldJob();
+                dataAccess.DeleteGatewayProperty(AgentProperty.agentLogSubmissionSetting.ToString());
             }
         }
     }

@@ -87,7 +87,7 @@ namespace SyreVo.Service.Gateway.DORDALIXSync.Abstract
                 return true;
             }
 
-            return IsModelSame(existed, model);
+            return !IsModelSame(existed, model);
         }
 
         protected TimeSpan ToTimeSpan(string time)
