@@ -271,7 +271,7 @@ namespace SyreVo.Service.Gateway.DORDALIXSync.Jobs.ReservedJobs.Helpers
             {
                 return left.Day == right.Day
                        && left.Month == right.Month
-                       && left.Month == left.Month;
+                       && left.Year == right.Year;
             }
 
             return left == right;
