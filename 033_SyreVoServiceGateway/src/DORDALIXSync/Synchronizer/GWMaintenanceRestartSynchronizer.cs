@@ -36,7 +36,7 @@ namespace SyreVo.Service.Gateway.DORDALIXSync.Synchronizer
 
         protected override bool IsModelSame(GWMaintenanceRestartModel existed, GWMaintenanceRestartModel model)
         {
-            return existed.RestartTime.Equals(model.RestartTime) ? false : true;
+            return existed.RestartTime.Equals(model.RestartTime);
         }
     }
 }
