@@ -599,7 +599,10 @@ namespace SyreVo.Service.Gateway.Activation
                 IoC.Instance().Get<IPollingIntervalUpdator>().UpdateSmartPollingIntervals();
 
                 _logger.LogDebug("GatewayRestart: Call to SyncDeviceRegistrationStatus to sync excluded devices and registration status");
-                _gatewayService.SyncDeviceRegistrationStatus(allDevices.Select(x => x.DeviceId).ToList());
+                if (allDevices != null)
+                {
+                    _gatewayService.SyncDeviceRegistrationStatus(allDevices.Select(x => x.DeviceId).ToList());
+                }
 
                 if (allDevices != null && allDevices.Count() > 0)
                 {

@@ -110,10 +110,13 @@ namespace SyreVo.Service.Gateway.DORDALIXSync.Synchronizer
                 _logger.LogDebug("GeneralSychronizer: Call to GetAgentDevices API");
                 List<DeviceListEntry> deviceListEntries = _service.GetAgentDevices().Result;
 
-                new DeviceDataSynchronizer().Sync(deviceListEntries);
+                if (deviceListEntries != null)
+                {
+                    new DeviceDataSynchronizer().Sync(deviceListEntries);
 
-                _logger.LogDebug("GeneralSychronizer: Call to SyncDeviceRegistrationStatus to sync excluded devices and registration status");
-                _service.SyncDeviceRegistrationStatus(deviceListEntries.Select(x => x.DeviceId).ToList());
+                    _logger.LogDebug("GeneralSychronizer: Call to SyncDeviceRegistrationStatus to sync excluded devices and registration status");
+                    _service.SyncDeviceRegistrationStatus(deviceListEntries.Select(x => x.DeviceId).ToList());
+                }
 
                 // Get devices grouped by GroupName and update the device details in Gateway
                 if (deviceListEntries != null && deviceListEntries.Count() > 0)
