@@ -12,6 +12,7 @@ namespace SyreVo.Service.Gateway.GWSetup
     public class SetupManager : ISetupManager
     {
         private SetupStepBase _currentSteup;
+        private SetupStepBase _firstStep;
         public SetupManager()
         {
             Init();
@@ -26,7 +27,7 @@ namespace SyreVo.Service.Gateway.GWSetup
         {
             while (_currentSteup.GetModel().Step != Steps.Registering)
             {
-                _currentSteup = _currentSteup.NextStep();
+                _currentSteup = _currentSteup.NextStep() ?? _firstStep;
             }
         }
 
@@ -34,7 +35,7 @@ namespace SyreVo.Service.Gateway.GWSetup
         {
             while (_currentSteup.GetModel().Step != Steps.Finished_Registration)
             {
-                _currentSteup = _currentSteup.NextStep();
+                _currentSteup = _currentSteup.NextStep() ?? _firstStep;
             }
         }
 
@@ -42,7 +43,7 @@ namespace SyreVo.Service.Gateway.GWSetup
         {
             while (_currentSteup.GetModel().Step != Steps.Resetting)
             {
-                _currentSteup = _currentSteup.NextStep();
+                _currentSteup = _currentSteup.NextStep() ?? _firstStep;
             }
         }
 
@@ -50,7 +51,7 @@ namespace SyreVo.Service.Gateway.GWSetup
         {
             while (_currentSteup.GetModel().Step != Steps.RegistrationError)
             {
-                _currentSteup = _currentSteup.NextStep();
+                _currentSteup = _currentSteup.NextStep() ?? _firstStep;
             }
             _currentSteup.SetReason(reason);
         }
@@ -144,6 +145,7 @@ namespace SyreVo.Service.Gateway.GWSetup
             registeredStep.SetNext(resettingStep);
 
             resettingStep.SetNext(registrationErrorStep);
+            _firstStep = eulaSetupStep;
 
             if (System.IO.File.Exists(GetMigrateGWJsonFile()))
             {
