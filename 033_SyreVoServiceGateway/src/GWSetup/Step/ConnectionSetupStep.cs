@@ -113,8 +113,10 @@ namespace SyreVo.Service.Gateway.GWSetup.Step
                     handler.Proxy = proxy;
                 }
 
-                var httpClient = new HttpClient(handler);
-                var response = httpClient.GetAsync(gwSetting.dordalix_server_url).Result;
+                using (var httpClient = new HttpClient(handler))
+                using (var response = httpClient.GetAsync(gwSetting.dordalix_server_url).Result)
+                {
+                }
 
                 if (connection.SinglePointCommunication)
                 {
