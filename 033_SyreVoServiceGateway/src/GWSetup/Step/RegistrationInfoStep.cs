@@ -201,7 +201,7 @@ namespace SyreVo.Service.Gateway.GWSetup.Step
                 IKFSGWClient client = KFSGWClient.Create(request.DeviceRestUrl);
                 TokenGrantType tokenGrantType;
 
-                if ((!string.IsNullOrEmpty(request.UserName) && !string.IsNullOrEmpty(request.UserName)))
+                if ((!string.IsNullOrEmpty(request.UserName) && !string.IsNullOrEmpty(request.Password)))
                 {
                     tokenGrantType = TokenGrantType.Password;
                 }
