@@ -77,14 +77,14 @@ namespace SyreVo.Service.Gateway.Helpers
                 SerialNumber = d.DeviceProperties.UniqueInformation.SerialNumber,
                 MACAddress = d.DeviceProperties.UniqueInformation.MacAddress,
                 Location = d.DeviceProperties.UniqueInformation.Location,
-                IpAddress = d.DeviceProperties.NetworkInformation.FirstOrDefault().IPV4.IPAddress,
+                IpAddress = d.DeviceProperties.NetworkInformation.FirstOrDefault()?.IPV4?.IPAddress,
                 Description = d.DeviceProperties.UniqueInformation.Description,
                 OemBrandName = d.DeviceProperties.VendorName,
                 BrandName = d.DeviceProperties.DeviceType == DeviceType.EngineAgent
                     ? d.DeviceProperties.VendorName
                     : "Jalrovik",
                 EquipmentId = d.DeviceProperties.UniqueInformation.EquipmentId,
-                HostName = d.DeviceProperties.NetworkInformation.FirstOrDefault().HostName,
+                HostName = d.DeviceProperties.NetworkInformation.FirstOrDefault()?.HostName,
                 IsColorSupported = d.DeviceProperties.DeviceCapability.ColorSupport == OnOffType.On,
                 PrintSpeed = d.DeviceProperties.DeviceCapability.ColorSupport == OnOffType.On
                     ? d.DeviceProperties.DeviceCapability.PrintSpeedColor
@@ -95,10 +95,12 @@ namespace SyreVo.Service.Gateway.Helpers
             };
 
             //// Authentication Mode
-            device.AuthenticationMode = device.ConnParams.AuthenticationType == AuthenticateModeValues.Unlocked
+            device.AuthenticationMode = device.ConnParams?.AuthenticationType == AuthenticateModeValues.Unlocked
                 ? AuthenticateMode.Unlocked
                 : AuthenticateMode.Locked;
-            device.SortableIpAddress = OBROVIK.Utility.Common.Common.IpHelper.GetSortableIp(IPAddress.Parse(device.IpAddress)).ToString();
+            device.SortableIpAddress = IPAddress.TryParse(device.IpAddress, out var parsedIpAddress)
+                ? OBROVIK.Utility.Common.Common.IpHelper.GetSortableIp(parsedIpAddress).ToString()
+                : null;
 
             return device;
         }
