@@ -54,19 +54,17 @@ namespace SyreVo.Service.Gateway.Helpers
             try
             {
                 ProcessStartInfo startInfo = new ProcessStartInfo();
-                Process process = new Process();
 
                 startInfo.FileName = "cmd";
                 startInfo.Arguments = "/c route print";
                 startInfo.RedirectStandardInput = false;
                 startInfo.RedirectStandardOutput = true;
                 startInfo.UseShellExecute = false;
-                Process proc = Process.Start(startInfo);
-
-                proc.WaitForExit(1000);
-
+                using (Process proc = Process.Start(startInfo))
                 using (var reader = proc.StandardOutput)
                 {
+                    proc.WaitForExit(1000);
+
                     while (!reader.EndOfStream)
                     {
                         var array = reader.ReadLine().Trim().Split(' ').Where(s => !string.IsNullOrEmpty(s)).ToArray();
