@@ -284,7 +284,7 @@ namespace SyreVo.Service.Gateway.Service
 
         private IPV6 GetIp6(NetworkInterface adapter)
         {
-            IPAddress localAddress = Dns.GetHostEntry(Dns.GetHostName()).AddressList.FirstOrDefault(
+            IPAddress localAddress = adapter.GetIPProperties().UnicastAddresses.Select(x => x.Address).FirstOrDefault(
                 ip => ip.IsIPv6LinkLocal);
 
             if (localAddress == null)
