@@ -104,9 +104,15 @@ namespace SyreVo.Service.Gateway.Service
                     clientHandler.UseProxy = true;
                     clientHandler.Proxy = gwProxy;
                 }
-                HttpClient client = new HttpClient(clientHandler);
-                var response = client.GetAsync(gateway.DeviceRestURL).Result;
-                return Reasons.Ok;
+                using (HttpClient client = new HttpClient(clientHandler))
+                using (var response = client.GetAsync(gateway.DeviceRestURL).Result)
+                {
+                    if (response.StatusCode == HttpStatusCode.ProxyAuthenticationRequired)
+                        return Reasons.ProxyAuthenticationError;
+                    if (response.StatusCode == HttpStatusCode.BadGateway || response.StatusCode == HttpStatusCode.ServiceUnavailable || response.StatusCode == HttpStatusCode.GatewayTimeout)
+                        return Reasons.NoInternetConnection;
+                    return Reasons.Ok;
+                }
             }
             catch (WebException e)
             {
