@@ -56,10 +56,10 @@ namespace SyreVo.Service.Gateway.Service
                 sb.Append("," + resourceManager.GetString(StringKey.DeviceResultTaskStartTime, culture));
                 sb.Append("," + resourceManager.GetString(StringKey.DeviceResultTaskFinishTime, culture));
                 sb.Append("\r\n");
-                sb.AppendFormat("\"{0}\",", Convert.ToString(taskResult.taskResult.TaskName));
+                sb.AppendFormat("\"{0}\",", Convert.ToString(taskResult.taskResult.TaskName)?.Replace("\"", "\"\""));
                 var taskstatus = (Status)taskResult.taskResult.StatusId.Value;
                 sb.AppendFormat("\"{0}\",", LocalizeTaskResult(taskstatus, culture));
-                sb.AppendFormat("\"{0}\",", taskResult.taskResult.TaskDescription);
+                sb.AppendFormat("\"{0}\",", taskResult.taskResult.TaskDescription?.Replace("\"", "\"\""));
                 sb.AppendFormat("\"{0}\",", SensitiveValuesProtection.GetProtectedValue(taskResult.taskResult.CreatedBy));
                 sb.AppendFormat("\"{0}\",", (DateTimeUtil.MilliSecToDateTime(taskResult.taskResult.StartTime.Value)).ToLocalTime().ToString(DateTimeUtil.GetDateFormat(displayCulture)));
                 if (taskResult.taskResult.FinishTime.HasValue)
@@ -141,9 +141,9 @@ namespace SyreVo.Service.Gateway.Service
                                             sb.AppendFormat("\"{0}\",", "");
                                         }
                                         sb.AppendFormat("\"{0}\",", LocalizeSubOperation(subOperationRes.Type, culture));
-                                        sb.AppendFormat("\"{0}\",", subOperationRes.Name);
+                                        sb.AppendFormat("\"{0}\",", subOperationRes.Name?.Replace("\"", "\"\""));
                                         string value = subOperationRes.Name.IndexOf("user", StringComparison.InvariantCultureIgnoreCase) > -1 ? SensitiveValuesProtection.GetProtectedValue(subOperationRes.Value) : subOperationRes.Value;
-                                        sb.AppendFormat("\"{0}\",", value);
+                                        sb.AppendFormat("\"{0}\",", value?.Replace("\"", "\"\""));
                                         sb.AppendFormat("\"{0}\",", LocalizeOperationStatus(subOperationRes.Result, culture));
                                         sb.AppendFormat("\"{0}\"", LocalizeStatusInfo(subOperationRes.Reason, culture));
                                         sb.Append("\r\n");
@@ -188,8 +188,8 @@ namespace SyreVo.Service.Gateway.Service
                 sb.AppendFormat("\"{0}\",", Convert.ToString(row.timeStamp.ToLocalTime().ToString(DateTimeUtil.GetDateFormat(displayCulture))));
                 sb.AppendFormat("\"{0}\",", LocalizeEventType(row.eventType, culture));
                 sb.AppendFormat("\"{0}\",", LocalizeOutcome(row.outcome, culture));
-                sb.Append(SecureLoggerExtension.FormatAsSecureString($"\"{row.userName:csv}\","));
-                sb.Append(SecureLoggerExtension.FormatAsSecureString($"\"{row.description:csv}\","));
+                sb.AppendFormat("\"{0}\",", row.userName?.Replace("\"", "\"\""));
+                sb.AppendFormat("\"{0}\",", row.description?.Replace("\"", "\"\""));
                 sb.Append("\r\n");
             }
             var arr = Encoding.UTF8.GetBytes(sb.ToString());
