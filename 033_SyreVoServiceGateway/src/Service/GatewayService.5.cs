@@ -175,17 +175,20 @@ namespace SyreVo.Service.Gateway.Service
 
                             #endregion
 
-                            HttpClient client = new HttpClient(httpClientHandler);
-
-                            var deviceRegResult = client.GetAsync(dbGatewaySettings.DeviceRestURL).Result;
-
-                            if (_gatewayDataAccess.isAnyTaskProcessing())
+                            using (HttpClient client = new HttpClient(httpClientHandler))
+                            using (var deviceRegResult = client.GetAsync(dbGatewaySettings.DeviceRestURL).Result)
                             {
-                                this.connStatus = GatewayConnectionStatus.CONNECTING;
-                            }
-                            else
-                            {
-                                this.connStatus = GatewayConnectionStatus.CONNECTED;
+                                if (deviceRegResult.StatusCode != HttpStatusCode.MethodNotAllowed)
+                                    deviceRegResult.EnsureSuccessStatusCode();
+
+                                if (_gatewayDataAccess.isAnyTaskProcessing())
+                                {
+                                    this.connStatus = GatewayConnectionStatus.CONNECTING;
+                                }
+                                else
+                                {
+                                    this.connStatus = GatewayConnectionStatus.CONNECTED;
+                                }
                             }
 
                         }
