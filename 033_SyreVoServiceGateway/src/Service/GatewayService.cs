@@ -365,7 +365,7 @@ namespace SyreVo.Service.Gateway.Service
             }
             return new ProxyConnectionSetup
             {
-                ResultCode = ResultCode.Success,
+                ResultCode = response ? ResultCode.Success : ResultCode.Failure,
                 Reasons = Reasons.None
             };
         }
