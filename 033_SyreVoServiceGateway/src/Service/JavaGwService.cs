@@ -49,7 +49,7 @@ namespace SyreVo.Service.Gateway.Service
                     WindowStyle = ProcessWindowStyle.Hidden
                 }
             };
-            process.Exited += (s, e) => { onUninstalled(); };
+            process.Exited += (s, e) => { try { onUninstalled(); } finally { process.Dispose(); } };
             
             try
             {
@@ -60,6 +60,7 @@ namespace SyreVo.Service.Gateway.Service
             catch (Exception e)
             {
                 _logger.LogError("UninstallJavaGw() start: " + e);
+                process.Dispose();
                 return false;
             }
         }
