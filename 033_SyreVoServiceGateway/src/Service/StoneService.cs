@@ -104,6 +104,7 @@ namespace SyreVo.Service.Gateway.Service
                     TerminateReplica(this.stoneProcess);
                 }
 
+                this.stoneProcess.Dispose();
                 this.stoneProcess = null;
                 logger.LogInformation("Stop: completed");
             }
@@ -181,6 +182,10 @@ namespace SyreVo.Service.Gateway.Service
                 catch (Exception e)
                 {
                     logger.LogError($"Failed to kill other stone: {e}");
+                }
+                finally
+                {
+                    stoneProcess.Dispose();
                 }
             }
         }
