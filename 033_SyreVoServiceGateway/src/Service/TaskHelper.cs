@@ -30,15 +30,16 @@ namespace SyreVo.Service.Gateway.Service
             var url = DiscoveryRoutes.DiscoveryTask(dispatcherService.ServiceEndpoint.ToString());
 
             _logger.LogInformation($"CreateDiscoveryTask(): post request");
-            var result = await PostHelper.PostRequest<IEnumerable<DiscoveryDetails>>(url, discoveryGroups, new Dictionary<string, string>
+            using (var result = await PostHelper.PostRequest<IEnumerable<DiscoveryDetails>>(url, discoveryGroups, new Dictionary<string, string>
             {
                 { nameof(discoveryType), discoveryType.ToString() }
-            });
+            }))
+            {
+                var taskId = Convert.ToInt32(await result.Content.ReadAsStringAsync());
+                _logger.LogInformation($"CreateDiscoveryTask(): taskId={taskId}");
 
-            var taskId = Convert.ToInt32(await result.Content.ReadAsStringAsync());
-            _logger.LogInformation($"CreateDiscoveryTask(): taskId={taskId}");
-
-            return taskId;
+                return taskId;
+            }
         }
     }
 }
