@@ -192,7 +192,7 @@ namespace SyreVo.Service.LocalAgentManagement.Services
                 .Where(netInterface => netInterface.OperationalStatus == OperationalStatus.Up)
                 .Where(netInterface => netInterface.NetworkInterfaceType != NetworkInterfaceType.Loopback)
                 .Where(netInterface => netInterface.GetIPProperties().UnicastAddresses.Any(a =>
-                        a.Address.AddressFamily == AddressFamily.InterNetworkV6 || maxNetworkSize > BitConverter.ToUInt32(a.IPv4Mask.GetAddressBytes(), 0)))
+                        a.Address.AddressFamily == AddressFamily.InterNetworkV6 || maxNetworkSize > (uint)IPAddress.NetworkToHostOrder(BitConverter.ToInt32(a.IPv4Mask.GetAddressBytes(), 0))))
                 .Select(netInterface => WsDiscovery.PerformWsDiscoveryAsync(netInterface, 3000))
                 .ToList();
 
@@ -229,8 +229,9 @@ namespace SyreVo.Service.LocalAgentManagement.Services
 
                 return await this.taskManagerClient.ScheduleTask(task);
             }
-            catch
+            catch (Exception ex)
             {
+                logger.LogError(ex, "StartInstallation(): failed to start installation");
                 return null;
             }
         }
@@ -258,8 +259,9 @@ namespace SyreVo.Service.LocalAgentManagement.Services
 
                 return await this.taskManagerClient.ScheduleTask(task);
             }
-            catch
+            catch (Exception ex)
             {
+                logger.LogError(ex, "StartUninstallation(): failed to start uninstallation");
                 return null;
             }
         }
