@@ -41,7 +41,7 @@ namespace SyreVo.Utility.Communication.Helpers
             foreach(var param in urlParams)
             {
                 var regex = new Regex(string.Format(@"\{{({0})\}}", param.Key));
-                url = regex.Replace(url, param.Value.ToString());
+                url = regex.Replace(url, m => param.Value.ToString());
             }
 
             return url;
