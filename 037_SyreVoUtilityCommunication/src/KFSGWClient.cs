@@ -414,17 +414,17 @@ namespace SyreVo.Utility.Communication
                 var err = XMLHelper.Deserilize<ErrorResponse>(await res.Content.ReadAsStringAsync());
                 // A rejected refresh token on 401 triggers a gateway reset before the exception.
                 // RaiseGWResetEvent contains no await, so it blocks and finishes before the throw.
-                if (raiseGWReset && res.StatusCode == HttpStatusCode.Unauthorized && err.Code == errCode_BadRefreshToken)
+                if (raiseGWReset && res.StatusCode == HttpStatusCode.Unauthorized && err?.Code == errCode_BadRefreshToken)
                 {
                     RaiseGWResetEvent();
                 }
-                if (err.Code == "failed" && err.Message == "Administrative privileges are required.")
+                if (err?.Code == "failed" && err.Message == "Administrative privileges are required.")
                 {
                     // Exception messages are label keys of the form "str_lbl-" plus the service
                     // error code, for example "str_lbl-bad-password".
                     throw new HttpRequestException("str_lbl-" + "unauthorizeduser");
                 }
-                throw new HttpRequestException("str_lbl-" + err.Code);
+                throw new HttpRequestException("str_lbl-" + err?.Code);
             }
             else if (res.StatusCode == HttpStatusCode.NotFound)
             {
@@ -635,7 +635,7 @@ namespace SyreVo.Utility.Communication
             if (result.StatusCode == HttpStatusCode.Unauthorized || result.StatusCode == HttpStatusCode.Forbidden)
             {
                 var err = XMLHelper.Deserilize<ErrorResponse>(await result.Content.ReadAsStringAsync());
-                throw new HttpRequestException("str_lbl-" + err.Code);
+                throw new HttpRequestException("str_lbl-" + err?.Code);
             }
             else if (result.StatusCode == HttpStatusCode.NotFound)
             {
