@@ -17,6 +17,7 @@ namespace SyreVo.Utility.DomainModel.AccessToken.Enum
     public enum TokenInfoCode
     {
         [System.ComponentModel.DescriptionAttribute("password-expiring")]
+        [System.Xml.Serialization.XmlEnum("password-expiring")]
         passwordexpiring,
     }
 }
