@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 
 namespace SyreVo.Utility.DomainModel.GWSetup
 {
-    [DataContract(Name = "registrationInfoModel")]
+    [DataContract(Name = "connectionModeStepModel")]
     public class ConnectionModeStepModel : StepModel
     {
         [DataMember(Name = "step")]
