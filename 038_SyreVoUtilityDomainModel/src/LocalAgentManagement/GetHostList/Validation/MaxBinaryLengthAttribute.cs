@@ -15,7 +15,7 @@ namespace SyreVo.Utility.DomainModel.LocalAgentManagement.GetHostList.Validation
         public override bool IsValid(object value)
         {
             var valueString = value as string;
-            return valueString != null && Encoding.UTF8.GetByteCount(valueString) <= this.MaxLength;
+            return value == null || (valueString != null && Encoding.UTF8.GetByteCount(valueString) <= this.MaxLength);
         }
     }
 }
