@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.Xml.Serialization;
 
 namespace SyreVo.Utility.DomainModel.Package.TMMSHttpInterface.Enum
 {
@@ -11,11 +12,11 @@ namespace SyreVo.Utility.DomainModel.Package.TMMSHttpInterface.Enum
         /// <summary>
         /// bad-request
         /// </summary>
-        [Description("bad-request")] bad_request,
+        [Description("bad-request")] [XmlEnum("bad-request")] bad_request,
         /// <summary>
         /// not-allowed
         /// </summary>
-        [Description("not-allowed")] not_allowed,
+        [Description("not-allowed")] [XmlEnum("not-allowed")] not_allowed,
         /// <summary>
         /// ignored
         /// </summary>
@@ -23,11 +24,11 @@ namespace SyreVo.Utility.DomainModel.Package.TMMSHttpInterface.Enum
         /// <summary>
         /// not-found
         /// </summary>
-        [Description("not-found")] not_found,
+        [Description("not-found")] [XmlEnum("not-found")] not_found,
         /// <summary>
         /// internal-error
         /// </summary>
-        [Description("internal-error")] internal_error,
+        [Description("internal-error")] [XmlEnum("internal-error")] internal_error,
         Success = success
     }
 }
