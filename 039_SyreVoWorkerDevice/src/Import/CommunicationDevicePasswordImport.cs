@@ -17,7 +17,9 @@ namespace SyreVo.Worker.Device.Import
 
         public UploadFileResponse<DeviceAdminAuthCsvColumnType> GetMapExample(IFormFile file)
         {
-            var fileData = ExtractContents(file.OpenReadStream());
+            IList<IList<string>> fileData;
+            using (var stream = file.OpenReadStream())
+                fileData = ExtractContents(stream);
 
             if (fileData != null && fileData.Count == 0)
                 return null;
