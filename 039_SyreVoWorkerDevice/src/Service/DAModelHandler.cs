@@ -97,10 +97,9 @@ namespace SyreVo.Worker.Device.Service
                 if (!_models.Contains(modelName))
                 {
                     // Matches a model element at any depth whose name attribute equals the input
-                    // exactly and case-sensitively, e.g. "X1" gives //model[@name='X1'].
-                    var strSearch = string.Format(SEARCH_MODEL_STRING, modelName);
-
-                    var findModelElement = _document.XPathSelectElement(strSearch);
+                    // exactly and case-sensitively.
+                    var findModelElement = _document.Descendants("model")
+                        .FirstOrDefault(e => (string)e.Attribute("name") == (modelName ?? string.Empty));
 
                     if (findModelElement != null)
                     {
@@ -112,8 +111,7 @@ namespace SyreVo.Worker.Device.Service
             }
             catch
             {
-                // Any lookup error, such as a quote in the name breaking the expression, reports
-                // the model as unsupported.
+                // Any lookup error reports the model as unsupported.
                 return false;
             }
             return false;
