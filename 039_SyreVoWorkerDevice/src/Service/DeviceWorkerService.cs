@@ -593,6 +593,8 @@ namespace SyreVo.Worker.Device.Service
                     this._gwDataAccess.UpdateDeviceInfo(deviceId, RegistrationType.Unregistered, connectionType);
                     return;
                 }
+
+                return;
             }
 
             if (connectionType == ConnectionType.IPP)

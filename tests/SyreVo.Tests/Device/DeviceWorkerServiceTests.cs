@@ -122,5 +122,17 @@ namespace SyreVo.Tests.Device
             Assert.True(await Service().IsSupportedDeviceSettingAsync(Id));
             Assert.False(await Service().IsSupportedDeviceSettingAsync("devtest-unknown"));
         }
+
+        [Fact]
+        public async Task RefreshOfAnUnreachableUnregisteredPrinterKeepsItUnregistered()
+        {
+            GwDb.Scalar(connectionString, "UPDATE \"Device\" SET \"registration_type\"=@type, \"connection_type\"=@connection WHERE \"device_id\"=@id",
+                ("type", (int)RegistrationType.Unregistered), ("connection", (int)ConnectionType.IPP), ("id", Id));
+            var worker = Worker();
+            await worker.UpdateCommunicationSettingsAsync(Community("wrong"), null);
+
+            Assert.Equal(OperationStatusInfo.DeviceUnreachable, (await worker.RefreshDeviceListDataAsync(Id, null)).StatusInfo);
+            Assert.Equal((int)RegistrationType.Unregistered, (int)GwDb.Scalar(connectionString, "SELECT \"registration_type\" FROM \"Device\" WHERE \"device_id\"=@id", ("id", Id)));
+        }
     }
 }
