@@ -48,7 +48,15 @@ namespace SyreVo.Worker.DeviceRegistration.Controllers
             await progress(new OperationProgressDetails { Progress = OperationProgressState.Starting });
             logger.LogDebug(@"ExecuteRequestedOperation(): Start registration for device '" + operationDetails.Target.Hash() + @"'");
 
-            var registrationOptions = JsonConvert.DeserializeObject<DeviceRegistrationOptions>(operationDetails.Parameters);
+            DeviceRegistrationOptions registrationOptions = null;
+            try
+            {
+                registrationOptions = JsonConvert.DeserializeObject<DeviceRegistrationOptions>(operationDetails.Parameters);
+            }
+            catch (Exception e) when (e is JsonException || e is ArgumentNullException)
+            {
+                // handled below as missing options
+            }
 
             await progress(new OperationProgressDetails { Progress = OperationProgressState.Processing });
             
@@ -66,7 +74,7 @@ namespace SyreVo.Worker.DeviceRegistration.Controllers
             }
 
             DecryptPasswords(registrationOptions.RegistrationSettings);
-            var operationResult = _service.RegisterDevice(operationDetails.Target, registrationOptions.RegistrationSettings).Result;
+            var operationResult = await _service.RegisterDevice(operationDetails.Target, registrationOptions.RegistrationSettings);
 
             await progress(new OperationProgressDetails { Progress = OperationProgressState.Finishing });
 
