@@ -272,7 +272,7 @@ public class DeviceRegistrationWorkerService : IDeviceRegistrationWorkerService
                     break;
 
                 case DeviceAgentVersionSupport.Version1_0:
-                    if (deviceConnectionModeSettings.AsDordalixDevice && deviceConnectionModeSettings.AsManage.Value)
+                    if (deviceConnectionModeSettings.AsDordalixDevice && deviceConnectionModeSettings.AsManage != false)
                     {
                         // Check DA settings
                         if (registrationSettings == null)
@@ -291,7 +291,7 @@ public class DeviceRegistrationWorkerService : IDeviceRegistrationWorkerService
                     break;
 
                 case DeviceAgentVersionSupport.Version1_2or1_3:
-                    if (!deviceConnectionModeSettings.AsManage.Value)
+                    if (deviceConnectionModeSettings.AsManage == false)
                     {
                         _logger.LogDebug($"PerformDeviceRegistration ConnectionMode is Monitor and Version1_2_or_1_3 start registering as Legacy");
                         registrationResult = await _tmmsIntegrationService.RegisterDeviceLegacyAsync(deviceId, registrationSettings);
