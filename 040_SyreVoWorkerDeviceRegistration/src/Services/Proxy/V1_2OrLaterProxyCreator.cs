@@ -45,8 +45,8 @@ namespace SyreVo.Worker.DeviceRegistration.Services.Proxy
             {
                 HostName = Dns.GetHostName(),
                 Port = StonePort,
-                UserName = _gwConnSettings.Proxy.UserName,
-                Password = _gwConnSettings.Proxy.Password
+                UserName = _gwConnSettings.Proxy?.UserName,
+                Password = _gwConnSettings.Proxy?.Password
             };
         }
     }
