@@ -145,8 +145,8 @@ namespace SyreVo.Worker.Discovery.Controllers
                             if (deviceRegistrationOperationResult != null)
                             {
                                 discoveryOperationResult.OperationOutputResult.SubOperation = discoveryOperationResult.OperationOutputResult.SubOperation.Concat(new SubOperationDetailedJSONResult[] { deviceRegistrationOperationResult.ToSubOperationResult() });
-                                // Switch the status to completed or failed according to a registration operation status
-                                discoveryOperationResult.Status = deviceRegistrationOperationResult.OperationStatus == OperationStatusInfo._COMPLETED ? OperationExecutionStatus.COMPLETED : OperationExecutionStatus.FAILED;
+                                // Switch the status to failed if any registration operation does not complete
+                                discoveryOperationResult.Status = deviceRegistrationOperationResult.OperationStatus == OperationStatusInfo._COMPLETED ? discoveryOperationResult.Status : OperationExecutionStatus.FAILED;
 
                                 logger.SecureLogDebug($"ExecuteRequestedOperation(): Registration result for device '{operationDetails.Target:secure}': {deviceRegistrationOperationResult.OperationStatus}");
                             }
