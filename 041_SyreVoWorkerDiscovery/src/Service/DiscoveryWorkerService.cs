@@ -92,7 +92,8 @@ namespace SyreVo.Worker.Discovery.Service
                     target = engineDiscoveryTaget;
                     engine = engineName ?? engine;
 
-                    await operationProgressUpdateCallback?.Invoke(new OperationProgressDetails()
+                    if (operationProgressUpdateCallback != null)
+                    await operationProgressUpdateCallback.Invoke(new OperationProgressDetails()
                     {
                         Progress = discoveryDetails.AutoRegistration ? OperationProgressState.important : OperationProgressState.ImportantDownload
                     });
