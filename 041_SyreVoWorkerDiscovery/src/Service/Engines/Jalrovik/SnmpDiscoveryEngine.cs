@@ -52,6 +52,7 @@ namespace SyreVo.Worker.Discovery.Service.Engines.Jalrovik
 
             IDeviceController controller = null;
             DeviceModel discoveredDevice = null;
+            DeviceModel snmpv3Device = null;
             DiscoveryTarget discoveryTarget = null;
             var connectionType = ConnectionType.Direct;
             var isIB5xInstalled = false;
@@ -73,12 +74,16 @@ namespace SyreVo.Worker.Discovery.Service.Engines.Jalrovik
                     proxySettings = await this.GetDeviceProxySettingsAsync(controller, ipAddress, discoveredDevice.ModelName, tempConnectionParams);
                     wsdConnection = this.GetDeviceWsdConnection(discoveredDevice.BaseModelName, discoveredDevice.BrandName, DiscoveryHelper.ConnectionParamsToAdaptorParams(connectionParams, ipAddress));
                 }
-                catch (Exception)
+                catch (Exception exception)
                 {
+                    this.logger.SecureLogError(exception, $"GetInitialDeviceData(): IP: {ipAddress:secure} Exception occurred during SNMPv3 discovery");
                     if (!connectionParams.IsUseSnmpv1v2)
                     {
                         throw;
                     }
+
+                    snmpv3Device = discoveredDevice;
+                    discoveredDevice = null;
                 }
             }
 
@@ -97,7 +102,7 @@ namespace SyreVo.Worker.Discovery.Service.Engines.Jalrovik
                 {
                     if (discoveredDevice == null)
                     {
-                        throw exception;
+                        discoveredDevice = snmpv3Device ?? throw exception;
                     }
                 }
             }
