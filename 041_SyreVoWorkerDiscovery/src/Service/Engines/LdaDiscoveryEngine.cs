@@ -67,14 +67,14 @@ namespace SyreVo.Worker.Discovery.Service.Engines
                 if (string.IsNullOrWhiteSpace(device.BrandName))
                 {
                     logger.LogDebug($"Device skipped {ipAddress} - brandName is empty");
-                    throw new Exception($"Device skipped {ipAddress} - brandName is empty");
+                    continue;
                 }
 
                 if (deletedDeviceIds.Any(d => d == device.DeviceId))
                 {
                     var error = $"IP address {ipAddress} was skipped during discovering for a device with id = {device.DeviceId} has been deleted";
                     logger.LogDebug($"GetInitialDeviceDataAsync(): {error}");
-                    throw new Exception(error);
+                    continue;
                 }
 
                 device.BaseModelName = await getter.GetString(5004);
