@@ -72,7 +72,7 @@ namespace SyreVo.Worker.Discovery.Service.Engines
                 if (string.IsNullOrWhiteSpace(device.BrandName))
                 {
                     logger.LogDebug($"Device skipped {ipAddress} - brandName is empty");
-                    throw new Exception($"Device skipped {ipAddress} - brandName is empty");
+                    continue;
                 }
 
                 device.MACAddress = usbController.GetProperty(serial, MacAddressProperty) as string;
@@ -87,9 +87,7 @@ namespace SyreVo.Worker.Discovery.Service.Engines
                 {
                     string message = $"IP address {ipAddress} was skipped during discovering for a device with id = {device.DeviceId} has been deleted";
                     logger.LogDebug("GetInitialDeviceData(): " + message);
-
-                    // Terminate this current request and return the error
-                    throw new Exception(message);
+                    continue;
                 }
 
                 device.BaseModelName = usbController.GetProperty(serial, BaseModelNameProperty) as string;
