@@ -73,7 +73,7 @@ namespace SyreVo.Worker.LocalAgentManagement.Controllers
                         operationProgressUpdateCallback(progressDetails);
                     });
                     progressDetails.Progress = OperationProgressState.Completed;
-                    operationProgressUpdateCallback(progressDetails);
+                    await operationProgressUpdateCallback(progressDetails);
 
                     return new OperationExecutionResult
                     {
@@ -98,7 +98,7 @@ namespace SyreVo.Worker.LocalAgentManagement.Controllers
                     },
                     out System.Net.IPAddress ipa, out hostname);
                     progressDetails.Progress = OperationProgressState.Completed;
-                    operationProgressUpdateCallback(progressDetails);
+                    await operationProgressUpdateCallback(progressDetails);
 
                     return new OperationExecutionResult
                     {
@@ -115,7 +115,7 @@ namespace SyreVo.Worker.LocalAgentManagement.Controllers
                     };
                 default:
                     logger.LogWarning($"ExecuteRequestedOperation(): Failed. Unexpected discovery operation type: {operationDetails.OperationType}. Target: {SensitiveValuesProtection.GetProtectedValue(operationDetails.Target)}");
-                    operationProgressUpdateCallback(new OperationProgressDetails { Progress = OperationProgressState.Completed });
+                    await operationProgressUpdateCallback(new OperationProgressDetails { Progress = OperationProgressState.Completed });
                     return new OperationExecutionResult()
                     {
                         StatusInfo = OperationStatusInfo.INTERNAL_ERROR,
