@@ -220,6 +220,7 @@ namespace SyreVo.Worker.LocalAgentManagement.Service
                     {
                         case 0:
                             hostsDataAccess.SetAgentVersion(id.ToString(), null);
+                            installed = null;
                             needsUpdate = true;
                             break;
                         case 1601:
@@ -285,6 +286,10 @@ namespace SyreVo.Worker.LocalAgentManagement.Service
             bool needsUpdate = false;
             string installed = null;
 
+            try
+            {
+                connection.Connect();
+
             string targetPackagePath;
             if (isLocal)
             {
@@ -306,10 +311,6 @@ namespace SyreVo.Worker.LocalAgentManagement.Service
                 if (copyStatus.HasValue)
                     return (OperationStatusInfo)copyStatus;
             }
-
-            try
-            {   
-                connection.Connect();
 
                 intermediateProgressReport(2);
                 uint? uninstallationStatusCode = null;
