@@ -84,6 +84,13 @@ namespace SyreVo.Worker.EvriZa.Services
 
                 ClientRequestSettings clientRequestSettings = _gatewayService.GetClientRequestSettings();
 
+                if (!string.IsNullOrEmpty(registrationSettings.DaSettings?.ProxySettings?.HostName)
+                    && !registrationSettings.DaSettings.ProxySettings.Port.HasValue)
+                {
+                    _logger.LogError("RegisterDevice(): Proxy port is not set");
+                    return OperationStatusInfo.Device_InvalidSetting;
+                }
+
                 var options = new RegistrationOptions
                 {
                     ServerUrl = clientRequestSettings.DeviceRestUrl,
