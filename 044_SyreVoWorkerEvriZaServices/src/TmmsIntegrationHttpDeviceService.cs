@@ -60,6 +60,12 @@ namespace SyreVo.Worker.EvriZa.Services
                 return OperationStatusInfo.Device_InvalidSetting;
             }
 
+            if (registrationSettings.DaSettings == null)
+            {
+                _logger.LogError("RegisterDevice(): Device agent settings are null");
+                return OperationStatusInfo.Device_InvalidSetting;
+            }
+
             try
             {
                 DeviceAdaptorParams adaptorParams = _obrovikDeviceDataAccess.GetDeviceAdaptorParams(deviceId);

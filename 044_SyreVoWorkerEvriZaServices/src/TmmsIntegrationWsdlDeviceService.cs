@@ -161,6 +161,19 @@ namespace SyreVo.Worker.EvriZa.Services
                 return OperationStatusInfo.DeviceIncorrectParameters;
             }
 
+            if (registrationSettings.DaSettings == null)
+            {
+                this._logger.LogError("RegisterDevice(): Device agent settings are null");
+                return OperationStatusInfo.DeviceIncorrectParameters;
+            }
+
+            if (!string.IsNullOrEmpty(registrationSettings.DaSettings.ProxySettings?.HostName)
+                && !registrationSettings.DaSettings.ProxySettings.Port.HasValue)
+            {
+                this._logger.LogError("RegisterDevice(): Proxy port is not set");
+                return OperationStatusInfo.DeviceIncorrectParameters;
+            }
+
             var deviceAdaptorParams = this._obrovikDeviceDataAccess.GetDeviceAdaptorParams(deviceId);
 
             try
