@@ -103,6 +103,9 @@ namespace RALRANOR.General.Collections
                         startKeyIndices = null;
                         keyIndices = null;
 
+                        if (bitStep == 0)
+                            return;
+
                         RadixSort<T>(array, index, count, nextBitIndex, nextBitCount, extractor, comparer, nextBitStep);
                         return;
                     }
@@ -253,6 +256,9 @@ namespace RALRANOR.General.Collections
                     if (size == count)
                     {
                         bucketStarts = null;
+
+                        if (bitStep == 0)
+                            return;
 
                         MaximumPrefixArea<T>(ref areaIndex, ref areaCount, ref areaBitCount, array, index, count, nextBitIndex, nextBitCount, extractor, nextBitStep, maxKeyLength);
                         return;
@@ -798,6 +804,8 @@ namespace RALRANOR.General.Collections
             if (newLength < 0)
                 throw new ArgumentException("newLength < 0");
 
+            hashCode = 0;
+
             if (newLength < this.Length)
             {
                 this.Length = newLength;
@@ -923,6 +931,8 @@ namespace RALRANOR.General.Collections
 
         private void SetBit(int bitIndex, int value)
         {
+            hashCode = 0;
+
             int flag = 1 << (7 - (bitIndex & 7));
 
             if (value != 0)
