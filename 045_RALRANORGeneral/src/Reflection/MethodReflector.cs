@@ -62,7 +62,7 @@ namespace RALRANOR.General.Reflection
         arg_exps.Add(propertyConvertParameter);
       }
 
-      var call = Expression.Call(instanceConvertParameter, mi, arg_exps);
+      var call = Expression.Call(mi.IsStatic ? null : instanceConvertParameter, mi, arg_exps);
 
       if (mi.ReturnType == typeof(void))
       {
