@@ -265,6 +265,11 @@ namespace RALRANOR.General.Reflection
     /// <returns></returns>
     public object GetValue(object data, TIndex index)
     {
+      if (getDelegate == null)
+      {
+        throw new InvalidOperationException(string.Format("Property {0} of {1} is not readable", PathToDefaultProperty, OwnerType));
+      }
+
       return getDelegate(data, index);
     }
 
@@ -280,6 +285,11 @@ namespace RALRANOR.General.Reflection
     /// <param name="value"></param>
     public void SetValue(object data, TIndex index, object value)
     {
+      if (setDelegate == null)
+      {
+        throw new InvalidOperationException(string.Format("Property {0} of {1} is not writable", PathToDefaultProperty, OwnerType));
+      }
+
       setDelegate(data, index, value);
     }
 
@@ -599,6 +609,11 @@ namespace RALRANOR.General.Reflection
     /// <param name="value"></param>
     public void SetValue(object data, object index, object value)
     {
+      if (setDelegate == null)
+      {
+        throw new InvalidOperationException(string.Format("Property {0} of {1} is not writable", PathToDefaultProperty, OwnerType));
+      }
+
       setDelegate(data, index, value);
     }
 
