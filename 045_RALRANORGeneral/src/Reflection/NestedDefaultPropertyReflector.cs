@@ -594,6 +594,11 @@ namespace RALRANOR.General.Reflection
     /// <returns></returns>
     public object GetValue(object data, object index)
     {
+      if (getDelegate == null)
+      {
+        throw new InvalidOperationException(string.Format("Property {0} of {1} is not readable", PathToDefaultProperty, OwnerType));
+      }
+
       return getDelegate(data, index);
     }
 

@@ -223,6 +223,11 @@ namespace RALRANOR.General.Reflection
     {
       if (getDelegate == null)
       {
+        if (this.NestedPropertyName != string.Empty)
+        {
+          throw new InvalidOperationException(string.Format("Property {0} is not readable", this.NestedPropertyName));
+        }
+
         return data;
       }
 
@@ -236,6 +241,11 @@ namespace RALRANOR.General.Reflection
     /// <param name="value"></param>
     public void SetValue(object data, object value)
     {
+      if (setDelegate == null)
+      {
+        throw new InvalidOperationException(string.Format("Property {0} is not writable", this.NestedPropertyName));
+      }
+
       setDelegate(data, value);
     }
 
@@ -245,6 +255,11 @@ namespace RALRANOR.General.Reflection
 
       if (getDelegate == null)
       {
+        if (this.NestedPropertyName != string.Empty)
+        {
+          throw new InvalidOperationException(string.Format("Property {0} is not readable", this.NestedPropertyName));
+        }
+
         rez = list[index];
       }
       else
@@ -259,6 +274,11 @@ namespace RALRANOR.General.Reflection
     {
       if (setDelegate == null)
       {
+        if (this.NestedPropertyName != string.Empty)
+        {
+          throw new InvalidOperationException(string.Format("Property {0} is not writable", this.NestedPropertyName));
+        }
+
         list[index] = (TList)value;
       }
       else
