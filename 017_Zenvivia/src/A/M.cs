@@ -270,56 +270,56 @@ namespace A {
 		}
 
 		/// <summary>
-		/// Each field is rewritten through PrintingUtil.A only when AC.A holds and the field has a
+		/// Each field is rewritten through PrintingUtil.RoundReading only when AC.A holds and the field has a
 		/// value. Absent values stay absent.
 		/// </summary>
 		private static void NormalizeValues(PrinterAuditData auditData) {
 			if (AC.A(auditData, (AuditField)(byte)MB.A(4828))) {
 				if (ZB.A(auditData, (AuditField)(byte)MB.A(4832)) != null) {
-					YB.A(auditData, (AuditField)(byte)MB.A(4836), PrintingUtil.A(ZB.A(auditData, (AuditField)(byte)MB.A(4840))));
+					YB.A(auditData, (AuditField)(byte)MB.A(4836), PrintingUtil.RoundReading(ZB.A(auditData, (AuditField)(byte)MB.A(4840))));
 				}
 			}
 			if (AC.A(auditData, (AuditField)(byte)MB.A(4844))) {
 				if (ZB.A(auditData, (AuditField)(byte)MB.A(4848)) != null) {
-					YB.A(auditData, (AuditField)(byte)MB.A(4852), PrintingUtil.A(ZB.A(auditData, (AuditField)(byte)MB.A(4856))));
+					YB.A(auditData, (AuditField)(byte)MB.A(4852), PrintingUtil.RoundReading(ZB.A(auditData, (AuditField)(byte)MB.A(4856))));
 				}
 			}
 			if (AC.A(auditData, (AuditField)(byte)MB.A(4860))) {
 				if (ZB.A(auditData, (AuditField)(byte)MB.A(4864)) != null) {
-					YB.A(auditData, (AuditField)(byte)MB.A(4868), PrintingUtil.A(ZB.A(auditData, (AuditField)(byte)MB.A(4872))));
+					YB.A(auditData, (AuditField)(byte)MB.A(4868), PrintingUtil.RoundReading(ZB.A(auditData, (AuditField)(byte)MB.A(4872))));
 				}
 			}
 			if (AC.A(auditData, (AuditField)(byte)MB.A(4876))) {
 				if (ZB.A(auditData, (AuditField)(byte)MB.A(4880)) != null) {
-					YB.A(auditData, (AuditField)(byte)MB.A(4884), PrintingUtil.A(ZB.A(auditData, (AuditField)(byte)MB.A(4888))));
+					YB.A(auditData, (AuditField)(byte)MB.A(4884), PrintingUtil.RoundReading(ZB.A(auditData, (AuditField)(byte)MB.A(4888))));
 				}
 			}
 			if (AC.A(auditData, (AuditField)(byte)MB.A(4892)) && ZB.A(auditData, (AuditField)(byte)MB.A(4896)) != null) {
-				YB.A(auditData, (AuditField)(byte)MB.A(4900), PrintingUtil.A(ZB.A(auditData, (AuditField)(byte)MB.A(4904))));
+				YB.A(auditData, (AuditField)(byte)MB.A(4900), PrintingUtil.RoundReading(ZB.A(auditData, (AuditField)(byte)MB.A(4904))));
 			}
 			if (AC.A(auditData, (AuditField)(byte)MB.A(4908))) {
 				if (ZB.A(auditData, (AuditField)(byte)MB.A(4912)) != null) {
-					YB.A(auditData, (AuditField)(byte)MB.A(4916), PrintingUtil.A(ZB.A(auditData, (AuditField)(byte)MB.A(4920))));
+					YB.A(auditData, (AuditField)(byte)MB.A(4916), PrintingUtil.RoundReading(ZB.A(auditData, (AuditField)(byte)MB.A(4920))));
 				}
 			}
 			if (AC.A(auditData, (AuditField)(byte)MB.A(4924))) {
 				if (ZB.A(auditData, (AuditField)(byte)MB.A(4928)) != null) {
-					YB.A(auditData, (AuditField)(byte)MB.A(4932), PrintingUtil.A(ZB.A(auditData, (AuditField)(byte)MB.A(4936))));
+					YB.A(auditData, (AuditField)(byte)MB.A(4932), PrintingUtil.RoundReading(ZB.A(auditData, (AuditField)(byte)MB.A(4936))));
 				}
 			}
 			if (AC.A(auditData, (AuditField)(byte)MB.A(4940))) {
 				if (ZB.A(auditData, (AuditField)(byte)MB.A(4944)) != null) {
-					YB.A(auditData, (AuditField)(byte)MB.A(4948), PrintingUtil.A(ZB.A(auditData, (AuditField)(byte)MB.A(4952))));
+					YB.A(auditData, (AuditField)(byte)MB.A(4948), PrintingUtil.RoundReading(ZB.A(auditData, (AuditField)(byte)MB.A(4952))));
 				}
 			}
 			if (AC.A(auditData, (AuditField)(byte)MB.A(4956))) {
 				if (ZB.A(auditData, (AuditField)(byte)MB.A(4960)) != null) {
-					YB.A(auditData, (AuditField)(byte)MB.A(4964), PrintingUtil.A(ZB.A(auditData, (AuditField)(byte)MB.A(4968))));
+					YB.A(auditData, (AuditField)(byte)MB.A(4964), PrintingUtil.RoundReading(ZB.A(auditData, (AuditField)(byte)MB.A(4968))));
 				}
 			}
 			if (AC.A(auditData, (AuditField)(byte)MB.A(4972))) {
 				if (ZB.A(auditData, (AuditField)(byte)MB.A(4976)) != null) {
-					YB.A(auditData, (AuditField)(byte)MB.A(4980), PrintingUtil.A(ZB.A(auditData, (AuditField)(byte)MB.A(4984))));
+					YB.A(auditData, (AuditField)(byte)MB.A(4980), PrintingUtil.RoundReading(ZB.A(auditData, (AuditField)(byte)MB.A(4984))));
 				}
 			}
 		}
@@ -369,7 +369,7 @@ namespace A {
 				// Array.IndexOf returns -1 for an unknown field, and indexing with it throws. That
 				// failure, and any failed conversion, is swallowed and returns null, which callers
 				// skip.
-				value = PrintingUtil.A(ID.A(variable), PrinterAuditData.bv[Array.IndexOf<AuditField>(PrinterAuditData.Values, field)]);
+				value = PrintingUtil.ConvertTo(ID.A(variable), PrinterAuditData.FieldTypes[Array.IndexOf<AuditField>(PrinterAuditData.Values, field)]);
 			} catch {
 			}
 			return value;

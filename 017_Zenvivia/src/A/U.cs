@@ -753,7 +753,7 @@ namespace A
                         if (this.isReadableSnmpV3Pwd)
                             TY.A(snmpV3ProtocolBase, array, SY.A(this.snmpV3User), RY.A(this.snmpV3User));
                         else
-                            QY.A(snmpV3ProtocolBase, array, PrintingUtil.anv(SY.A(this.snmpV3User)), PrintingUtil.anv(RY.A(this.snmpV3User)));
+                            QY.A(snmpV3ProtocolBase, array, PrintingUtil.ParseHexKey(SY.A(this.snmpV3User)), PrintingUtil.ParseHexKey(RY.A(this.snmpV3User)));
                     }
                     else
                         OY.A(snmpV3ProtocolBase, array);
@@ -827,7 +827,7 @@ namespace A
                             if (this.isReadableSnmpV3Pwd)
                                 array = EZ.A(snmpV3ProtocolBase, SY.A(this.snmpV3User), RY.A(this.snmpV3User));
                             else
-                                array = DZ.A(snmpV3ProtocolBase, PrintingUtil.anv(SY.A(this.snmpV3User)), PrintingUtil.anv(RY.A(this.snmpV3User)));
+                                array = DZ.A(snmpV3ProtocolBase, PrintingUtil.ParseHexKey(SY.A(this.snmpV3User)), PrintingUtil.ParseHexKey(RY.A(this.snmpV3User)));
                         }
                         else
                             array = BZ.A(snmpV3ProtocolBase);
@@ -1073,11 +1073,11 @@ namespace A
         }
         private bool IsValidKey(string key)
         {
-            // A key is valid only if PrintingUtil.anv gives a non-null array of the expected
+            // A key is valid only if PrintingUtil.ParseHexKey gives a non-null array of the expected
             // length. Any exception counts as invalid.
             try
             {
-                var array = PrintingUtil.anv(key);
+                var array = PrintingUtil.ParseHexKey(key);
                 if (array != null)
                 {
                     if (array.Length == MB.A(9732))
@@ -1286,7 +1286,7 @@ namespace A
                                 }
                                 else
                                 {
-                                    this.discoveredHeader = UAB.A(this.discovery, GX.A(this.targetEndPoint).ToString(), HX.A(this.targetEndPoint), this.snmpV3User.SecurityName, WAB.A(this.snmpV3User), PrintingUtil.anv(SY.A(this.snmpV3User)), VAB.A(this.snmpV3User), PrintingUtil.anv(RY.A(this.snmpV3User)), ND.B(this));
+                                    this.discoveredHeader = UAB.A(this.discovery, GX.A(this.targetEndPoint).ToString(), HX.A(this.targetEndPoint), this.snmpV3User.SecurityName, WAB.A(this.snmpV3User), PrintingUtil.ParseHexKey(SY.A(this.snmpV3User)), VAB.A(this.snmpV3User), PrintingUtil.ParseHexKey(RY.A(this.snmpV3User)), ND.B(this));
                                 }
                                 break;
                             case SnmpUserSecurityLevel.NoAuthNoPriv:

@@ -369,9 +369,7 @@ namespace BriroVan.Engine
 
         private static string ToHex(byte[] data)
         {
-            UnicodeEncoding encoding = new UnicodeEncoding();
-            string hexData = encoding.GetString(data);
-            return hexData;
+            return new UnicodeEncoding().GetString(data);
         }
 
         /// <summary>

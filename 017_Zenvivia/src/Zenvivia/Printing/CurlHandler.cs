@@ -6,7 +6,7 @@ namespace Zenvivia.Printing
     /// <summary>HTTP GET of a page (a printer's web page).</summary>
     internal sealed class CurlHandler
     {
-        internal string A(string url, int timeout, string postData)
+        internal string Request(string url, int timeout, string postData)
         {
             using (HttpClient client = new HttpClient())
             {

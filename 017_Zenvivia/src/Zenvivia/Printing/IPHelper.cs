@@ -290,7 +290,7 @@ namespace Zenvivia.Printing
 
                 // First octal
                 if (upper[0] >= lower[0] && upper[0] - lower[0] <= 254)
-                    ipBlock += (long)(upper[0] - lower[0]) * (long)256 * 256 * 256;
+                    ipBlock += (long)(upper[0] - lower[0]) * 256 * 256 * 256;
             }
 
             // Finished

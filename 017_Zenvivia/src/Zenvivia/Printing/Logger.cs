@@ -55,7 +55,7 @@ namespace Zenvivia.Printing
                 {
                     File.Delete(this.logFilePath);
                     // Logged after the delete, so the new file starts with this notice.
-                    this.Log(string.Format("Log file reset after reaching {0} MB", (object)this.maxLogSizeInMegabytes));
+                    this.Log(string.Format("Log file reset after reaching {0} MB", this.maxLogSizeInMegabytes));
                 }
             }
             finally

@@ -2239,7 +2239,7 @@ namespace Zenvivia.Printing
 					// trailing space and the join adds another, so "A" and "B" give "A  B ".
 					List<string> parts = new List<string>();
 					string valstr = oidbase + ".1.3.6.1.2.1.1.1.";
-					int i_0 = 0;
+					int instance = 0;
 
 					while ( true )
 					{
@@ -2248,7 +2248,7 @@ namespace Zenvivia.Printing
 
 						try
 						{
-							valar = pman.GetFromIp( valstr + i_0, out ersw );
+							valar = pman.GetFromIp( valstr + instance, out ersw );
 						}
 						catch ( Exception )
 						{
@@ -2264,7 +2264,7 @@ namespace Zenvivia.Printing
 
 						parts.Add( ts + " " );
 
-						i_0++;
+						instance++;
 					}
 
 					if ( parts.Count > 0 )

@@ -18,7 +18,7 @@ namespace Zenvivia.Printing
         public static readonly System.Text.RegularExpressions.Regex SNstringRegex = new System.Text.RegularExpressions.Regex("^[^0-9A-Za-z]");
 
         /// <summary>The value type of each field, in the order of Values.</summary>
-        public static readonly System.Type[] bv = Values.Select(f => typeof(object)).ToArray();
+        public static readonly System.Type[] FieldTypes = Values.Select(f => typeof(object)).ToArray();
 
         public PrinterAuditData()
         {

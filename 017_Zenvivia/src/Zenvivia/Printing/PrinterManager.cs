@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Threading;
-using A;
 using BriroVan.Engine;
 
 namespace Zenvivia.Printing
@@ -87,7 +86,7 @@ namespace Zenvivia.Printing
         /// <summary>Audits every address on its own worker thread and hands each result to the callback; returns when all have ended or timed out.</summary>
         public void AsyncData(IPAddress[] addresses, ref SerializableDictionary<IPAddress, CacheItem> cache, bool refresh, AuditField[] fields, AuditDataCallback callback)
         {
-            S results = new S(callback);
+            AuditResults results = new AuditResults(callback);
             List<ManualResetEvent> events = new List<ManualResetEvent>();
             foreach (IPAddress address in addresses)
             {
@@ -102,11 +101,6 @@ namespace Zenvivia.Printing
         }
 
         public PrinterAuditData[] LiveAuditAll(IPAddress address, AuditField[] fields, ref CacheItem item, bool refresh, Timer timer)
-        {
-            return this.A(address, fields, ref item, refresh, timer);
-        }
-
-        internal PrinterAuditData[] A(IPAddress address, AuditField[] fields, ref CacheItem item, bool refresh, Timer timer)
         {
             SnmpSession session = this.OpenSession(address, ref item);
             if (session == null)
@@ -135,7 +129,7 @@ namespace Zenvivia.Printing
                     return session;
                 }
             }
-            WriteTrace.A(this.logger, "No SNMP answer from " + address);
+            WriteTrace.Write(this.logger, "No SNMP answer from " + address);
             return null;
         }
 

@@ -33,21 +33,6 @@ namespace Zenvivia.Printing
             return field == AuditField.All ? (AuditField[])fields.Clone() : fields.Where(f => f == field).ToArray();
         }
 
-        public static int GetFieldIndex(AuditField field)
-        {
-            return A(field);
-        }
-
-        public static object ConvertTo(object value, Type type)
-        {
-            return A(value, type);
-        }
-
-        public static string DecodeOctetString(string value, Encoding encoding)
-        {
-            return A(value, encoding);
-        }
-
         /// <summary>Text of a hex string ("0x4142", "41 42" or "41:42"); text that is not hex stays as it is.</summary>
         public static string DecodeHexString(string hex)
         {

@@ -22,7 +22,7 @@ namespace Zenvivia.Printing
         internal static Dictionary<string, string[]> commonCopierProps = new Dictionary<string, string[]>();
         public static readonly string EmbeddedDataResourcePrefix = "Zenvivia.Printing.";
         /// <summary>
-        /// Every type listed here is loaded by A(string), and its suffix is appended directly to
+        /// Every type listed here is loaded by LoadRuntimeData, and its suffix is appended directly to
         /// the base path.
         /// </summary>
         private static Dictionary<PrinterManager.RuntimeDataType, string> fileSuffices = new Dictionary<PrinterManager.RuntimeDataType, string>();
@@ -76,15 +76,15 @@ namespace Zenvivia.Printing
         /// <summary>
         /// Rounds only the fractional part of a double or float, away from zero, and keeps the
         /// integral part as is; any other type is returned unchanged. A float comes back as a
-        /// double. For example, with d = 1, 2.25 gives 2.3 and -2.25 gives -2.3.
+        /// double. For example, with decimals = 1, 2.25 gives 2.3 and -2.25 gives -2.3.
         /// </summary>
-        public static object A(object c, int d)
+        public static object RoundFraction(object value, int decimals)
         {
-            if (c != null)
+            if (value != null)
             {
-                if (c.GetType() == typeof(double) || c.GetType() == typeof(float))
+                if (value.GetType() == typeof(double) || value.GetType() == typeof(float))
                 {
-                    double number = Convert.ToDouble(c);
+                    double number = Convert.ToDouble(value);
                     long integralPart = (long)number;
                     string text = number.ToString();
                     string decimalSeparator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
@@ -94,23 +94,23 @@ namespace Zenvivia.Printing
                         fraction = text.Substring(text.IndexOf(decimalSeparator));
                     }
                     double fractionValue = Convert.ToDouble("0" + fraction);
-                    // Math.Round throws ArgumentOutOfRangeException unless d is between 0 and 15.
-                    double roundedFraction = Math.Round(fractionValue, d, MidpointRounding.AwayFromZero);
-                    c = integralPart + (number < 0 ? -roundedFraction : roundedFraction);
+                    // Math.Round throws ArgumentOutOfRangeException unless decimals is between 0 and 15.
+                    double roundedFraction = Math.Round(fractionValue, decimals, MidpointRounding.AwayFromZero);
+                    value = integralPart + (number < 0 ? -roundedFraction : roundedFraction);
                 }
             }
-            return c;
+            return value;
         }
 
         /// <summary>
         /// Rounds to one decimal. The value must be a double or float, because the unchanged result
         /// of any other type fails the cast to double.
         /// </summary>
-        internal static object A(object value)
+        internal static object RoundReading(object value)
         {
             if (value != null)
             {
-                double num = (double)A(value, 1);
+                double num = (double)RoundFraction(value, 1);
                 if (num == 65535.0)
                 {
                     return null;
@@ -130,15 +130,13 @@ namespace Zenvivia.Printing
         /// Rounding away from zero first makes a double or float going to int give 2.5 -&gt; 3.
         /// Convert.ChangeType on its own rounds to even and would give 2.
         /// </summary>
-        public static object A(object value, Type targetType)
+        public static object ConvertTo(object value, Type targetType)
         {
             if (value != null)
             {
-                object converted = value;
                 if (targetType == typeof(int) && (value.GetType() == typeof(double) || value.GetType() == typeof(float)))
                 {
-                    converted = A(value, 0);
-                    return Convert.ChangeType(converted, targetType);
+                    return Convert.ChangeType(RoundFraction(value, 0), targetType);
                 }
                 return Convert.ChangeType(value, targetType);
             }
@@ -149,7 +147,7 @@ namespace Zenvivia.Printing
         /// Each suffix is appended to basePath with no separator added, so basePath must already
         /// end with a directory separator or a file-name prefix. Missing files are skipped.
         /// </summary>
-        public static Dictionary<PrinterManager.RuntimeDataType, byte[]> A(string basePath)
+        public static Dictionary<PrinterManager.RuntimeDataType, byte[]> LoadRuntimeData(string basePath)
         {
             Dictionary<PrinterManager.RuntimeDataType, byte[]> dictionary = new Dictionary<PrinterManager.RuntimeDataType, byte[]>();
             foreach (PrinterManager.RuntimeDataType type in fileSuffices.Keys)
@@ -169,7 +167,6 @@ namespace Zenvivia.Printing
             // Callers get null rather than an empty dictionary when no file was found.
             if (dictionary.Count == 0)
             {
-                dictionary = null;
                 return null;
             }
             return dictionary;
@@ -180,7 +177,7 @@ namespace Zenvivia.Printing
         /// 32-byte digest always gives 44 characters. Changing the order, the encodings or the
         /// algorithm changes every stored hash. A null salt or password throws.
         /// </summary>
-        public static string A(string password, string salt)
+        public static string HashPassword(string password, string salt)
         {
             byte[] buffer;
             // num is fixed at 1, so only the hashing branch runs.
@@ -214,22 +211,20 @@ namespace Zenvivia.Printing
             return Convert.ToBase64String(buffer);
         }
 
-        public static string B()
+        public static string GetCallerInfo()
         {
-            string str = "";
             StackTrace trace = new StackTrace();
-            // Frame 0 is B itself, so frame 1 is the method that called it.
+            // Frame 0 is GetCallerInfo itself, so frame 1 is the method that called it.
             StackFrame frame = trace.GetFrame(1);
             string caller = Path.GetFileName(frame.GetFileName()) + (" +" + frame.GetFileLineNumber());
-            str = str + " Caller = " + caller;
-            return str;
+            return " Caller = " + caller;
         }
 
         /// <summary>
         /// Writes each UTF-8 byte as two uppercase hex digits. For example, "Aé" with "-" gives
         /// "41-C3-A9". An empty string gives "".
         /// </summary>
-        public static string C(string text, string separator)
+        public static string ToHexString(string text, string separator)
         {
             string str = "";
             byte[] bytes = Encoding.UTF8.GetBytes(text);
@@ -249,7 +244,7 @@ namespace Zenvivia.Printing
         /// Every "0x" is removed before parsing. numberStyles must allow hex specifiers for hex
         /// input, and more than 16 hex digits overflow a ulong.
         /// </summary>
-        public static byte[] A(string hex, NumberStyles numberStyles)
+        public static byte[] HexToBytes(string hex, NumberStyles numberStyles)
         {
             hex = hex.Replace("0x", "");
             ulong value = UInt64.Parse(hex, numberStyles);
@@ -264,18 +259,16 @@ namespace Zenvivia.Printing
         /// characters. For example, "0x41\x00010x42" gives "AB". If any part does not match,
         /// including lowercase digits or an empty string, the input is returned unchanged.
         /// </summary>
-        public static string anx(string value)
+        public static string DecodeHexCodes(string value)
         {
             string str = "";
-            string input = value;
-            foreach (string part in input.Split(new char[] { '\x0001' }))
+            foreach (string part in value.Split(new char[] { '\x0001' }))
             {
                 Regex regex = new Regex(@"^0x[0-9A-F]{2}$");
                 if (!regex.IsMatch(part))
                     return value;
 
-                int code = Convert.ToInt32(part, 0x10);
-                str = str + ((char)code);
+                str = str + (char)Convert.ToInt32(part, 0x10);
             }
             // Drops the first character repeatedly for as long as PrinterAuditData.SNstringRegex
             // matches the remaining string.
@@ -285,7 +278,7 @@ namespace Zenvivia.Printing
             return str;
         }
 
-        public static string A(string value, Encoding encoding)
+        public static string DecodeOctetString(string value, Encoding encoding)
         {
             string str = value;
             Regex regex = new Regex(@".+x([\d+,?]+x)+(?<Code>[0-9a-fA-F]{2})+");
@@ -315,24 +308,23 @@ namespace Zenvivia.Printing
         /// "abcd4142" gives 0x41 0x42. Input of four characters or fewer gives an empty array, and
         /// an odd count after index 4 throws.
         /// </summary>
-        public static byte[] anv(string hex)
+        public static byte[] ParseHexKey(string hex)
         {
             List<byte> list = new List<byte>();
             int num = 4;
             while (num < hex.Length)
             {
-                byte item = Convert.ToByte(hex.Substring(num, 2), 0x10);
-                list.Add(item);
+                list.Add(Convert.ToByte(hex.Substring(num, 2), 0x10));
                 num += 2;
             }
             return list.ToArray();
         }
 
         /// <summary>
-        /// Only string fields are changed. Serial_Number is decoded by anx with tabs removed, and
+        /// Only string fields are changed. Serial_Number is decoded by DecodeHexCodes with tabs removed, and
         /// then any string field equal to "0" becomes null.
         /// </summary>
-        public static void A(string fieldName, Type fieldType, ref object value)
+        public static void NormalizeFieldValue(string fieldName, Type fieldType, ref object value)
         {
             if (value != null)
             {
@@ -342,8 +334,7 @@ namespace Zenvivia.Printing
                     {
                         if (fieldName.Equals("Serial_Number"))
                         {
-                            string input = value.ToString();
-                            value = anx(input).Replace("\t", "");
+                            value = DecodeHexCodes(value.ToString()).Replace("\t", "");
                         }
                         if (value.ToString().Equals("0"))
                         {
@@ -355,7 +346,7 @@ namespace Zenvivia.Printing
             }
         }
 
-        public static string A(DataTable csvData, bool isHeaderNeeded)
+        public static string DataTableToCsv(DataTable csvData, bool isHeaderNeeded)
         {
             if (csvData == null)
             {
@@ -427,7 +418,7 @@ namespace Zenvivia.Printing
         /// group, including null ones. Names are padded to 30 characters. The dictionary serves
         /// only as a set of keys.
         /// </summary>
-        public static string A(PrinterAuditData auditPrinterData)
+        public static string FormatAuditData(PrinterAuditData auditPrinterData)
         {
             Dictionary<AuditField, string> dictionary = new Dictionary<AuditField, string>()
             {
@@ -480,14 +471,14 @@ namespace Zenvivia.Printing
             return (str + "\n");
         }
 
-        public static void A(SerializableDictionary<string, StuffedCartridge> cartridges, bool writeList)
+        public static void SaveStuffedCartridges(SerializableDictionary<string, StuffedCartridge> cartridges, bool writeList)
         {
             if (cartridges != null)
             {
                 string str = "";
                 if (!Directory.Exists(str))
                 {
-                    DirectoryInfo info = Directory.CreateDirectory(str);
+                    Directory.CreateDirectory(str);
                 }
                 XmlWriter xmlWriter = XmlWriter.Create(str + "abc.xml");
                 XmlSerializer serializer = new XmlSerializer(typeof(SerializableDictionary<string, StuffedCartridge>));
@@ -517,7 +508,7 @@ namespace Zenvivia.Printing
         /// <summary>
         /// Returns true when all three date fields are unset, or when printerData is null.
         /// </summary>
-        public static bool anz(PrinterAuditData printerData)
+        public static bool HasNoDateFields(PrinterAuditData printerData)
         {
             if (printerData != null)
             {
@@ -529,7 +520,7 @@ namespace Zenvivia.Printing
         /// <summary>
         /// Returns true when every listed cloud-print field is null, or when printerData is null.
         /// </summary>
-        public static bool B(PrinterAuditData printerData)
+        public static bool HasNoCloudPrintFields(PrinterAuditData printerData)
         {
             if (printerData != null)
             {
@@ -587,9 +578,7 @@ namespace Zenvivia.Printing
 
         public static string GetSourceCode(string url, int timeout)
         {
-            CurlHandler handler = new CurlHandler();
-            string sourceCode = handler.A(url, timeout, null);
-            return sourceCode;
+            return new CurlHandler().Request(url, timeout, null);
         }
 
         /// <summary>
@@ -597,11 +586,11 @@ namespace Zenvivia.Printing
         /// invalidDeviceSerialNumbers, does not contain "INDIVIDUAL LIMIT", and is not made only of
         /// X (any case) or only of 9. For example, "999999" and "ABC12" both fail.
         /// </summary>
-        public static bool any(string serialNumber)
+        public static bool IsValidSerialNumber(string serialNumber)
         {
             // The dictionary lookup is case-sensitive, so "Unknown" is not matched by the
             // "UNKNOWN" entry.
-            if (!string.IsNullOrWhiteSpace(serialNumber) && serialNumber.Length > 5 && !invalidDeviceSerialNumbers.ContainsKey(serialNumber) && !serialNumber.ToUpper().Contains("INDIVIDUAL LIMIT") && !A(serialNumber.ToUpper(), 'X') && !A(serialNumber, '9'))
+            if (!string.IsNullOrWhiteSpace(serialNumber) && serialNumber.Length > 5 && !invalidDeviceSerialNumbers.ContainsKey(serialNumber) && !serialNumber.ToUpper().Contains("INDIVIDUAL LIMIT") && !ConsistsOf(serialNumber.ToUpper(), 'X') && !ConsistsOf(serialNumber, '9'))
             {
                 return true;
             }
@@ -611,13 +600,11 @@ namespace Zenvivia.Printing
         /// <summary>
         /// An empty string returns true.
         /// </summary>
-        public static bool A(string text, char character)
+        public static bool ConsistsOf(string text, char character)
         {
-            string str = text;
-            for (int i = 0; i < str.Length; i++)
+            for (int i = 0; i < text.Length; i++)
             {
-                char current = str[i];
-                if (!current.Equals(character))
+                if (text[i] != character)
                 {
                     return false;
                 }
@@ -628,16 +615,15 @@ namespace Zenvivia.Printing
         /// <summary>
         /// Returns -1 when the field is not in PrinterAuditData.Values.
         /// </summary>
-        public static int A(AuditField field)
+        public static int GetFieldIndex(AuditField field)
         {
             return Array.IndexOf<AuditField>(PrinterAuditData.Values, field);
         }
 
-        internal static Type aoa(AuditField field)
+        internal static Type GetFieldType(AuditField field)
         {
-            // An index of -1 makes the array access below throw IndexOutOfRangeException.
-            int index = A(field);
-            return PrinterAuditData.bv[index];
+            // An index of -1 makes the array access throw IndexOutOfRangeException.
+            return PrinterAuditData.FieldTypes[GetFieldIndex(field)];
         }
     }
 }

@@ -2,7 +2,7 @@ namespace Zenvivia.Printing
 {
     internal static class WriteTrace
     {
-        internal static void A(Logger logger, string text)
+        internal static void Write(Logger logger, string text)
         {
             if (logger != null)
                 logger.Log(text);

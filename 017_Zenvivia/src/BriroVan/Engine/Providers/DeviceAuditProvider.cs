@@ -37,8 +37,7 @@ namespace BriroVan.Engine.Providers
         public string GetTableName()
         {
             string generator = Path.GetFileNameWithoutExtension(System.Environment.GetCommandLineArgs()[0]);
-            string tableName = string.Concat("a", generator, "_tbl_data");
-            return tableName;
+            return string.Concat("a", generator, "_tbl_data");
         }
 
         #endregion

@@ -1,6 +1,5 @@
-namespace A
+namespace Zenvivia.Printing
 {
-    using Zenvivia.Printing;
     using System;
     using System.Net;
     using System.Threading;
@@ -11,7 +10,7 @@ namespace A
     {
         private readonly IPAddress ipAddress;
         private readonly AuditField[] fields;
-        private readonly S results;
+        private readonly AuditResults results;
         private readonly ManualResetEvent resetEvent;
         private readonly PrinterManager printerManager;
         private readonly Thread thread;
@@ -22,7 +21,7 @@ namespace A
         private object syncRoot = new object();
         private int timeout;
 
-        internal AuditWorker(IPAddress ipaddress, AuditField[] fields, S results, ManualResetEvent resetEvent, PrinterManager printerManager, ref SerializableDictionary<IPAddress, CacheItem> cache, bool refresh, int timeout, Logger logger)
+        internal AuditWorker(IPAddress ipaddress, AuditField[] fields, AuditResults results, ManualResetEvent resetEvent, PrinterManager printerManager, ref SerializableDictionary<IPAddress, CacheItem> cache, bool refresh, int timeout, Logger logger)
         {
             this.ipAddress = ipaddress;
             this.fields = fields;
@@ -89,7 +88,7 @@ namespace A
                 // Fires first after timeout ms and then every 100 ms, setting resetEvent each time
                 // so a waiter is released even if the audit call never returns.
                 this.timer = new Timer(new TimerCallback(this.OnTimeout), null, this.timeout, 100);
-                array = this.printerManager.A(this.ipAddress, this.fields, ref item, this.refresh, this.timer);
+                array = this.printerManager.LiveAuditAll(this.ipAddress, this.fields, ref item, this.refresh, this.timer);
                 // Only a refreshed audit returning more than one entry replaces the cache entry;
                 // the lock serialises writes by other holders of the same dictionary.
                 if (this.refresh && ((array != null) && (array.Length > 1)))
@@ -102,8 +101,8 @@ namespace A
             }
             catch (ThreadAbortException exception)
             {
-                WriteTrace.A(this.logger, "Audit of " + this.ipAddress.ToString() + " timed out in " + this.timeout.ToString() + " ms");
-                WriteTrace.A(this.logger, Utilities.GetExceptionInfo(exception));
+                WriteTrace.Write(this.logger, "Audit of " + this.ipAddress.ToString() + " timed out in " + this.timeout.ToString() + " ms");
+                WriteTrace.Write(this.logger, Utilities.GetExceptionInfo(exception));
                 // The abort is raised again when this catch ends; the flag also keeps the
                 // reporting below from running on this path.
                 doImplicitEnd = false;
@@ -131,7 +130,7 @@ namespace A
                 try
                 {
                     // Errors from recording results are swallowed so resetEvent is still set.
-                    this.results.A(this.ipAddress, array);
+                    this.results.Add(this.ipAddress, array);
                 }
                 catch (Exception)
                 {

@@ -1,19 +1,18 @@
-namespace A
+namespace Zenvivia.Printing
 {
     using System.Net;
-    using Zenvivia.Printing;
 
     /// <summary>Collects the results of the audit workers and hands each on to the caller's callback.</summary>
-    internal sealed class S
+    internal sealed class AuditResults
     {
         private readonly PrinterManager.AuditDataCallback callback;
 
-        internal S(PrinterManager.AuditDataCallback callback)
+        internal AuditResults(PrinterManager.AuditDataCallback callback)
         {
             this.callback = callback;
         }
 
-        internal void A(IPAddress ipAddress, PrinterAuditData[] data)
+        internal void Add(IPAddress ipAddress, PrinterAuditData[] data)
         {
             lock (this)
             {
