@@ -390,7 +390,7 @@ namespace SyreVo.Service.Gateway.Service
             };
             File.WriteAllText(Path.Combine(configFilePath, "DatabaseConfiguration.json"), JsonConvert.SerializeObject(dbSettings, Formatting.Indented), Encoding.UTF8);
             GWResetEventModel resetObj = new GWResetEventModel();
-            ((ApplicationEventModel)resetObj).EventType = ApplicationEventType.GWResetDBSettings;
+            resetObj.EventType = ApplicationEventType.GWResetDBSettings;
             resetObj.ResetDb = true;
             File.WriteAllText(Path.Combine(configFilePath, "TerminateGW.json"), JsonConvert.SerializeObject(resetObj, Formatting.Indented), Encoding.UTF8);
             if (uninstallSyreVo)

@@ -498,12 +498,12 @@ namespace SyreVo.DataAccess.Data.Gateway.Converter
             {
                 int? operationsPort = (dataReader.IsDBNull(dataReader.GetOrdinal("operations_port"))) ? null : (int?)dataReader.GetInt32(dataReader.GetOrdinal("operations_port"));
                 int? webPort = (dataReader.IsDBNull(dataReader.GetOrdinal("web_port"))) ? null : (int?)dataReader.GetInt32(dataReader.GetOrdinal("web_port"));
-                int? kfsfconpor = (dataReader.IsDBNull(dataReader.GetOrdinal("dordalix_connection_port"))) ? null : (int?)dataReader.GetInt32(dataReader.GetOrdinal("dordalix_connection_port"));
+                int? dordalixConnectionPort = (dataReader.IsDBNull(dataReader.GetOrdinal("dordalix_connection_port"))) ? null : (int?)dataReader.GetInt32(dataReader.GetOrdinal("dordalix_connection_port"));
                 return new GatewayPorts
                 {
                     OperationsPort = operationsPort,
                     WebPort = webPort,
-                    DordalixConnectionPort = kfsfconpor
+                    DordalixConnectionPort = dordalixConnectionPort
                 };
             }
 

@@ -30,21 +30,21 @@ namespace SyreVo.Service.Gateway.DORDALIXSync.Jobs
 
         private async Task RasieGWMaintenaceEvent()
         {           
-            var csp = new GWMaintenanceRestartEventModel();
-            csp.EventType = ApplicationEventType.GWMaintenanceRestart;
-            csp.ResetGateway = true;
-            var csp1 = new ApplicationEvent()
+            var eventModel = new GWMaintenanceRestartEventModel();
+            eventModel.EventType = ApplicationEventType.GWMaintenanceRestart;
+            eventModel.ResetGateway = true;
+            var applicationEvent = new ApplicationEvent()
             {
                 EventType = ApplicationEventType.GWMaintenanceRestart,
 
                 EventArgs = new ApplicationEventArgs()
                 {
-                    Value = JsonConvert.SerializeObject(csp)
+                    Value = JsonConvert.SerializeObject(eventModel)
                 }
             };
             var ruleManager = await IoC.Instance().Get<IRuleManagerClient>().GetServiceEndpoint();
             string url = RuleRoutes.TaskRouteHelper(ruleManager.ToString(), $"events/report");
-            var response = await PostHelper.PostRequest(url, csp1);
+            var response = await PostHelper.PostRequest(url, applicationEvent);
            
         }               
     }
