@@ -200,7 +200,7 @@ namespace SyreVo.Service.Gateway.Service
 
         public GWProxy GetSinglePointProxy()
         {
-            int port = IoC.Instance().Get<IOptions<AppSettings>>()?.Value?.DORDALIXConnectionPort ?? 8081;
+            int port = IoC.Instance().Get<IOptions<AppSettings>>()?.Value?.DORDALIXConnectionPort ?? StoneService.DEFAULT_PROXY_PORT;
             return new GWProxy(new Uri($"http://127.0.0.1:{port}"), null, null);
         }
 

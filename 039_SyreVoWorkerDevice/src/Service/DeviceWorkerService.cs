@@ -621,7 +621,7 @@ namespace SyreVo.Worker.Device.Service
         {
             try
             {
-                return (await controller.GetPropertyAsync(60148, new Hashtable()) as RequestResult)?.IntegerValue == 1;
+                return (await controller.GetPropertyAsync(DeviceControllerProperties.DEV_DEVICE_AGENT_SUPPORTED, new Hashtable()) as RequestResult)?.IntegerValue == 1;
             }
             catch (Exception ex)
             {
@@ -637,7 +637,7 @@ namespace SyreVo.Worker.Device.Service
             {
                 try
                 {
-                    var result = await controller.GetPropertyAsync(60018, new Hashtable()) as RequestResult;
+                    var result = await controller.GetPropertyAsync(DeviceControllerProperties.DEV_TDRSENABLEDCONNECTIONMODE, new Hashtable()) as RequestResult;
                     if (result == null || result.isError())
                     {
                         _logger.SecureLogError($"GetDeviceDAVersion: {controller.IpAddress:secure}|{modelName}: An error occurred during reading tdrsConnectionMode: {result?.getError()}");
@@ -668,7 +668,7 @@ namespace SyreVo.Worker.Device.Service
                 // Third phase of 4.1.0 flow - currently it can be awared about Device Agent and Mobilr Agent
                 try
                 {
-                    var result = await controller.GetPropertyAsync(60032, new Hashtable());
+                    var result = await controller.GetPropertyAsync(DeviceControllerProperties.WS_SOAP_EXTAGENTTYPE, new Hashtable());
 
                     if (result is RequestResult rResult)
                     {
@@ -694,7 +694,7 @@ namespace SyreVo.Worker.Device.Service
             ConnectionModeEnum? deviceAgentConnectionMode = null;
             try
             {
-                var result = await controller.GetPropertyAsync(60018, new Hashtable());
+                var result = await controller.GetPropertyAsync(DeviceControllerProperties.DEV_TDRSENABLEDCONNECTIONMODE, new Hashtable());
                 if (result is RequestResult reqResult && reqResult.IsSuccess() && reqResult.StringValue != null)
                 {
                     if (reqResult.StringValue.Equals("Manage"))
@@ -775,7 +775,7 @@ namespace SyreVo.Worker.Device.Service
             systemTable["snmp-retry"] = Math.Max(3, connectionParams.SnmpRetries);
             systemTable["snmp-timeout"] = Math.Max(15000, timeout);
             ConnectionType? connectionType = null;
-            string systemDescription = (await controller.GetPropertyAsync(5042, systemTable) as RequestResult)?.StringValue;
+            string systemDescription = (await controller.GetPropertyAsync(DeviceControllerProperties.DEV_SYSTEM_DESCRIPTION, systemTable) as RequestResult)?.StringValue;
             this._logger.SecureLogError($"GetDeviceConnectionType: {connectionParams.IpAddress:secure}: System Descryption: {systemDescription:secure}");
             if (!string.IsNullOrEmpty(systemDescription))
             {

@@ -1,7 +1,6 @@
 namespace KDM.AccessDevice.DeviceController
 {
-    /// <summary>Ids of the device properties that the controllers read (identity, status, consumables, alerts, counters).
-    /// Ids under 5300 are the ones the callers also name by number (5003 model, 5016 MAC, 5021 host name ...).</summary>
+    /// <summary>Ids of the device properties that the controllers read (identity, status, consumables, alerts, counters).</summary>
     public static class DPROP
     {
         public const int KDMPGetDeviceModelName = 5003;

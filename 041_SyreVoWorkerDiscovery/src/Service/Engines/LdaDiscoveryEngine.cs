@@ -46,9 +46,9 @@ namespace SyreVo.Worker.Discovery.Service.Engines
                     SerialNumber = serialNumber,
                     Firmware = new DeviceFirmware(),
 
-                    BrandName = await getter.GetString(5041),
-                    MACAddress = await getter.GetString(5016),
-                    OemBrandName = await getter.GetString(5117),
+                    BrandName = await getter.GetString(DPROP.KDMPGetDeviceManufacturer),
+                    MACAddress = await getter.GetString(DPROP.KDMPGetDeviceMACAddress),
+                    OemBrandName = await getter.GetString(DPROP.KDMPGetDeviceVendorName),
                 };
 
                 var isJalrovik = DiscoveryHelper.IsJalrovik(device.BrandName);
@@ -77,16 +77,16 @@ namespace SyreVo.Worker.Discovery.Service.Engines
                     continue;
                 }
 
-                device.BaseModelName = await getter.GetString(5004);
-                device.ModelName = await getter.GetString(5003);
+                device.BaseModelName = await getter.GetString(DPROP.KDMPGetDeviceModelName2);
+                device.ModelName = await getter.GetString(DPROP.KDMPGetDeviceModelName);
                 device.IpAddress = controller.IpAddress;
                 device.SortableIpAddress = OBROVIK.Utility.Common.Common.IpHelper.GetConvertedIpAddress(ipAddress);
                 device.Status = await controller.GetDeviceStatusAsync();
-                device.HostName = await getter.GetString(5021);
-                device.Firmware.SystemFirmware = await getter.GetString(5014);
-                device.Firmware.EngineFirmware = await getter.GetString(5015);
-                device.IsDuplexSupported = await getter.GetString(5187) != null;
-                device.IsColorSupported = await getter.GetString(5006) != null;
+                device.HostName = await getter.GetString(DPROP.KDMPGetDeviceDNSHostName);
+                device.Firmware.SystemFirmware = await getter.GetString(DPROP.KDMPGetDeviceFirmwareVersion);
+                device.Firmware.EngineFirmware = await getter.GetString(DeviceControllerProperties.DEV_ENGINEFIRMWARE);
+                device.IsDuplexSupported = await getter.GetString(DPROP.KDMPGetDuplex) != null;
+                device.IsColorSupported = await getter.GetString(DPROP.KDMPGetDeviceType) != null;
 
 
                 var discoveredInfo = new DiscoveredDeviceInfo

@@ -312,7 +312,7 @@ namespace SyreVo.Worker.Discovery.Service.Engines.Jalrovik
                 adaptorParams.AdaptorSoapParams.VersionSystem = string.IsNullOrEmpty(firmwareVersionProp) ? string.Empty : firmwareVersionProp.Substring(firmwareVersionProp.IndexOf('.') + 1);
                 var modelController = DeviceController.GetController(controllerModelName, adaptorParams);
                 var requestResult = await modelController.GetPropertyAsync(DeviceControllerProperties.DEV_SYSTEMFIRMWARE, additionalParams) as RequestResult;
-                if (requestResult.getError() == 8002)
+                if (requestResult.getError() == RequestResult.ERROR_UNKNOWN_MODEL)
                 {
                     this.logger.SecureLogError($"InitializeDevice: {ipAddress:secure}|{basedModelName}|{modelName}: We got an invalid model specific controller [{controllerModelName}], continue to use jalrovik-generic controller instead");
                 }
@@ -562,7 +562,7 @@ namespace SyreVo.Worker.Discovery.Service.Engines.Jalrovik
             RequestResult hostNameResult;
             try
             {
-                hostNameResult = (RequestResult)await deviceController.GetPropertyAsync(5021); // Host Name property id
+                hostNameResult = (RequestResult)await deviceController.GetPropertyAsync(DPROP.KDMPGetDeviceDNSHostName);
                 device.HostName = hostNameResult.StringValue;
             }
             catch (Exception exception)
