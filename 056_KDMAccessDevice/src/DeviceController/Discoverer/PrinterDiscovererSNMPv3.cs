@@ -6,8 +6,7 @@ using KDM.AccessDevice.DeviceController.Core.Adaptors.Snmp;
 namespace KDM.AccessDevice.DeviceController.Discoverer
 {
     /// <summary>
-    /// Local-segment printer discovery over SNMP v3. The SNMP library of this tree speaks v1/v2c only
-    /// (notes-snmp.md), so no v3 probe is sent and none are found.
+    /// Local-segment printer discovery over SNMP v3: no v3 probe is sent, so none are found.
     /// </summary>
     public static class PrinterDiscovererSNMPv3
     {
