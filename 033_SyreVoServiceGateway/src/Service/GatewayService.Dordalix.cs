@@ -39,8 +39,7 @@ using DiscoveryRoutes = SyreVo.Utility.Communication.Routes.Discovery;
 namespace SyreVo.Service.Gateway.Service
 {
     /// <summary>
-    /// The members of IGatewayService that no other part holds: DORDALIX agent/device/package calls, discovery settings,
-    /// log packages and the plain data-access pass-throughs.
+    /// DORDALIX agent/device/package calls, discovery settings, log packages and the plain data-access pass-throughs.
     /// </summary>
     public partial class GatewayService : IGatewayService
     {
