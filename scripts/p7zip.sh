@@ -1,6 +1,6 @@
 #!/bin/bash
-# Installs 7za (Debian's p7zip-full), the archive tool that the Update program (025) and the
-# auto-update job (027) run to extract an update package. Run as root; safe to run again.
+# Installs 7za (Debian's p7zip-full), the archive tool that the Update program (SyreVo.Main.Update) and the
+# auto-update job (SyreVo.Recovery.AutoUpdate) run to extract an update package. Run as root; safe to run again.
 set -e
 if ! command -v 7za >/dev/null 2>&1; then
     apt-get update -qq

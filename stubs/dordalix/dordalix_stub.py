@@ -1,8 +1,8 @@
 #!/usr/bin/env python3
 # DORDALIX stand-in: a plain local replacement for the remote management server that the gateway
 # registers with and syncs from (the real server commands other machines and is not rebuilt).
-# It answers, on 127.0.0.1 only, the routes that 037's KFSGWClient and 025's DordalixClient call,
-# with XML bodies as those clients serialize them (038 TMMSHttpInterface models). It keeps what it
+# It answers, on 127.0.0.1 only, the routes that SyreVo.Utility.Communication's KFSGWClient and SyreVo.Main.Update's DordalixClient call,
+# with XML bodies as those clients serialize them (SyreVo.Utility.DomainModel TMMSHttpInterface models). It keeps what it
 # receives in memory and shows it to tests under /_stub/... (see the routes at the end).
 # Standard library only. Start:  python3 stubs/dordalix/dordalix_stub.py --help
 import argparse

@@ -1,6 +1,6 @@
 #!/usr/bin/env python3
 """Printer stand-in, registration side (not the printers' code): the web login forms and SOAP services that
-SyreVo's device registration (022 SyreVo.AccessDevice.DeviceRegistration) calls on a printer, for the two SNMP
+SyreVo's device registration (SyreVo.AccessDevice.DeviceRegistration) calls on a printer, for the two SNMP
 printer stand-ins of start.sh (127.0.0.11, 127.0.0.12).
 
 Per printer address it listens on

@@ -1,4 +1,4 @@
-// STAND-IN for WMI (see StandInHost.cs): option holders of the calls 043 makes.
+// STAND-IN for WMI (see StandInHost.cs): option holders of the calls SyreVo.Worker.LocalAgentManagement makes.
 namespace System.Management
 {
     public class ConnectionOptions

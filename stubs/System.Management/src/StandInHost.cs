@@ -1,5 +1,5 @@
-// STAND-IN (not the real WMI): the Windows host that 043 reaches through WMI is not here. This plain stand-in answers the
-// few classes 043 uses for a host on this machine:
+// STAND-IN (not the real WMI): the Windows host that SyreVo.Worker.LocalAgentManagement reaches through WMI is not here. This plain stand-in answers the
+// few classes SyreVo.Worker.LocalAgentManagement uses for a host on this machine:
 // Win32_ComputerSystem (Name = this machine's name), Win32_OperatingSystem (WindowsDirectory), Win32_Process.Create
 // (ReturnValue 0 and a process id when the program named on the command line exists, 9 = path not found; the program is
 // not run: it is a Windows setup), StdRegProv EnumKey/GetStringValue (an empty registry: no application installed) and

@@ -8,7 +8,7 @@ using Xunit;
 namespace SyreVo.Tests.AutoUpdate
 {
     /// <summary>
-    /// 028 POST auto-update/settings refuses a check time that is not HH:mm before anything is posted or stored
+    /// SyreVo.Recovery.AutoUpdateService POST auto-update/settings refuses a check time that is not HH:mm before anything is posted or stored
     /// (no service is needed for that path).
     /// </summary>
     public class AutoUpdateControllerTests

@@ -9,7 +9,7 @@ using Xunit;
 namespace SyreVo.Tests.Data
 {
     /// <summary>
-    /// Runs 023's data access against gwdb on the local Firebird server (scripts/firebird.sh).
+    /// Runs SyreVo.DataAccess.Data's data access against gwdb on the local Firebird server (scripts/firebird.sh).
     /// </summary>
     [Collection("Database")]
     public class TmmsIntegrationDataAccessTests

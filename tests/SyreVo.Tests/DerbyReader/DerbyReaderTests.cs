@@ -16,7 +16,7 @@ namespace SyreVo.Tests.DerbyReader
                 dir = dir.Parent;
             string tmmsDb = Path.Combine(dir.FullName, "stubs", "javagw", "TMMSDB");
 
-            // as 033's JavaGwService.ReadJavaGwSettings calls it
+            // as SyreVo.Service.Gateway's JavaGwService.ReadJavaGwSettings calls it
             var method = Assembly.Load("SyreVo.Service.DerbyReader").GetType("SyreVo.Service.DerbyReader.DerbyReader").GetMethod("GetJavaGWSettings");
             var settings = (Dictionary<string, string>)method.Invoke(null, new object[] { tmmsDb });
 

@@ -26,7 +26,7 @@ using SyreVoDeviceDataAccess = SyreVo.DataAccess.Data.Device.DeviceDataAccess;
 namespace SyreVo.Tests.Device
 {
     /// <summary>
-    /// 039 device worker and 030 device service over gwdb with printer stand-in 1 (127.0.0.11, community "public";
+    /// SyreVo.Worker.Device device worker and SyreVo.Service.Device device service over gwdb with printer stand-in 1 (127.0.0.11, community "public";
     /// stubs/printers/start.sh) stored as an unregistered device.
     /// </summary>
     [Collection("Database")]

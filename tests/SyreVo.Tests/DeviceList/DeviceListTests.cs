@@ -13,7 +13,7 @@ using Xunit;
 namespace SyreVo.Tests.DeviceList
 {
     /// <summary>
-    /// The device list query (023, what 011's device-list/devices answers from) over devices a test inserts into gwdb.
+    /// The device list query (SyreVo.DataAccess.Data, what SyreVo.Service.DeviceList's device-list/devices answers from) over devices a test inserts into gwdb.
     /// </summary>
     [Collection("Database")]
     public class DeviceListTests

@@ -9,7 +9,7 @@ using Xunit;
 namespace SyreVo.Tests.Gateway
 {
     /// <summary>
-    /// The store of a DORDALIX agent device (033 BackDoorEntryForAgentDevices -> 050 InsertOrUpdate) on gwdb.
+    /// The store of a DORDALIX agent device (SyreVo.Service.Gateway BackDoorEntryForAgentDevices -> OBROVIK.DataAccess.Data InsertOrUpdate) on gwdb.
     /// </summary>
     [Collection("Database")]
     public class GatewayDeviceDataAccessTests

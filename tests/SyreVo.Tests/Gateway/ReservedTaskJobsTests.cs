@@ -27,7 +27,7 @@ using Xunit;
 namespace SyreVo.Tests.Gateway
 {
     /// <summary>
-    /// 033's reserved task jobs, run as the scheduler fires them, on gwdb with printer stand-in 1 (127.0.0.11) stored as
+    /// SyreVo.Service.Gateway's reserved task jobs, run as the scheduler fires them, on gwdb with printer stand-in 1 (127.0.0.11) stored as
     /// device "rtjob-1"; files come from the DORDALIX stand-in, which also receives each device's progress.
     /// </summary>
     [Collection("Database")]

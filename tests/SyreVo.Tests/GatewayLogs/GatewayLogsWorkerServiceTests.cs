@@ -10,7 +10,7 @@ using Xunit;
 
 namespace SyreVo.Tests.GatewayLogs
 {
-    /// <summary>042: the gateway's log files (log/ beside the working directory) are found and packed into the agent-log zip.</summary>
+    /// <summary>SyreVo.Worker.GatewayLogs: the gateway's log files (log/ beside the working directory) are found and packed into the agent-log zip.</summary>
     public class GatewayLogsWorkerServiceTests
     {
         [Fact]

@@ -18,7 +18,7 @@ using Xunit;
 
 namespace SyreVo.Tests.GatewayLogs
 {
-    /// <summary>033's agent and audit log submission jobs: 042 finds and zips the logs and 037 uploads them to the DORDALIX stand-in.</summary>
+    /// <summary>SyreVo.Service.Gateway's agent and audit log submission jobs: SyreVo.Worker.GatewayLogs finds and zips the logs and SyreVo.Utility.Communication uploads them to the DORDALIX stand-in.</summary>
     [Collection("Database")]
     public class LogSubmissionJobsTests
     {

@@ -25,7 +25,7 @@ using Xunit;
 namespace SyreVo.Tests.LocalAgent
 {
     /// <summary>
-    /// 034/043 over gwdb: the discovery, install and credential jobs as the worker endpoint and the API run them; the Windows
+    /// SyreVo.Service.LocalAgentManagement/SyreVo.Worker.LocalAgentManagement over gwdb: the discovery, install and credential jobs as the worker endpoint and the API run them; the Windows
     /// host is this machine through the WMI stand-in (stubs/System.Management).
     /// </summary>
     [Collection("Database")]

@@ -27,7 +27,7 @@ using Xunit;
 namespace SyreVo.Tests.MasterModules
 {
     /// <summary>
-    /// 007's clustering controller over gwdb's "ClusterInstance" table and the log folder of the working directory.
+    /// OBROVIK.Service.Clustering's clustering controller over gwdb's "ClusterInstance" table and the log folder of the working directory.
     /// </summary>
     [Collection("Database")]
     public class ClusteringTests

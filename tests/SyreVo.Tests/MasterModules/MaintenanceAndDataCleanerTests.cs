@@ -39,7 +39,7 @@ using Xunit;
 namespace SyreVo.Tests.MasterModules
 {
     /// <summary>
-    /// 004's maintenance job and 010's data-cleaner job, run as the scheduler runs them, over gwdb.
+    /// OBROVIK.Service.Maintenance's maintenance job and SyreVo.Service.DataCleaner's data-cleaner job, run as the scheduler runs them, over gwdb.
     /// </summary>
     [Collection("Database")]
     public class MaintenanceAndDataCleanerTests

@@ -18,7 +18,7 @@ using Xunit;
 namespace SyreVo.Tests.Settings
 {
     /// <summary>
-    /// 035's settings controller over gwdb (scripts/firebird.sh): the signed-in user's settings and the connection mode.
+    /// SyreVo.Service.Settings's settings controller over gwdb (scripts/firebird.sh): the signed-in user's settings and the connection mode.
     /// </summary>
     [Collection("Database")]
     public class SettingsControllerTests

@@ -13,8 +13,8 @@ using Xunit;
 namespace SyreVo.Tests.Tasks
 {
     /// <summary>
-    /// The task manager's store on gwdb: an immediate (not persistent) post task is kept where 023 looks for the last post
-    /// of a device, from which 030 decides what to post again after a poll.
+    /// The task manager's store on gwdb: an immediate (not persistent) post task is kept where SyreVo.DataAccess.Data looks for the last post
+    /// of a device, from which SyreVo.Service.Device decides what to post again after a poll.
     /// </summary>
     [Collection("Database")]
     public class TaskManagerDataAccessTests

@@ -24,7 +24,7 @@ using Xunit;
 namespace SyreVo.Tests.TmmsIntegration
 {
     /// <summary>
-    /// 044's alert posting skips a device whose alerts did not change since the last successful post; an alert polled
+    /// SyreVo.Worker.EvriZa's alert posting skips a device whose alerts did not change since the last successful post; an alert polled
     /// after it (stored through the KDM device worker) makes the post go on to the registration check.
     /// </summary>
     [Collection("Database")]

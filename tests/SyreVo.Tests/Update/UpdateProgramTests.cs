@@ -14,7 +14,7 @@ using Xunit;
 namespace SyreVo.Tests.Update
 {
     /// <summary>
-    /// Runs the Update program (025) in a temporary install (lib/ as working directory, conf/ from the repository)
+    /// Runs the Update program (SyreVo.Main.Update) in a temporary install (lib/ as working directory, conf/ from the repository)
     /// against the DORDALIX stand-in and gwdb (scripts/firebird.sh); packages are built by
     /// stubs/dordalix/make_package.sh (7za: scripts/p7zip.sh).
     /// </summary>

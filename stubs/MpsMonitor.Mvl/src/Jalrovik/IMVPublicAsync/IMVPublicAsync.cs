@@ -1,5 +1,5 @@
 // Stand-in for MpsMonitor.Mvl (not served on NuGet), written for SyreVo: the public asynchronous entry point
-// and the device / result contracts that 021 uses.
+// and the device / result contracts that SyreVo.AccessDevice.Competitor uses.
 using System;
 using System.Collections;
 using System.Threading;

@@ -1,8 +1,0 @@
-namespace OBROVIK.Utility.DomainModel.ImportKna
-{
-    /// <summary>Import state of a device's data (033 marks devices taken over from the DORDALIX device list as Finished).</summary>
-    public enum Status
-    {
-        Finished
-    }
-}

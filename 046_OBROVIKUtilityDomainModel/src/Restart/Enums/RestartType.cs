@@ -1,9 +1,0 @@
-namespace OBROVIK.Utility.DomainModel.Restart.Enums
-{
-    /// <summary>How a device is restarted (033 reserved restart task: soft = Clear, reset = Reset).</summary>
-    public enum RestartType
-    {
-        Clear,
-        Reset
-    }
-}

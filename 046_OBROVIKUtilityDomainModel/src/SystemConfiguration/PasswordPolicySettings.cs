@@ -1,7 +1,0 @@
-namespace OBROVIK.Utility.DomainModel.SystemConfiguration
-{
-    /// <summary>Password policy of the local users (returned by 033 GetPasswordPolicySettings; no member is read by any caller).</summary>
-    public class PasswordPolicySettings
-    {
-    }
-}

@@ -1,9 +1,0 @@
-namespace OBROVIK.Utility.Common.Email.Abstract
-{
-    /// <summary>
-    /// Registered by the auto-update activator (028); no member of it is called in the tree.
-    /// </summary>
-    public interface IEmailSender
-    {
-    }
-}
