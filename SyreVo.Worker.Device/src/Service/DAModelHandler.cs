@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
-using System.Xml.XPath;
 
 #endregion
 
@@ -19,7 +18,6 @@ namespace SyreVo.Worker.Device.Service
     {
         #region Private Static Variables
 
-        private const string SEARCH_MODEL_STRING = "//model[@name='{0}']";
         private static readonly string MODEL_GROUPS_FILE_NAME = Path.Combine("Conf", "DAModelListSupport.xml");
         private static DAModelHandler Instance;
 

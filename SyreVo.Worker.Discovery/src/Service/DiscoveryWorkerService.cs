@@ -93,10 +93,10 @@ namespace SyreVo.Worker.Discovery.Service
                     engine = engineName ?? engine;
 
                     if (operationProgressUpdateCallback != null)
-                    await operationProgressUpdateCallback.Invoke(new OperationProgressDetails()
-                    {
-                        Progress = discoveryDetails.AutoRegistration ? OperationProgressState.important : OperationProgressState.ImportantDownload
-                    });
+                        await operationProgressUpdateCallback.Invoke(new OperationProgressDetails()
+                        {
+                            Progress = discoveryDetails.AutoRegistration ? OperationProgressState.important : OperationProgressState.ImportantDownload
+                        });
 
                     devices.RemoveAll(x =>
                     {

@@ -290,27 +290,27 @@ namespace SyreVo.Worker.LocalAgentManagement.Service
             {
                 connection.Connect();
 
-            string targetPackagePath;
-            if (isLocal)
-            {
-                targetPackagePath = Path.Combine(Path.GetTempPath(), ldaPackageFileName);
-                try
+                string targetPackagePath;
+                if (isLocal)
                 {
-                    File.Copy(packagePath, targetPackagePath, true);
+                    targetPackagePath = Path.Combine(Path.GetTempPath(), ldaPackageFileName);
+                    try
+                    {
+                        File.Copy(packagePath, targetPackagePath, true);
+                    }
+                    catch
+                    {
+                        targetPackagePath = packagePath;
+                    }
                 }
-                catch
+                else
                 {
-                    targetPackagePath = packagePath;
-                }
-            }
-            else
-            {
-                targetPackagePath = Path.Combine(connection.GetWindowsDirPath(), "Temp", ldaPackageFileName);
+                    targetPackagePath = Path.Combine(connection.GetWindowsDirPath(), "Temp", ldaPackageFileName);
 
-                OperationStatusInfo? copyStatus = CopyMsiToHost($@"\\{ip}\ADMIN$\Temp", credentials);
-                if (copyStatus.HasValue)
-                    return (OperationStatusInfo)copyStatus;
-            }
+                    OperationStatusInfo? copyStatus = CopyMsiToHost($@"\\{ip}\ADMIN$\Temp", credentials);
+                    if (copyStatus.HasValue)
+                        return (OperationStatusInfo)copyStatus;
+                }
 
                 intermediateProgressReport(2);
                 uint? uninstallationStatusCode = null;
