@@ -90,7 +90,7 @@ namespace SyreVo.Worker.EvriZa.Services
 
                 ClientRequestSettings clientRequestSettings = _gatewayService.GetClientRequestSettings();
 
-                if (!string.IsNullOrEmpty(registrationSettings.DaSettings?.ProxySettings?.HostName)
+                if (!string.IsNullOrEmpty(registrationSettings.DaSettings.ProxySettings?.HostName)
                     && !registrationSettings.DaSettings.ProxySettings.Port.HasValue)
                 {
                     _logger.LogError("RegisterDevice(): Proxy port is not set");

@@ -4,7 +4,7 @@ using OBROVIK.Utility.DomainModel.LicenseActivation;
 namespace OBROVIK.DataAccess.Data.Abstract
 {
     /// <summary>
-    /// Activated licensed features. Only OBROVIK.Utility.LicensedFeatureSupport LicensedFeatureSupport uses it, and nothing registers that: no implementation.
+    /// Activated licensed features. Only OBROVIK.Utility.LicensedFeatureSupport uses it, and nothing registers that: no implementation.
     /// </summary>
     public interface ILicenseFeatureDataAccess
     {

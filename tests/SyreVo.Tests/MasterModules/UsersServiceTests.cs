@@ -20,7 +20,7 @@ using Xunit;
 namespace SyreVo.Tests.MasterModules
 {
     /// <summary>
-    /// OBROVIK.Service.Users's users-service controller over its service and the "User" table of gwdb.
+    /// The users-service controller (OBROVIK.Service.Users) over its service and the "User" table of gwdb.
     /// </summary>
     [Collection("Database")]
     public class UsersServiceTests : IDisposable

@@ -21,7 +21,7 @@ using Xunit;
 namespace SyreVo.Tests.Users
 {
     /// <summary>
-    /// OBROVIK.UI.ApiGate's authentication as Startup configures it: HTTP Basic credentials checked by OBROVIK.Service.Users's UserService against gwdb's "User" table.
+    /// OBROVIK.UI.ApiGate's authentication as Startup configures it: HTTP Basic credentials checked by the UserService of OBROVIK.Service.Users against gwdb's "User" table.
     /// </summary>
     [Collection("Database")]
     public class ApiAuthenticationTests : IDisposable
