@@ -1,5 +1,8 @@
+using System;
+using System.IO;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Logging.Abstractions;
+using SyreVo.Recovery.AutoUpdate.Package.Extractor;
 using SyreVo.Recovery.AutoUpdateService.Controllers;
 using SyreVo.Utility.DomainModel.Gateway;
 using SyreVo.Utility.DomainModel.Gateway.TMMSHttpInterface.Enum;
@@ -9,7 +12,7 @@ namespace SyreVo.Tests.AutoUpdate
 {
     /// <summary>
     /// SyreVo.Recovery.AutoUpdateService POST auto-update/settings refuses a check time that is not HH:mm before anything is posted or stored
-    /// (no service is needed for that path).
+    /// (no service is needed for that path); the package extractor (7za: scripts/p7zip.sh) refuses a package it cannot unpack.
     /// </summary>
     public class AutoUpdateControllerTests
     {
@@ -30,6 +33,17 @@ namespace SyreVo.Tests.AutoUpdate
             }).Result;
 
             Assert.Equal("check time must be HH:mm", Assert.IsType<BadRequestObjectResult>(result).Value);
+        }
+
+        [Fact]
+        public void CorruptPackageIsNotReportedAsExtracted()
+        {
+            string folder = Directory.CreateTempSubdirectory("autoupdate").FullName;
+            string package = Path.Combine(folder, "package.7z");
+            File.WriteAllText(package, "not an archive");
+
+            Assert.Throws<Exception>(() => new PackageExtractor(NullLogger<PackageExtractor>.Instance).ExtractPackage(package, Path.Combine(folder, "package")));
+            Directory.Delete(folder, true);
         }
     }
 }

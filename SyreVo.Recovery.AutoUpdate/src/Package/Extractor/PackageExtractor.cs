@@ -69,6 +69,11 @@ namespace SyreVo.Recovery.AutoUpdate.Package.Extractor
                     throw new Exception("Failed to unpack the package using 7za within 10 minutes timeout.");
                 }
 
+                if (p.ExitCode != 0)
+                {
+                    throw new Exception($"7za failed to unpack the package, exit code {p.ExitCode}.");
+                }
+
                 _log.LogDebug("Package has been extracted to: [{0}]", destinationFolder);
             }
             catch (Exception ex)
