@@ -7,6 +7,7 @@ using KDM.AccessDevice.DeviceController.Discoverer;
 using KDM.Service.DeviceSettingsCore.DeviceSettingsExtractors;
 using OBROVIK.Utility.Common.Common;
 using Xunit;
+using Zenvivia.Printing;
 
 namespace SyreVo.Tests.Discovery
 {
@@ -18,6 +19,16 @@ namespace SyreVo.Tests.Discovery
             Assert.Equal(new[] { "127.0.0.10", "127.0.0.11", "127.0.0.12", "127.0.0.13" }, IpHelper.GetIPRange("127.0.0.10", "127.0.0.13"));
             Assert.Equal(new[] { "127.0.0.255", "127.0.1.0" }, IpHelper.GetIPRange("127.0.0.255", "127.0.1.0"));
             Assert.Empty(IpHelper.GetIPRange("127.0.0.13", "127.0.0.10"));
+        }
+
+        [Fact]
+        public void RangeExpressionsCountAcrossOctetsAndGiveNoneWhenWrittenHighToLow()
+        {
+            Assert.Equal(12, IPHelper.CountIPs("127.0.255.250-127.1.0.5"));
+            Assert.Empty(IPHelper.GetIPs("127.0.0.13-10"));
+            Assert.Empty(IPHelper.GetIPs("printer-127.0.0.10"));
+            Assert.Equal(0, IPHelper.CountIPs("127.0.0.13-127.0.0.10"));
+            Assert.Empty(IPHelper.GetIPs("127.0.0.13-127.0.0.10"));
         }
 
         [Fact]

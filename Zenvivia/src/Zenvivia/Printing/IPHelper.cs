@@ -68,6 +68,10 @@ namespace Zenvivia.Printing
                     }
                 }
 
+                // An octet range written high to low has no values, so the expression has no address.
+                if (Array.Exists(ranges, r => r.Count == 0))
+                    return;
+
                 // Perform permutations between the sub ranges to get all IPs
                 int[] indices = new int[ranges.Length];
                 do
@@ -99,8 +103,8 @@ namespace Zenvivia.Printing
             {
                 // IP range (start IP-stop IP)
                 string[] parted = expression.Split('-');
-                // Only an expression with exactly one hyphen is expanded here; anything else adds
-                // nothing.
+                // Only an expression with exactly one hyphen and a valid start is expanded here;
+                // anything else adds nothing.
                 if (parted.Length == 2)
                 {
                     IPAddress lower = null;
@@ -110,6 +114,9 @@ namespace Zenvivia.Printing
                         // This byte array is the working counter and is advanced in place on each
                         // pass.
                         byte[] bIPv6 = lower.GetAddressBytes();
+                        // A start above the stop is no range: it adds nothing.
+                        if (StructuralComparisons.StructuralComparer.Compare(bIPv6, upper.GetAddressBytes()) > 0)
+                            return;
                         do
                         {
                             // The address is taken before the counter advances, so the start
@@ -128,8 +135,6 @@ namespace Zenvivia.Printing
                             }
                         } while (true);
                     }
-                    else
-                        ipTable.Add(lower, null);
                 }
             }
         }
@@ -212,6 +217,9 @@ namespace Zenvivia.Printing
                     }
                 }
 
+                if (Array.Exists(ranges, r => r.Count == 0))
+                    return total;
+
                 // Perform permutations between the sub ranges to get all IPs
                 int[] indices = new int[ranges.Length];
                 // This counts the same combinations GetIPs would add; 10.0.1-2.5-6 counts 4.
@@ -281,16 +289,13 @@ namespace Zenvivia.Printing
                 ipBlock = upper[3] - lower[3] + 1;
 
                 // Third octal
-                if (upper[2] >= lower[2] && upper[2] - lower[2] <= 254)
-                    ipBlock += (upper[2] - lower[2]) * 256;
+                ipBlock += (upper[2] - lower[2]) * 256;
 
                 // Second octal
-                if (upper[1] >= lower[1] && upper[1] - lower[1] <= 254)
-                    ipBlock += (upper[1] - lower[1]) * 256 * 256;
+                ipBlock += (upper[1] - lower[1]) * 256 * 256;
 
                 // First octal
-                if (upper[0] >= lower[0] && upper[0] - lower[0] <= 254)
-                    ipBlock += (long)(upper[0] - lower[0]) * 256 * 256 * 256;
+                ipBlock += (long)(upper[0] - lower[0]) * 256 * 256 * 256;
             }
 
             // Finished
@@ -302,8 +307,7 @@ namespace Zenvivia.Printing
         /// </summary>
         private static bool IPGreater(byte[] lowerIP, byte[] upperIP)
         {
-            // False only for a null or non-4-byte array. Any two IPv4 byte arrays return true
-            // whatever their order.
+            // False for a null or non-4-byte array, or when the lower IP is above the upper one.
             if (lowerIP == null || upperIP == null)
                 return false;
 
@@ -313,6 +317,8 @@ namespace Zenvivia.Printing
             for (int i = 0; i < 4; i++)
                 if (lowerIP[i] < upperIP[i])
                     return true;
+                else if (lowerIP[i] > upperIP[i])
+                    return false;
 
             return true;
         }
