@@ -174,6 +174,13 @@ namespace OBROVIK.Service.Users.Controllers
             ClearCachedExistingUserLogins(_memoryCache);
             var userLogin = HttpContext.Authentication.GetUserLogin();
             _auditLogSessionManager.WriteEvent(userLogin, AuditEventType.ModifyOBROVIKUser, updateResult ? AuditOutcome.Success : AuditOutcome.Failed, new string[] { user.Login });
+            if (!updateResult)
+            {
+                return new ObjectResult("Internal Server Error")
+                {
+                    StatusCode = 500
+                };
+            }
             return new OkResult();
         }
 
