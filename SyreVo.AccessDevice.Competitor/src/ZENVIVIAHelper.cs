@@ -27,6 +27,7 @@ namespace SyreVo.AccessDevice.Competitor
         {
           SnmpV3Username = conn.SnmpV3UserName,
           SnmpV3PrivacyKey = conn.SnmpV3Password,
+          SnmpV3AuthenticationKey = conn.SnmpV3Password,
           SnmpV3ContextName = conn.SnmpV3ContextName
         };
         var snmpv3List = new[] { snmpV3Credentials };

@@ -54,6 +54,10 @@ namespace SyreVo.Service.LocalAgentManagement.Services
             {
                 Console.WriteLine(e);
             }
+            finally
+            {
+                socket.Dispose();
+            }
         }
 
         public static async Task<IEnumerable<IPAddress>> PerformWsDiscoveryAsync(NetworkInterface netInterface, int timeout)

@@ -9,9 +9,9 @@ namespace SyreVo.Utility.DomainModel.Gateway
         public string IPV4Address { get; set; }
         [DataMember(Name = "subnetMask")]
         public string SubNetMask { get; set; }
-        [DataMember(Name = "connectionStatus")]
-        public string DefaultGateway { get; set; }
         [DataMember(Name = "defaultGateway")]
+        public string DefaultGateway { get; set; }
+        [DataMember(Name = "domainName")]
         public string DomainName { get; set; }
         [DataMember(Name = "DNS")]
         public string PrimaryDNSServer { get; set; }

@@ -55,13 +55,13 @@ namespace SyreVo.Worker.LocalAgentManagement.Service.NetworkDriveMapping
                 char candidate;
                 while (true)
                 {
+                    driveLetterAvailable.Reset();
                     var used = GetUsedDriveLetters().ToArray();
                     candidate = allLetters.FirstOrDefault(c => !used.Contains(c));
 
                     if (candidate != 0)
                         break;
 
-                    driveLetterAvailable.Reset();
                     driveLetterAvailable.WaitOne();
                 }
 
